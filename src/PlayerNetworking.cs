@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class PlayerNetworking : MonoBehaviour {
+
+	
+	[PunRPC]
+	public void RpcMaskSync(byte mask) 
+	{
+	}
+}
