@@ -2,7 +2,7 @@ using UnityEngine;
 using Photon;
 using PlayFab;
 
-public class Game : MonoBehaviour {
+public class Game : UnityEngine.MonoBehaviour {
 
     private enum GameState
     {

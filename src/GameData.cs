@@ -20,6 +20,15 @@ public static class GameData {
 	public static float respawnTime = 3;
 	public static bool doScreenEffects = false;
 
+	// character classes with bot prefabs; the value is the class id
+	public enum CHARACTER_CLASS
+	{
+		LEMUR = 0,
+		SLOW_LORIS = 1,
+		RED_PANDA = 2,
+		MEERKAT = 3
+	}
+
 	// character settings
 	public static short characterClass = (short) 0;
 	

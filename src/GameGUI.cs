@@ -348,6 +348,26 @@ public class GameGUI : MonoBehaviour, IGameGUI {
         }
     }
 
+    public IEnumerator HideMenu()
+    {
+        _gameCanvas.enabled = false;
+
+        while (currentGUIState == GUIState.Hide)
+        {
+            yield return null;
+        }
+    }
+
+    public IEnumerator VideoMenu()
+    {
+        _gameCanvas.enabled = true;
+
+        while (currentGUIState == GUIState.Video)
+        {
+            yield return null;
+        }
+    }
+
     public void UpdateCombatLog(string player1, string player2, int team1, int team2, short abilityId)
     {
         //Scroll up log data

@@ -88,6 +88,10 @@ public class MainManager : Photon.PunBehaviour
             DestroyObject(gameObject);
         }
 
+        Locator.Initialize();
+        IAudio audio = new FMODAudio();
+        Locator.provide(GameData.isDebug ? new DebugAudioDecorator(audio) : audio);
+
         PlayFabSettings.TitleId = "YOUR_TITLE_ID";
 
         // Stops the screen dimming while the game is open, including during online matches.

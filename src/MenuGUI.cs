@@ -211,6 +211,12 @@ public class MenuGUI : MonoBehaviour
 
         _playMenuPlayWithFriends = transform.Find("PlayMenu/OnlineContainer/FriendsScreen").GetComponent<RectTransform>();
         _playMenuPlayWithFriends_BlackBcg = transform.Find("PlayMenu/OnlineContainer/FriendsScreen/BlackBcg");
+
+        _playMenuOnlineImage = transform.Find("PlayMenu/OnlineButton").GetComponent<Image>();
+        _playMenuLocalPanel = transform.Find("PlayMenu/LocalContainer").GetComponent<RectTransform>();
+        _playMenuLocalImage = transform.Find("PlayMenu/LocalButton").GetComponent<Image>();
+        _onlineGameListController = transform.Find("PlayMenu/OnlineContainer/GameList").GetComponent<OnlineVerticalScrollRect>();
+        _localGameListController = transform.Find("PlayMenu/LocalContainer/GameList").GetComponent<LocalVerticalScrollRect>();
     }
 
     // Use this for initialization

@@ -282,7 +282,7 @@ public static class PlayerObjectStore
 
     public static int RandomMissingClass()
     {
-        bool[] takenClasses = new bool[4];
+        bool[] takenClasses = new bool[7];
 
         for (int i = 0; i < players.Count; i++)
         {

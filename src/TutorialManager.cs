@@ -676,10 +676,10 @@ public class TutorialManager : PunBehaviour, IGameManager {
 	public void SpawnTutorialPlayer() {
 		Debug.Log("spawn tutorial player");
 
-		object[] objData = new object[1];
-		objData[0] = 0; //player 0
+		// team, class, skin, helmet and weapon, as GameManager sends them
+		int characterClass = (int) GameData.CHARACTER_CLASS.RED_PANDA;
+		object[] objData = new object[] { 0, characterClass, PlayerPrefs.GetInt("playerSelectedSkin_" + characterClass), PlayerPrefs.GetInt("playerSelectedHelmet_" + characterClass), PlayerPrefs.GetInt("playerSelectedWeapon_" + characterClass) };
 
-		// The objData value 0 is passed as player index 0.
 		GameObject playerObject = PhotonNetwork.Instantiate("TutorialCharacters/_RedPandaTutorial", new Vector3(4.62f, 0, -5.31f), Quaternion.identity, 0, objData);
 
 		PlayerStatus newShip = playerObject.GetComponent<PlayerStatus>();

@@ -1,0 +1,4 @@
+// Namespace imported by PlayerAbilities; nothing in it is used.
+namespace PowerUp
+{
+}

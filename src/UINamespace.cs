@@ -1,0 +1,4 @@
+// Namespace imported by PlayerController; nothing in it is used.
+namespace UI
+{
+}

@@ -1,0 +1,48 @@
+// Stand-in for FMOD Studio's Unity integration (FMODUnity.RuntimeManager, FMOD.Studio.EventInstance),
+// a sound device: nothing plays; each started event is recorded (path, volume) in
+// RuntimeManager.played for tests and logged as "FMOD start <path> volume <v>".
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+namespace FMODUnity
+{
+    public class EventNotFoundException : Exception
+    {
+        public EventNotFoundException(string path) : base("[FMOD] Event not found '" + path + "'") { }
+    }
+
+    public static class RuntimeManager
+    {
+        public static readonly List<(string path, float volume)> played = new List<(string path, float volume)>();
+
+        static RuntimeManager() { Engine.Resetting += () => played.Clear(); }
+
+        public static FMOD.Studio.EventInstance CreateInstance(string path)
+        {
+            if (string.IsNullOrEmpty(path)) throw new EventNotFoundException(path);
+            return new FMOD.Studio.EventInstance(path);
+        }
+
+        internal static void Started(string path, float volume)
+        {
+            played.Add((path, volume));
+            Debug.Log("FMOD start " + path + " volume " + volume.ToString(CultureInfo.InvariantCulture));
+        }
+    }
+}
+
+namespace FMOD.Studio
+{
+    public class EventInstance
+    {
+        readonly string path;
+        float volume = 1f;
+
+        internal EventInstance(string path) { this.path = path; }
+
+        public void setVolume(float volume) { this.volume = volume; }
+        public void start() { FMODUnity.RuntimeManager.Started(path, volume); }
+    }
+}

@@ -1,0 +1,374 @@
+// Stand-in for Photon PUN (classic): PhotonNetwork, one local client that is its own master, on a server that holds
+// only the rooms this client makes. Online replies arrive on a later frame (Engine.Post); offline ones at once.
+// Callbacks go by name to every MonoBehaviour that defines them. A host or test can have remote players join/leave.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using ExitGames.Client.Photon;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+public class NetworkingPeer
+{
+	public CloudRegionCode CloudRegion { get; internal set; }
+}
+
+public static class PhotonNetwork
+{
+	public const int MAX_VIEW_IDS = 1000;
+	// ConnectUsingSettings picks the best region by ping; with no network to ping, this default.
+	public const CloudRegionCode settingsRegion = CloudRegionCode.eu;
+	public static bool automaticallySyncScene, autoJoinLobby;
+	public static NetworkingPeer networkingPeer { get; private set; }
+	public static PhotonPlayer player { get; private set; }
+
+	static bool offline, busy;
+	static ConnectionState state;
+	static Room onlineRoom, offlineRoom;
+	static List<PhotonPlayer> remotes;
+	static int gen, rate, serializeRate, lastActor, lastSubId;
+	static double nextSerialize;
+	static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
+
+	static PhotonNetwork()
+	{
+		Reset();
+		Engine.Resetting += Reset;
+		Engine.FrameEnd += SerializeViews;
+	}
+
+	static void Reset()
+	{
+		gen++; offline = busy = false; state = ConnectionState.Disconnected; onlineRoom = offlineRoom = null;
+		rate = 20; serializeRate = 10; automaticallySyncScene = false; autoJoinLobby = true;
+		networkingPeer = new NetworkingPeer(); player = new PhotonPlayer(true, -1, ""); remotes = new List<PhotonPlayer>();
+		lastActor = lastSubId = 0; nextSerialize = 0;
+	}
+
+	public static int sendRate
+	{
+		get { return rate; }
+		set { rate = value; if (value < serializeRate) serializeRate = value; }
+	}
+
+	public static int sendRateOnSerialize
+	{
+		get { return serializeRate; }
+		set
+		{
+			if (value > rate) { Debug.LogError("Error: Can not set the OnSerialize rate higher than the overall SendRate."); value = rate; }
+			serializeRate = value;
+		}
+	}
+
+	public static bool offlineMode
+	{
+		get { return offline; }
+		set
+		{
+			if (value == offline) return;
+			if (value && connected) { Debug.LogError("Can't start OFFLINE mode while connected!"); return; }
+			if (state == ConnectionState.Connecting) Disconnect();
+			offline = value; offlineRoom = null; player.ID = -1;
+			if (value) Send("OnConnectedToMaster");
+		}
+	}
+
+	public static bool connected { get { return offline || state == ConnectionState.Connected; } }
+	public static ConnectionState connectionState { get { return offline ? ConnectionState.Connected : state; } }
+	public static Room room { get { return offline ? offlineRoom : onlineRoom; } }
+	public static bool inRoom { get { return room != null; } }
+	public static bool isMasterClient { get { return offline || onlineRoom != null; } }   // the room's creator, and nobody else can take over
+	public static PhotonPlayer masterClient { get { return isMasterClient ? player : null; } }
+	public static string playerName { get { return player.name; } set { player.name = value; } }
+	public static double time { get { return Math.Round((double)Time.realtimeSinceStartup, 3); } }
+	public static int GetPing() { return 0; }   // no network, no round trip
+
+	public static PhotonPlayer[] playerList
+	{
+		get { var list = new List<PhotonPlayer> { player }; list.AddRange(remotes); return list.ToArray(); }
+	}
+	public static PhotonPlayer[] otherPlayers { get { return remotes.ToArray(); } }
+
+	internal static PhotonPlayer FindPlayer(int id)
+	{
+		return id == player.ID ? player : remotes.Find(p => p.ID == id);
+	}
+
+	// ---- connection ----
+	public static bool ConnectUsingSettings(string gameVersion) { return Connect(settingsRegion, "ConnectUsingSettings()"); }
+	public static bool ConnectToRegion(CloudRegionCode region, string gameVersion) { return Connect(region, "ConnectToRegion()"); }
+
+	static bool Connect(CloudRegionCode region, string call)
+	{
+		if (state != ConnectionState.Disconnected) { Debug.LogWarning(call + " failed. Can only connect while in state 'Disconnected'. Current state: " + state); return false; }
+		if (offline) { offlineMode = false; Debug.LogWarning(call + " disabled the offline mode. No longer offline."); }
+		state = ConnectionState.Connecting;
+		networkingPeer.CloudRegion = region;
+		Later(() => { state = ConnectionState.Connected; Send("OnConnectedToPhoton"); ToMaster(); });
+		return true;
+	}
+
+	// PUN classic: with autoJoinLobby the client joins the lobby instead of calling OnConnectedToMaster.
+	static void ToMaster() { Send(autoJoinLobby ? "OnJoinedLobby" : "OnConnectedToMaster"); }
+
+	public static void Disconnect()
+	{
+		if (offline)
+		{
+			offline = false; offlineRoom = null; player.ID = -1; state = ConnectionState.Disconnected;
+			Send("OnDisconnectedFromPhoton");
+			return;
+		}
+		if (state != ConnectionState.Connected && state != ConnectionState.Connecting)
+		{
+			if (state == ConnectionState.Disconnected) Debug.LogWarning("Can't execute Disconnect() while not connected. Nothing changed. State: " + state);
+			return;
+		}
+		state = ConnectionState.Disconnecting; gen++; busy = false;
+		Later(() =>
+		{
+			state = ConnectionState.Disconnected;
+			if (onlineRoom != null) LeftRoom(true);
+			Send("OnDisconnectedFromPhoton");
+		});
+	}
+
+	// ---- rooms ----
+	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby = null)
+	{
+		roomOptions = roomOptions ?? new RoomOptions();
+		if (offline) return EnterOfflineRoom(roomName, roomOptions, "CreateRoom");
+		if (!OnMaster("CreateRoom")) return false;
+		busy = true;
+		Later(() =>
+		{
+			busy = false;
+			onlineRoom = NewRoom(string.IsNullOrEmpty(roomName) ? Guid.NewGuid().ToString() : roomName, roomOptions);
+			Joined();
+		});
+		return true;
+	}
+
+	public static bool JoinRandomRoom()
+	{
+		if (offline) return EnterOfflineRoom("offline room", new RoomOptions(), "JoinRandomRoom");
+		if (!OnMaster("JoinRandomRoom")) return false;
+		busy = true;
+		// The server holds only rooms this client made, and it is in none of them now: no match.
+		Later(() => { busy = false; Send("OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" }); });
+		return true;
+	}
+
+	public static bool LeaveRoom()
+	{
+		if (offline) { if (offlineRoom != null) LeftRoom(false); return true; }
+		if (onlineRoom == null) { Debug.LogWarning("PhotonNetwork.room is null. You don't have to call LeaveRoom() when you're not in one. State: " + state); return false; }
+		Later(() => { LeftRoom(true); ToMaster(); });
+		return true;
+	}
+
+	static bool OnMaster(string call)
+	{
+		if (state == ConnectionState.Connected && onlineRoom == null && !busy) return true;
+		Debug.LogError(call + " failed. Client is not on Master Server or not yet ready to call operations. Wait for callback: OnJoinedLobby or OnConnectedToMaster.");
+		return false;
+	}
+
+	static bool EnterOfflineRoom(string name, RoomOptions options, string call)
+	{
+		if (offlineRoom != null) { Debug.LogError(call + " failed. In offline mode you still have to leave a room to enter another."); return false; }
+		offlineRoom = NewRoom(name, options);
+		Joined();
+		return true;
+	}
+
+	static Room NewRoom(string name, RoomOptions o)
+	{
+		return new Room { name = name, maxPlayers = o.maxPlayers, open = o.isOpen, visible = o.isVisible };
+	}
+
+	static void Joined()
+	{
+		lastActor = player.ID = 1;
+		Send("OnCreatedRoom");
+		Send("OnJoinedRoom");
+	}
+
+	// Leaving cleans up as PUN does: remote players go, objects instantiated in the room are destroyed.
+	static void LeftRoom(bool online)
+	{
+		if (online) onlineRoom = null; else offlineRoom = null;
+		remotes.Clear(); player.ID = -1;
+		foreach (PhotonView v in Object.FindObjectsOfType<PhotonView>()) if (v.instantiated) Object.Destroy(v.gameObject);
+		Send("OnLeftRoom");
+	}
+
+	public static void LoadLevel(string levelName) { SyncScene(levelName); SceneManager.LoadScene(levelName); }
+	public static void LoadLevel(int levelNumber) { SyncScene(levelNumber); SceneManager.LoadScene(levelNumber); }
+	static void SyncScene(object level) { if (automaticallySyncScene && isMasterClient && room != null) room.customProperties["curScn"] = level; }
+
+	// ---- remote players (host/test-facing) ----
+	// A remote player joins the online room (gets the next actor number); null when the server would refuse.
+	public static PhotonPlayer AddRemotePlayer(string name, Hashtable props)
+	{
+		Room r = onlineRoom;
+		if (offline || r == null || !r.open || (r.maxPlayers > 0 && r.playerCount >= r.maxPlayers))
+		{
+			Debug.LogWarning("Remote player " + name + " can't join: no open online room with space.");
+			return null;
+		}
+		var p = new PhotonPlayer(false, ++lastActor, name);
+		p.SetCustomProperties(props);
+		remotes.Add(p);
+		Send("OnPhotonPlayerConnected", p);
+		return p;
+	}
+
+	// A remote player leaves: its instantiated objects are destroyed; this client stays master.
+	public static void RemoveRemotePlayer(PhotonPlayer p)
+	{
+		if (!remotes.Remove(p)) return;
+		foreach (PhotonView v in Object.FindObjectsOfType<PhotonView>()) if (v.instantiated && v.ownerId == p.ID) Object.Destroy(v.gameObject);
+		Send("OnPhotonPlayerDisconnected", p);
+	}
+
+	// ---- network objects ----
+	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)
+	{
+		return Instantiate(prefabName, position, rotation, group, null);
+	}
+
+	public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
+	{
+		return CanInstantiate(prefabName) ? Spawn(prefabName, position, rotation, data, player, player.ID) : null;
+	}
+
+	public static GameObject InstantiateSceneObject(string prefabName, Vector3 position, Quaternion rotation, byte group, object[] data)
+	{
+		if (!CanInstantiate(prefabName)) return null;
+		if (!isMasterClient) { Debug.LogError("Failed to InstantiateSceneObject prefab: " + prefabName + ". Client is not the MasterClient in this room."); return null; }
+		return Spawn(prefabName, position, rotation, data, player, 0);
+	}
+
+	// Host/test-facing: the copy that a remote player's Instantiate makes on this client (owned by that player).
+	public static GameObject InstantiateRemote(PhotonPlayer sender, string prefabName, Vector3 position, Quaternion rotation, object[] data)
+	{
+		return Spawn(prefabName, position, rotation, data, sender, sender.ID);
+	}
+
+	static bool CanInstantiate(string prefabName)
+	{
+		if (connected && inRoom) return true;
+		Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Client should be in a room. Current connectionState: " + connectionState);
+		return false;
+	}
+
+	static GameObject Spawn(string prefabName, Vector3 position, Quaternion rotation, object[] data, PhotonPlayer sender, int owner)
+	{
+		GameObject prefab = Resources.Load(prefabName) as GameObject;
+		PhotonView[] views = prefab == null ? null : prefab.GetComponentsInChildren<PhotonView>(true);
+		if (views == null || views.Length == 0)
+		{
+			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder and has a PhotonView.");
+			return null;
+		}
+		int[] ids = new int[views.Length];
+		for (int i = 0; i < ids.Length; i++) ids[i] = AllocateViewID(owner);
+		// As in PUN, the prefab's views carry the setup while it is copied, so the copy's Awake sees owner and data.
+		Setup(views, ids, data, true);
+		GameObject go;
+		try { go = (GameObject)Object.Instantiate(prefab, position, rotation); }
+		finally { Setup(views, new int[views.Length], null, false); }
+		Setup(go.GetComponentsInChildren<PhotonView>(true), ids, data, true);
+		var info = new PhotonMessageInfo(sender, time, null);
+		foreach (UnityEngine.MonoBehaviour mb in go.GetComponents<UnityEngine.MonoBehaviour>()) Message(mb, "OnPhotonInstantiate", info);
+		return go;
+	}
+
+	static void Setup(PhotonView[] views, int[] ids, object[] data, bool instantiated)
+	{
+		for (int i = 0; i < views.Length; i++)
+		{
+			views[i].viewID = ids[i]; views[i].instantiationData = data; views[i].instantiated = instantiated;
+		}
+	}
+
+	// owner * 1000 + a sub id not used by a live view (owner 0: scene views).
+	internal static int AllocateViewID(int owner)
+	{
+		var used = new HashSet<int>();
+		foreach (PhotonView v in Object.FindObjectsOfType<PhotonView>()) used.Add(v.viewID);
+		for (int i = 1; i < MAX_VIEW_IDS; i++)
+		{
+			lastSubId = lastSubId % (MAX_VIEW_IDS - 1) + 1;
+			if (!used.Contains(owner * MAX_VIEW_IDS + lastSubId)) return owner * MAX_VIEW_IDS + lastSubId;
+		}
+		throw new InvalidOperationException("AllocateViewID() failed: out of view ids for owner " + owner);
+	}
+
+	public static void Destroy(GameObject targetGo)
+	{
+		PhotonView v = targetGo == null ? null : targetGo.GetComponent<PhotonView>();
+		if (v == null) Debug.LogError("Failed to 'network-remove' GameObject because has no PhotonView components: " + targetGo);
+		else if (!v.instantiated) Debug.LogError("Failed to 'network-remove' GameObject because it is missing a valid InstantiationId on view: " + v.viewID);
+		else if (!v.isMine && !isMasterClient) Debug.LogError("Failed to 'network-remove' GameObject. Client is neither owner nor masterClient taking over for owner who left: " + v.viewID);
+		else Object.Destroy(targetGo);
+	}
+
+	// ---- serialization: while others are in the room, every 1/sendRateOnSerialize s at frame end ----
+	static void SerializeViews()
+	{
+		if (room == null || remotes.Count == 0 || time < nextSerialize) return;
+		nextSerialize = time + 1.0 / serializeRate;
+		foreach (PhotonView v in Object.FindObjectsOfType<PhotonView>())
+		{
+			if (!v.isMine || v.ObservedComponents == null || v.ObservedComponents.Count == 0) continue;
+			var stream = new PhotonStream(true, null);
+			var info = new PhotonMessageInfo(player, time, v);
+			foreach (Component c in v.ObservedComponents)
+				if (c != null && c is UnityEngine.MonoBehaviour) Message(c, "OnPhotonSerializeView", stream, info);
+			v.lastWritten = stream.ToArray();   // no remote copy lives here to receive it
+		}
+	}
+
+	// ---- messages ----
+	static void Later(Action a)
+	{
+		int g = gen;
+		Engine.Post(() => { if (g == gen) a(); });
+	}
+
+	// A PUN callback to every MonoBehaviour that defines it.
+	internal static void Send(string name, params object[] args)
+	{
+		foreach (UnityEngine.MonoBehaviour mb in Object.FindObjectsOfType<UnityEngine.MonoBehaviour>()) Message(mb, name, args);
+	}
+
+	// Calls the method of that name (on the type or a base, private included) that takes these arguments or none.
+	internal static void Message(object target, string name, params object[] args)
+	{
+		string key = target.GetType().FullName + ":" + name + ":" + args.Length;
+		MethodInfo found;
+		if (!messages.TryGetValue(key, out found))
+		{
+			for (Type t = target.GetType(); found == null && t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					int n = m.GetParameters().Length;
+					if (m.Name == name && (n == 0 || n == args.Length)) { found = m; break; }
+				}
+			messages[key] = found;
+		}
+		if (found != null) Call(target, found, args);
+	}
+
+	// Runs a Photon message as Unity would: an exception is logged and the caller goes on.
+	internal static void Call(object target, MethodInfo m, object[] args)
+	{
+		try { m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
+		catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
+		catch (Exception e) { Debug.LogException(e); }
+	}
+}

@@ -1,0 +1,316 @@
+// Stand-in for Unity's engine: the host-facing entry (frame loop, scenes, prefabs, input, queued callbacks) and lifecycle internals.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public static class Engine
+    {
+        public static string persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "unity-standin");
+        public static bool echo = true;
+        public static readonly List<string> log = new List<string>();
+        public static readonly List<Exception> exceptions = new List<Exception>();
+        public static event Action Resetting;
+        public static event Action FrameEnd;
+
+        internal static readonly List<GameObject> objects = new List<GameObject>();
+        internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+        internal static readonly List<Object> destroyQueue = new List<Object>();
+        internal static readonly List<Component> pending = new List<Component>();
+        internal static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
+        internal static readonly List<Coroutine> routines = new List<Coroutine>();
+        internal static readonly List<Invocation> invokes = new List<Invocation>();
+        static readonly List<(float due, Action act)> timers = new List<(float, Action)>();
+        static readonly List<(int frame, Action act)> posts = new List<(int, Action)>();
+        static readonly List<(int frame, Action act)> inputs = new List<(int, Action)>();
+        internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
+        internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
+        internal static readonly List<string> buildList = new List<string>();
+        internal static string sceneToLoad;
+        internal static int defer;
+        internal static bool assetMode;
+
+        internal sealed class Invocation { public MonoBehaviour mb; public string name; public float due, repeat; }
+
+        // ---------------- host-facing ----------------
+        public static void Reset()
+        {
+            foreach (var g in objects.ToArray()) if (!g.destroyed && g.tr._parent == null) DestroyNow(g);
+            foreach (var p in prefabs.Values) foreach (var g in GameObject.Walk(p, true).ToList()) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
+            objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); pending.Clear(); startQueue.Clear(); routines.Clear();
+            invokes.Clear(); timers.Clear(); posts.Clear(); inputs.Clear(); prefabs.Clear(); scenes.Clear(); buildList.Clear();
+            sceneToLoad = null; defer = 0; assetMode = false;
+            SceneManager.active = default;
+            Time.Reset(); Input.Reset(); PlayerPrefs.Unload(); Physics.Clear(); NavMesh.agents.Clear();
+            log.Clear(); exceptions.Clear();
+            Resetting?.Invoke();
+        }
+        public static void SetBuildList(params string[] sceneNames) { buildList.Clear(); buildList.AddRange(sceneNames); }
+        public static void RegisterScene(string name, Action build) => scenes[name] = build;
+        public static GameObject RegisterPrefab(string resourcesPath, Action<GameObject> build)
+        {
+            bool was = assetMode; assetMode = true;
+            GameObject root;
+            try
+            {
+                root = new GameObject(resourcesPath.Substring(resourcesPath.LastIndexOf('/') + 1));
+                try { build?.Invoke(root); } catch (Exception e) { Debug.LogException(e); }
+            }
+            finally { assetMode = was; }
+            return prefabs[resourcesPath] = root;
+        }
+        public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Frame(); }
+        public static void Post(Action callback, int frames = 1) => posts.Add((Time.frameCount + Math.Max(1, frames), callback));
+        public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
+        public static void Quit() => Broadcast("OnApplicationQuit", null);
+
+        static void InputAt(Action a) => inputs.Add((Time.frameCount + 1, a));
+        public static void KeyDown(KeyCode k) => InputAt(() => Input.Press(k, true));
+        public static void KeyUp(KeyCode k) => InputAt(() => Input.Press(k, false));
+        public static void PressKey(KeyCode k) { KeyDown(k); inputs.Add((Time.frameCount + 2, () => Input.Press(k, false))); }
+        public static void TouchDown(int fingerId, Vector2 pos) => InputAt(() => Input.Touch(fingerId, pos, TouchPhase.Began));
+        public static void TouchMove(int fingerId, Vector2 pos) => InputAt(() => Input.Touch(fingerId, pos, TouchPhase.Moved));
+        public static void TouchUp(int fingerId) => InputAt(() => Input.Touch(fingerId, null, TouchPhase.Ended));
+        public static void SetMouse(Vector2 pos, bool button0) => InputAt(() => { Input.mousePos = pos; Input.Press(KeyCode.Mouse0, button0); });
+
+        // ---------------- frame ----------------
+        static void Frame()
+        {
+            Time.Advance();
+            Input.NewFrame();
+            foreach (var i in inputs.Where(i => i.frame <= Time.frameCount).ToList()) { inputs.Remove(i); Input.Apply(i.act); }
+            foreach (var p in posts.Where(p => p.frame <= Time.frameCount).ToList()) { posts.Remove(p); Safe(p.act); }
+            RunStarts();
+            Time.inFixed = true;
+            foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b.GetType()).FixedUpdate);
+            Physics.Simulate();
+            RunRoutines(Coroutine.Wait.Fixed);
+            Time.inFixed = false;
+            RunStarts();
+            foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b.GetType()).Update);
+            NavMesh.Tick();
+            foreach (var t in timers.Where(t => Time.Reached(t.due)).ToList()) { timers.Remove(t); Safe(t.act); }
+            RunInvokes();
+            RunRoutines(Coroutine.Wait.Next);
+            foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b.GetType()).LateUpdate);
+            foreach (var b in behaviours.ToArray())
+            {
+                if (!b.live) continue;
+                var mi = Info(b.GetType());
+                if (mi.OnGUI != null) Call(b, mi.OnGUI);
+                if (mi.OnDrawGizmos != null) Call(b, mi.OnDrawGizmos);
+            }
+            Safe(() => FrameEnd?.Invoke());
+            RunRoutines(Coroutine.Wait.End);
+            for (int guard = 0; destroyQueue.Count > 0 && guard < 100; guard++)
+            {
+                var q = destroyQueue.ToArray(); destroyQueue.Clear();
+                foreach (var o in q) DestroyNow(o);
+            }
+            if (sceneToLoad != null) { var s = sceneToLoad; sceneToLoad = null; LoadNow(s); }
+            objects.RemoveAll(g => g.destroyed);
+            behaviours.RemoveAll(b => b.destroyed);
+            routines.RemoveAll(c => c.done);
+        }
+
+        static void RunStarts()
+        {
+            while (startQueue.Count > 0)
+            {
+                var q = startQueue.ToArray(); startQueue.Clear();
+                foreach (var b in q)
+                    if (!b.destroyed && b.live && !b.started) { b.started = true; Call(b, Info(b.GetType()).Start); }
+            }
+        }
+        static void RunRoutines(Coroutine.Wait phase)
+        {
+            foreach (var c in routines.ToArray()) if (c.Ready(phase)) c.Advance();
+        }
+        static void RunInvokes()
+        {
+            foreach (var i in invokes.ToArray())
+            {
+                if (!invokes.Contains(i)) continue;
+                if (i.mb.destroyed) { invokes.Remove(i); continue; }
+                if (!Time.Reached(i.due)) continue;
+                if (i.repeat > 0f) i.due += i.repeat; else invokes.Remove(i);
+                Message(i.mb, i.name, null, false);
+            }
+        }
+        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
+        {
+            if (Info(mb.GetType()).Find(name) == null) { Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + name + " couldn't be called."); return; }
+            invokes.Add(new Invocation { mb = mb, name = name, due = Time.time + time, repeat = repeat });
+        }
+        internal static void After(float seconds, Action a) => timers.Add((Time.time + seconds, a));
+        static void Safe(Action a) { try { a?.Invoke(); } catch (Exception e) { Debug.LogException(e); } }
+
+        // ---------------- scenes ----------------
+        internal static void LoadNow(string name)
+        {
+            if (!scenes.TryGetValue(name, out var build))
+            {
+                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
+                return;
+            }
+            foreach (var g in objects.ToArray()) if (!g.destroyed && g.tr._parent == null && !g.keep) DestroyNow(g);
+            objects.RemoveAll(g => g.destroyed);
+            SceneManager.active = new Scene(name, buildList.IndexOf(name));
+            Time.levelLoadTime = Time.time;
+            defer++;
+            try { build?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
+            finally { defer--; }
+            Flush();
+            int index = SceneManager.active.buildIndex;
+            foreach (var b in behaviours.ToArray())
+                if (b.live && Info(b.GetType()).OnLevelWasLoaded is MethodInfo m) Call(b, m, index);
+            SceneManager.RaiseLoaded();
+        }
+
+        // ---------------- lifecycle ----------------
+        internal static void Added(Component c)
+        {
+            if (c.go.asset) return;
+            c.Attached();
+            if (defer > 0) pending.Add(c); else Refresh(c);
+        }
+        internal static void Flush()
+        {
+            if (defer > 0) return;
+            while (pending.Count > 0)
+            {
+                var q = pending.ToArray(); pending.Clear();
+                foreach (var c in q) if (!c.destroyed) Refresh(c);
+            }
+        }
+        internal static void Refresh(Component c)
+        {
+            if (!(c is MonoBehaviour b) || c.destroyed || c.go == null || c.go.asset) return;
+            if (defer > 0 && !b.awoken) { if (!pending.Contains(c)) pending.Add(c); return; }
+            bool active = c.go.activeInHierarchy;
+            if (active && !b.awoken)
+            {
+                b.awoken = true; behaviours.Add(b);
+                Call(b, Info(b.GetType()).Awake);
+                if (b.destroyed) return;
+                active = c.go.activeInHierarchy;
+            }
+            bool want = active && b.enabledSelf && b.awoken;
+            if (want != b.live)
+            {
+                b.live = want;
+                if (want) { if (!b.started) startQueue.Add(b); Call(b, Info(b.GetType()).OnEnable); }
+                else Call(b, Info(b.GetType()).OnDisable);
+            }
+            if (!active) StopRoutines(b, r => true);
+        }
+        internal static void DestroyNow(Object o)
+        {
+            if (o == null) return;
+            if (o is GameObject g)
+            {
+                var all = GameObject.Walk(g, true).ToList();
+                foreach (var x in all) foreach (var c in x.comps.ToArray()) Teardown(c);
+                foreach (var x in all) { x.destroyed = true; foreach (var c in x.comps) { c.destroyed = true; c.Detached(); } }
+                g.tr._parent?.kids.Remove(g.tr);
+            }
+            else if (o is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
+            else if (o is Component c)
+            {
+                Teardown(c); c.destroyed = true; c.go.comps.Remove(c); c.Detached();
+            }
+            else o.destroyed = true;
+        }
+        static void Teardown(Component c)
+        {
+            if (!(c is MonoBehaviour b)) return;
+            var mi = Info(b.GetType());
+            if (b.live) { b.live = false; Call(b, mi.OnDisable); }
+            if (b.awoken && !b.destroyed) Call(b, mi.OnDestroy);
+            StopRoutines(b, r => true);
+            invokes.RemoveAll(i => ReferenceEquals(i.mb, b));
+        }
+
+        // ---------------- coroutines ----------------
+        internal static Coroutine StartRoutine(MonoBehaviour mb, IEnumerator e, string method)
+        {
+            if (e == null) { Debug.LogError("Coroutine couldn't be started: routine is null"); return null; }
+            if (mb.destroyed || mb.go.asset || !mb.go.activeInHierarchy)
+            {
+                Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
+                return null;
+            }
+            var co = new Coroutine { owner = mb, method = method, root = e };
+            co.stack.Push(e);
+            routines.Add(co);
+            co.Advance();
+            return co;
+        }
+        internal static void StopRoutines(MonoBehaviour mb, Func<Coroutine, bool> which)
+        {
+            foreach (var c in routines) if (!c.done && ReferenceEquals(c.owner, mb) && which(c)) c.done = true;
+        }
+
+        // ---------------- messages ----------------
+        internal sealed class MsgInfo
+        {
+            readonly Type type;
+            readonly Dictionary<string, MethodInfo> found = new Dictionary<string, MethodInfo>();
+            public MethodInfo Awake, Start, Update, FixedUpdate, LateUpdate, OnEnable, OnDisable, OnDestroy, OnGUI, OnDrawGizmos, OnLevelWasLoaded;
+            public MsgInfo(Type t)
+            {
+                type = t;
+                Awake = Find("Awake"); Start = Find("Start"); Update = Find("Update"); FixedUpdate = Find("FixedUpdate");
+                LateUpdate = Find("LateUpdate"); OnEnable = Find("OnEnable"); OnDisable = Find("OnDisable"); OnDestroy = Find("OnDestroy");
+                OnGUI = Find("OnGUI"); OnDrawGizmos = Find("OnDrawGizmos"); OnLevelWasLoaded = Find("OnLevelWasLoaded");
+            }
+            public MethodInfo Find(string name)
+            {
+                if (name == null) return null;
+                lock (found)
+                {
+                    if (found.TryGetValue(name, out var m)) return m;
+                    for (var t = type; t != null && m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                        m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                             .Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition)
+                             .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+                    return found[name] = m;
+                }
+            }
+        }
+        static readonly Dictionary<Type, MsgInfo> infos = new Dictionary<Type, MsgInfo>();
+        internal static MsgInfo Info(Type t)
+        {
+            lock (infos) { if (!infos.TryGetValue(t, out var i)) infos[t] = i = new MsgInfo(t); return i; }
+        }
+        static readonly Dictionary<MethodInfo, int> paramCount = new Dictionary<MethodInfo, int>();
+        internal static void Call(MonoBehaviour b, MethodInfo m, object arg = null)
+        {
+            if (m == null) return;
+            try
+            {
+                int pc;
+                lock (paramCount) if (!paramCount.TryGetValue(m, out pc)) paramCount[m] = pc = m.GetParameters().Length;
+                var r = m.Invoke(b, pc == 0 ? null : new[] { arg });
+                if (r is IEnumerator e && !b.destroyed && b.go.activeInHierarchy) StartRoutine(b, e, m.Name);
+            }
+            catch (TargetInvocationException x) { Debug.LogException(x.InnerException ?? x); }
+            catch (Exception x) { Debug.LogException(x); }
+        }
+        internal static bool Message(MonoBehaviour b, string name, object arg, bool checkActive)
+        {
+            var m = Info(b.GetType()).Find(name);
+            if (m == null) return false;
+            Call(b, m, arg);
+            return true;
+        }
+        internal static void Broadcast(string name, object arg)
+        {
+            foreach (var b in behaviours.ToArray()) if (!b.destroyed && b.live) Message(b, name, arg, false);
+        }
+    }
+}

@@ -1,0 +1,131 @@
+// Stand-in for Unity's UnityEngine.EventSystems: no raycasting. The host (or a script) sends pointer
+// events to a GameObject with ExecuteEvents.Execute; the EventSystem remembers the last object a
+// pointer event was sent to (IsPointerOverGameObject) and the selected object.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+    public interface IEventSystemHandler { }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+
+    // Base of the UI components; Unity's lifecycle messages are virtual here so subclasses extend them.
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+        public virtual bool IsActive() => isActiveAndEnabled;
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        static EventSystem _current;
+        public static EventSystem current
+        {
+            get
+            {
+                if (_current == null) _current = FindObjectOfType<EventSystem>();
+                return _current;
+            }
+            set => _current = value;
+        }
+        public GameObject currentSelectedGameObject { get; private set; }
+        internal GameObject pointerOver; // last object a pointer event was sent to
+        protected override void OnEnable() { _current = this; }
+        protected override void OnDisable() { if (_current == this) _current = null; }
+
+        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+        public bool IsPointerOverGameObject() => pointerOver != null && pointerOver.activeInHierarchy;
+        public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
+    }
+
+    public class BaseEventData
+    {
+        protected readonly EventSystem m_EventSystem;
+        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
+        public bool used { get; private set; }
+        public void Use() => used = true;
+        public GameObject selectedObject
+        {
+            get => m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null;
+            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value); }
+        }
+    }
+
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public int pointerId;
+        public Vector2 position, delta, pressPosition;
+        public InputButton button;
+        public int clickCount;
+        public float clickTime;
+        public bool dragging, eligibleForClick;
+        public GameObject pointerEnter, pointerPress, pointerDrag;
+    }
+
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+        public static T ValidateEventData<T>(BaseEventData data) where T : class =>
+            data as T ?? throw new ArgumentException($"Invalid type: {data?.GetType()} passed to event expecting {typeof(T)}");
+
+        public static readonly EventFunction<IPointerClickHandler> pointerClickHandler = (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d));
+        public static readonly EventFunction<IPointerDownHandler> pointerDownHandler = (h, d) => h.OnPointerDown(ValidateEventData<PointerEventData>(d));
+        public static readonly EventFunction<IPointerUpHandler> pointerUpHandler = (h, d) => h.OnPointerUp(ValidateEventData<PointerEventData>(d));
+        public static readonly EventFunction<IBeginDragHandler> beginDragHandler = (h, d) => h.OnBeginDrag(ValidateEventData<PointerEventData>(d));
+        public static readonly EventFunction<IDragHandler> dragHandler = (h, d) => h.OnDrag(ValidateEventData<PointerEventData>(d));
+        public static readonly EventFunction<IEndDragHandler> endDragHandler = (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
+
+        // Calls functor on every component of target implementing T (Behaviours only when active and
+        // enabled), as Unity does; an exception is logged and the rest still run. True if any handled it.
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            if (target == null || !target.activeInHierarchy) return false;
+            if (eventData is PointerEventData p)
+            {
+                if (p.pointerEnter == null) p.pointerEnter = target;
+                var es = EventSystem.current;
+                if (es != null) es.pointerOver = target;
+            }
+            var handlers = new List<T>();
+            foreach (var c in target.GetComponents<Component>())
+                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) handlers.Add(h);
+            foreach (var h in handlers)
+            {
+                try { functor(h, eventData); }
+                catch (Exception e) { Debug.LogException(e); }
+            }
+            return handlers.Count > 0;
+        }
+        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler
+        {
+            if (go == null || !go.activeInHierarchy) return false;
+            foreach (var c in go.GetComponents<Component>())
+                if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)) return true;
+            return false;
+        }
+        // The first object from root upwards that handles T.
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (var t = root != null ? root.transform : null; t != null; t = t.parent)
+                if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
+            return null;
+        }
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            var go = GetEventHandler<T>(root);
+            if (go != null) Execute(go, eventData, functor);
+            return go;
+        }
+    }
+}

@@ -1,0 +1,201 @@
+// Stand-in for Unity's engine: GameObject (components, activity, tags, layers, Find, messages).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine.SceneManagement;
+
+namespace UnityEngine
+{
+    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
+
+    public sealed class GameObject : Object
+    {
+        internal readonly List<Component> comps = new List<Component>();
+        internal Transform tr;
+        internal bool activeSelfField = true, asset, keep;
+        public int layer { get; set; }
+        public bool isStatic { get; set; }
+        string _tag = "Untagged";
+        public string tag { get => _tag; set => _tag = value ?? "Untagged"; }
+
+        internal GameObject(string name, bool bare)
+        {
+            _name = name ?? "";
+            asset = Engine.assetMode;
+            if (!asset) Engine.objects.Add(this);
+        }
+        public GameObject() : this("New Game Object") { }
+        public GameObject(string name) : this(name, (Type[])null) { }
+        public GameObject(string name, params Type[] components) : this(name, true)
+        {
+            bool rect = components != null && components.Contains(typeof(RectTransform));
+            tr = rect ? new RectTransform() : new Transform();
+            tr.go = this; comps.Add(tr);
+            if (components != null)
+                foreach (var t in components) if (t != typeof(Transform) && t != typeof(RectTransform)) AddComponent(t);
+        }
+
+        public GameObject gameObject => this;
+        public Transform transform => tr;
+        public bool activeSelf => activeSelfField;
+        public bool activeInHierarchy
+        {
+            get { for (var t = tr; t != null; t = t._parent) if (!t.go.activeSelfField) return false; return !destroyed; }
+        }
+        public Scene scene => asset ? default : SceneManager.GetActiveScene();
+
+        public void SetActive(bool value)
+        {
+            if (activeSelfField == value || destroyed) return;
+            activeSelfField = value;
+            if (asset) return;
+            foreach (var c in Walk(this, true).SelectMany(g => g.comps).ToArray()) Engine.Refresh(c);
+        }
+        public bool CompareTag(string t) => _tag == t;
+
+        // ---- components ----
+        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+        public Component AddComponent(Type type)
+        {
+            if (destroyed) return null;
+            foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                    if (req != null && GetComponent(req) == null) AddComponent(req);
+            if (type == typeof(Transform)) return tr;
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.go = this;
+            if (c is RectTransform rt && !(tr is RectTransform))
+            {
+                var old = tr;
+                rt.lp = old.lp; rt.lr = old.lr; rt.ls = old.ls; rt._parent = old._parent;
+                if (old._parent != null) old._parent.kids[old._parent.kids.IndexOf(old)] = rt;
+                foreach (var k in old.kids) { k._parent = rt; rt.kids.Add(k); }
+                comps[0] = rt; tr = rt; old.destroyed = true;
+                return rt;
+            }
+            comps.Add(c);
+            Engine.Added(c);
+            return c;
+        }
+
+        public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
+        public Component GetComponent(Type type)
+        {
+            foreach (var c in comps) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
+            return null;
+        }
+        public Component GetComponent(string type)
+        {
+            foreach (var c in comps) if (!c.destroyed && c.GetType().Name == type) return c;
+            return null;
+        }
+        public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
+        public Component[] GetComponents(Type type) => comps.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
+        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
+
+        internal static IEnumerable<GameObject> Walk(GameObject g, bool includeInactive)
+        {
+            if (g.destroyed || (!includeInactive && !g.activeSelfField)) yield break;
+            yield return g;
+            foreach (var k in g.tr.kids.ToArray())
+                foreach (var x in Walk(k.go, includeInactive)) yield return x;
+        }
+        public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
+        public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
+        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
+        public Component GetComponentInChildren(Type type, bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) return null;
+            foreach (var g in Walk(this, includeInactive)) { var c = g.GetComponent(type); if (c != null) return c; }
+            return null;
+        }
+        public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
+        public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
+        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
+        public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
+        public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy) return new Component[0];
+            return Walk(this, includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
+        }
+        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T), false);
+        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
+        public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
+        public Component GetComponentInParent(Type type, bool includeInactive)
+        {
+            for (var t = tr; t != null; t = t._parent)
+                if (includeInactive || t.go.activeInHierarchy) { var c = t.go.GetComponent(type); if (c != null) return c; }
+            return null;
+        }
+        public T[] GetComponentsInParent<T>(bool includeInactive = false)
+        {
+            var r = new List<T>();
+            for (var t = tr; t != null; t = t._parent)
+                if (includeInactive || t.go.activeInHierarchy) r.AddRange(t.go.GetComponents<T>());
+            return r.ToArray();
+        }
+
+        // ---- messages ----
+        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        {
+            bool any = false;
+            foreach (var c in comps.ToArray())
+                if (c is MonoBehaviour mb && !c.destroyed) any |= Engine.Message(mb, methodName, value, true);
+            if (!any && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessage " + methodName + " has no receiver!");
+        }
+        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
+        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
+        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
+        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+        {
+            bool any = false;
+            foreach (var g in Walk(this, false).ToArray())
+                foreach (var c in g.comps.ToArray())
+                    if (c is MonoBehaviour mb && !c.destroyed) any |= Engine.Message(mb, methodName, parameter, true);
+            if (!any && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+        }
+        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+        {
+            bool any = false;
+            for (var t = tr; t != null; t = t._parent)
+                foreach (var c in t.go.comps.ToArray())
+                    if (c is MonoBehaviour mb && !c.destroyed) any |= Engine.Message(mb, methodName, value, true);
+            if (!any && options == SendMessageOptions.RequireReceiver)
+                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
+        }
+
+        // ---- find ----
+        public static GameObject Find(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return null;
+            if (name.Contains('/'))
+            {
+                var path = name.TrimStart('/');
+                int i = path.IndexOf('/');
+                string first = i < 0 ? path : path.Substring(0, i);
+                foreach (var g in Engine.objects.ToArray())
+                    if (!g.destroyed && g.tr._parent == null && g._name == first && g.activeInHierarchy)
+                    {
+                        if (i < 0) return g;
+                        var t = g.tr.Find(path.Substring(i + 1));
+                        if (t != null && t.go.activeInHierarchy) return t.go;
+                    }
+                return null;
+            }
+            foreach (var g in Engine.objects.ToArray())
+                if (!g.destroyed && g._name == name && g.activeInHierarchy) return g;
+            return null;
+        }
+        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
+        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
+        public static GameObject[] FindGameObjectsWithTag(string tag) =>
+            Engine.objects.Where(g => !g.destroyed && g._tag == tag && g.activeInHierarchy).ToArray();
+    }
+}

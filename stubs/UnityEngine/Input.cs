@@ -1,0 +1,133 @@
+// Stand-in for Unity's engine: Input (keys, mouse, axes, touches) fed by the host through Engine.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 rawPosition { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    public enum KeyCode
+    {
+        None = 0, Backspace = 8, Tab = 9, Return = 13, Pause = 19, Escape = 27, Space = 32,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127, UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306, RightAlt = 307, LeftAlt = 308,
+        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
+    }
+
+    public static class Input
+    {
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>();
+        static readonly Dictionary<KeyCode, int> downAt = new Dictionary<KeyCode, int>(), upAt = new Dictionary<KeyCode, int>();
+        static readonly List<Touch> touchList = new List<Touch>();
+        internal static Vector2 mousePos;
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static bool touchSupported => true;
+        public static bool mousePresent => true;
+        public static bool anyKey => held.Count > 0;
+        public static bool anyKeyDown => downAt.Values.Any(f => f == Time.frameCount);
+        public static Vector3 mousePosition => mousePos;
+        public static Vector2 mouseScrollDelta => Vector2.zero;
+
+        internal static void Reset() { held.Clear(); downAt.Clear(); upAt.Clear(); touchList.Clear(); mousePos = Vector2.zero; }
+        internal static void NewFrame()
+        {
+            touchList.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
+            for (int i = 0; i < touchList.Count; i++) { var t = touchList[i]; t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; touchList[i] = t; }
+        }
+        internal static void Apply(Action a) => a();
+        internal static void Press(KeyCode k, bool down)
+        {
+            if (down == held.Contains(k)) return;
+            if (down) { held.Add(k); downAt[k] = Time.frameCount; } else { held.Remove(k); upAt[k] = Time.frameCount; }
+        }
+        internal static void Touch(int id, Vector2? pos, TouchPhase phase)
+        {
+            int i = touchList.FindIndex(x => x.fingerId == id);
+            if (phase == TouchPhase.Began && i < 0) { touchList.Add(new Touch { fingerId = id, position = pos.Value, rawPosition = pos.Value, phase = TouchPhase.Began, tapCount = 1, deltaTime = Time.deltaTime }); }
+            else if (i >= 0)
+            {
+                var t = touchList[i];
+                if (pos != null) { t.deltaPosition = pos.Value - t.position; t.position = pos.Value; }
+                if (t.phase != TouchPhase.Began || phase == TouchPhase.Ended) t.phase = phase;
+                touchList[i] = t;
+            }
+            else return;
+            if (id == 0)
+            {
+                mousePos = touchList.First(x => x.fingerId == 0).position;
+                if (phase == TouchPhase.Began) Press(KeyCode.Mouse0, true);
+                if (phase == TouchPhase.Ended) Press(KeyCode.Mouse0, false);
+            }
+        }
+
+        public static bool GetKey(KeyCode key) => held.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => downAt.TryGetValue(key, out var f) && f == Time.frameCount;
+        public static bool GetKeyUp(KeyCode key) => upAt.TryGetValue(key, out var f) && f == Time.frameCount;
+        public static bool GetKey(string name) => GetKey(Key(name));
+        public static bool GetKeyDown(string name) => GetKeyDown(Key(name));
+        public static bool GetKeyUp(string name) => GetKeyUp(Key(name));
+        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
+        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
+        public static bool GetButton(string name) => GetKey(Button(name));
+        public static bool GetButtonDown(string name) => GetKeyDown(Button(name));
+        public static bool GetButtonUp(string name) => GetKeyUp(Button(name));
+
+        static KeyCode Button(string name) => name switch
+        {
+            "Fire1" => KeyCode.Mouse0, "Fire2" => KeyCode.Mouse1, "Jump" => KeyCode.Space, "Submit" => KeyCode.Return, "Cancel" => KeyCode.Escape,
+            _ => throw new ArgumentException("Input Button " + name + " is not setup.")
+        };
+        static KeyCode Key(string name)
+        {
+            var n = name.Trim().ToLowerInvariant();
+            if (n.Length == 1 && n[0] >= 'a' && n[0] <= 'z') return KeyCode.A + (n[0] - 'a');
+            if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return KeyCode.Alpha0 + (n[0] - '0');
+            switch (n)
+            {
+                case "space": return KeyCode.Space; case "escape": return KeyCode.Escape; case "return": case "enter": return KeyCode.Return;
+                case "tab": return KeyCode.Tab; case "backspace": return KeyCode.Backspace; case "delete": return KeyCode.Delete;
+                case "up": return KeyCode.UpArrow; case "down": return KeyCode.DownArrow; case "left": return KeyCode.LeftArrow; case "right": return KeyCode.RightArrow;
+                case "left shift": return KeyCode.LeftShift; case "right shift": return KeyCode.RightShift;
+                case "left ctrl": return KeyCode.LeftControl; case "right ctrl": return KeyCode.RightControl;
+                case "left alt": return KeyCode.LeftAlt; case "right alt": return KeyCode.RightAlt;
+                case "mouse 0": return KeyCode.Mouse0; case "mouse 1": return KeyCode.Mouse1; case "mouse 2": return KeyCode.Mouse2;
+            }
+            if (n.Length >= 2 && n[0] == 'f' && int.TryParse(n.Substring(1), out var fk) && fk >= 1 && fk <= 12) return KeyCode.F1 + (fk - 1);
+            throw new ArgumentException("Input Key named: " + name + " is unknown");
+        }
+
+        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
+        public static float GetAxisRaw(string axisName)
+        {
+            float Pair(KeyCode neg1, KeyCode neg2, KeyCode pos1, KeyCode pos2) =>
+                (GetKey(pos1) || GetKey(pos2) ? 1f : 0f) - (GetKey(neg1) || GetKey(neg2) ? 1f : 0f);
+            switch (axisName)
+            {
+                case "Horizontal": return Pair(KeyCode.A, KeyCode.LeftArrow, KeyCode.D, KeyCode.RightArrow);
+                case "Vertical": return Pair(KeyCode.S, KeyCode.DownArrow, KeyCode.W, KeyCode.UpArrow);
+                case "Mouse X": case "Mouse Y": case "Mouse ScrollWheel": return 0f;
+                default: throw new ArgumentException("Input Axis " + axisName + " is not setup.");
+            }
+        }
+
+        public static int touchCount => touchList.Count;
+        public static Touch GetTouch(int index) => touchList[index];
+        public static Touch[] touches => touchList.ToArray();
+    }
+}

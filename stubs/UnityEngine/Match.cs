@@ -1,0 +1,17 @@
+// Stand-in for Unity's (UNet) matchmaker types: plain data, no service behind them.
+namespace UnityEngine.Networking.Match
+{
+    public class MatchDesc
+    {
+        public ulong networkId;
+        public string name = "";
+        public int currentSize, maxSize;
+    }
+
+    public class MatchInfo
+    {
+        public ulong networkId;
+        public string address = "";
+        public int port;
+    }
+}

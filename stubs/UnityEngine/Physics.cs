@@ -1,0 +1,381 @@
+// Stand-in for Unity's engine: colliders as simple shapes, CharacterController, Rigidbody, ray/overlap queries and trigger messages.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+    [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+    public struct LayerMask
+    {
+        int m;
+        public int value { get => m; set => m = value; }
+        public static implicit operator int(LayerMask mask) => mask.m;
+        public static implicit operator LayerMask(int intVal) => new LayerMask { m = intVal };
+        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
+        public static int NameToLayer(string name) => Array.IndexOf(names, name);
+        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (a, i) => a | 1 << i);
+    }
+
+    public struct Ray
+    {
+        Vector3 o, d;
+        public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
+        public Vector3 origin { get => o; set => o = value; }
+        public Vector3 direction { get => d; set => d = value.normalized; }
+        public Vector3 GetPoint(float distance) => o + d * distance;
+    }
+
+    public struct RaycastHit
+    {
+        public Collider collider { get; internal set; }
+        public Vector3 point { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public Transform transform => collider?.transform;
+        public Rigidbody rigidbody => collider?.attachedRigidbody;
+    }
+
+    public class Collider : Component
+    {
+        bool _enabled = true;
+        public bool enabled { get => _enabled; set => _enabled = value; }
+        public bool isTrigger;
+        public Rigidbody attachedRigidbody => go.GetComponentInParent<Rigidbody>(true);
+        internal override void Attached() => Physics.all.Add(this);
+        internal bool Live => _enabled && !destroyed && go.activeInHierarchy;
+        internal bool IsBody => this is CharacterController || attachedRigidbody != null;
+
+        // shape: a capsule segment a-b with radius r (a sphere when a == b), or an oriented box
+        internal virtual bool IsBox => false;
+        internal virtual void Segment(out Vector3 a, out Vector3 b, out float r) { a = b = transform.position; r = 0f; }
+        public virtual Bounds bounds { get { Segment(out var a, out var b, out var r); var bo = new Bounds(a, Vector3.one * 2f * r); bo.Encapsulate(new Bounds(b, Vector3.one * 2f * r)); return bo; } }
+        public virtual Vector3 ClosestPoint(Vector3 p)
+        {
+            Segment(out var a, out var b, out var r);
+            var c = Physics.OnSegment(a, b, p); var d = p - c;
+            return d.magnitude <= r ? p : c + d.normalized * r;
+        }
+        internal virtual bool Raycast(Vector3 o, Vector3 dir, out float t, out Vector3 n)
+        {
+            Segment(out var a, out var b, out var r);
+            return Physics.RayCapsule(o, dir, a, b, r, out t, out n);
+        }
+        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+        {
+            hitInfo = default;
+            if (!Raycast(ray.origin, ray.direction, out var t, out var n) || t > maxDistance) return false;
+            hitInfo = new RaycastHit { collider = this, distance = t, point = ray.GetPoint(t), normal = n };
+            return true;
+        }
+        internal static float MaxAbs(float x, float y) => Math.Max(Math.Abs(x), Math.Abs(y));
+    }
+
+    public class SphereCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f;
+        internal override void Segment(out Vector3 a, out Vector3 b, out float r)
+        {
+            a = b = transform.TransformPoint(center);
+            var s = transform.lossyScale; r = radius * Math.Max(Math.Abs(s.z), MaxAbs(s.x, s.y));
+        }
+    }
+
+    public class CapsuleCollider : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f, height = 2f;
+        public int direction = 1;
+        internal override void Segment(out Vector3 a, out Vector3 b, out float r) => Physics.Capsule(transform, center, radius, height, direction, out a, out b, out r);
+    }
+
+    public class BoxCollider : Collider
+    {
+        public Vector3 center, size = Vector3.one;
+        internal override bool IsBox => true;
+        internal override void Segment(out Vector3 a, out Vector3 b, out float r) { a = b = transform.TransformPoint(center); r = 0f; }
+        Vector3 Min => center - size * 0.5f;
+        Vector3 Max => center + size * 0.5f;
+        public override Bounds bounds
+        {
+            get
+            {
+                var bo = new Bounds(transform.TransformPoint(center), Vector3.zero);
+                Vector3 lo = Min, hi = Max;
+                for (int i = 0; i < 8; i++) bo.Encapsulate(transform.TransformPoint(new Vector3((i & 1) == 0 ? lo.x : hi.x, (i & 2) == 0 ? lo.y : hi.y, (i & 4) == 0 ? lo.z : hi.z)));
+                return bo;
+            }
+        }
+        public override Vector3 ClosestPoint(Vector3 p) => transform.TransformPoint(Vector3.Max(Min, Vector3.Min(Max, transform.InverseTransformPoint(p))));
+        internal override bool Raycast(Vector3 o, Vector3 dir, out float t, out Vector3 n)
+        {
+            t = 0f; n = Vector3.zero;
+            var lo = transform.InverseTransformPoint(o);
+            var ld = transform.InverseTransformPoint(o + dir) - lo;
+            Vector3 min = Min, max = Max;
+            float tin = float.NegativeInfinity, tout = float.PositiveInfinity; int axis = -1; float sign = 0f;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(ld[i]) < 1e-9f) { if (lo[i] < min[i] || lo[i] > max[i]) return false; continue; }
+                float t1 = (min[i] - lo[i]) / ld[i], t2 = (max[i] - lo[i]) / ld[i];
+                float s = -1f;
+                if (t1 > t2) { var x = t1; t1 = t2; t2 = x; s = 1f; }
+                if (t1 > tin) { tin = t1; axis = i; sign = s; }
+                tout = Math.Min(tout, t2);
+            }
+            if (tin > tout || tin < 0f || axis < 0) return false;
+            t = tin;
+            var ln = Vector3.zero; ln[axis] = sign;
+            n = transform.TransformDirection(ln).normalized;
+            return true;
+        }
+    }
+
+    public class CharacterController : Collider
+    {
+        public Vector3 center;
+        public float radius = 0.5f, height = 2f, slopeLimit = 45f, stepOffset = 0.3f, skinWidth = 0.08f, minMoveDistance;
+        public bool detectCollisions { get; set; } = true;
+        public Vector3 velocity { get; private set; }
+        public bool isGrounded { get; private set; }
+        public CollisionFlags collisionFlags { get; private set; }
+        internal override void Segment(out Vector3 a, out Vector3 b, out float r) => Physics.Capsule(transform, center, radius, height, 1, out a, out b, out r);
+
+        public CollisionFlags Move(Vector3 motion)
+        {
+            var t = transform; var start = t.position;
+            t.position = start + motion;
+            var flags = CollisionFlags.None;
+            for (int iter = 0; iter < 3; iter++)
+            {
+                bool pushed = false;
+                Segment(out var a, out var b, out var r);
+                foreach (var c in Physics.all)
+                {
+                    if (c == this || c.isTrigger || !c.Live || c.transform.IsChildOf(t) || t.IsChildOf(c.transform)) continue;
+                    var bo = c.bounds;
+                    if (bo.max.y < Math.Min(a.y, b.y) - r + 0.01f || bo.min.y > Math.Max(a.y, b.y) + r - 0.01f) continue;
+                    var mid = new Vector3(a.x, Mathf.Clamp((bo.min.y + bo.max.y) * 0.5f, Math.Min(a.y, b.y), Math.Max(a.y, b.y)), a.z);
+                    var p = c.ClosestPoint(mid);
+                    var d = new Vector3(mid.x - p.x, 0f, mid.z - p.z);
+                    float dist = d.magnitude;
+                    if (dist >= r) continue;
+                    if (dist < 1e-5f)
+                    {
+                        var back = new Vector3(-motion.x, 0f, -motion.z);
+                        d = back.sqrMagnitude > 1e-10f ? back.normalized : Vector3.forward; dist = 0f;
+                    }
+                    else d /= dist;
+                    t.position += d * (r - dist + 1e-4f);
+                    flags |= CollisionFlags.Sides; pushed = true;
+                }
+                if (!pushed) break;
+            }
+            Segment(out var a2, out var b2, out var r2);
+            isGrounded = Math.Min(a2.y, b2.y) - r2 <= skinWidth + 0.01f;
+            if (isGrounded && motion.y <= 0f) flags |= CollisionFlags.Below;
+            collisionFlags = flags;
+            velocity = Time.deltaTime > 0f ? (t.position - start) / Time.deltaTime : Vector3.zero;
+            return flags;
+        }
+        public bool SimpleMove(Vector3 speed) { Move(new Vector3(speed.x, 0f, speed.z) * Time.deltaTime); return isGrounded; }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity;
+        public bool isKinematic, useGravity = true, detectCollisions = true;
+        public float mass = 1f, drag, angularDrag = 0.05f;
+        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
+        public void MovePosition(Vector3 p) => transform.position = p;
+        public void MoveRotation(Quaternion r) => transform.rotation = r;
+        public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
+        public void AddForce(Vector3 f, ForceMode mode)
+        {
+            if (isKinematic) return;
+            float dt = Time.fixedDeltaTime;
+            velocity += mode == ForceMode.Force ? f * (dt / mass) : mode == ForceMode.Impulse ? f / mass : mode == ForceMode.Acceleration ? f * dt : f;
+        }
+        internal override void Attached() => Physics.bodies.Add(this);
+        internal void Step(float dt)
+        {
+            if (isKinematic || destroyed || !go.activeInHierarchy) return;
+            if (useGravity) velocity += Physics.gravity * dt;
+            if (drag > 0f) velocity *= Math.Max(0f, 1f - drag * dt);
+            transform.position += velocity * dt;
+        }
+    }
+
+    public static class Physics
+    {
+        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = ~0, IgnoreRaycastLayer = 1 << 2;
+        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+        public static bool queriesHitTriggers { get; set; } = true;
+        internal static readonly List<Collider> all = new List<Collider>();
+        internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
+        static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+        static bool Accept(Collider c, int mask, QueryTriggerInteraction q) =>
+            c.Live && (mask & (1 << c.go.layer)) != 0 && (!c.isTrigger || (q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers));
+
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            var d = direction.normalized;
+            var hits = new List<RaycastHit>();
+            if (d == Vector3.zero) return hits.ToArray();
+            foreach (var c in all.ToArray())
+                if (Accept(c, layerMask, q) && c.Raycast(origin, d, out var t, out var n) && t <= maxDistance)
+                    hits.Add(new RaycastHit { collider = c, distance = t, point = origin + d * t, normal = n });
+            return hits.OrderBy(h => h.distance).ToArray();
+        }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, q);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        {
+            var h = RaycastAll(origin, direction, maxDistance, layerMask, q);
+            hitInfo = h.Length > 0 ? h[0] : default;
+            return h.Length > 0;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => RaycastAll(origin, direction, maxDistance, layerMask, q).Length > 0;
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, q);
+        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Raycast(ray.origin, ray.direction, maxDistance, layerMask, q);
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Raycast(start, end - start, (end - start).magnitude, layerMask);
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) => Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
+
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
+            all.Where(c => Accept(c, layerMask, q) && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
+        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => OverlapSphere(position, radius, layerMask, q).Length > 0;
+
+        internal static void Clear() { all.Clear(); bodies.Clear(); touching.Clear(); }
+
+        // ---- trigger messages, once per fixed step ----
+        internal static void Simulate()
+        {
+            foreach (var b in bodies.ToArray()) b.Step(Time.fixedDeltaTime);
+            all.RemoveAll(c => c.destroyed);
+            bodies.RemoveAll(b => b.destroyed);
+            var live = all.Where(c => c.Live).ToArray();
+            var now = new HashSet<(Collider, Collider)>();
+            var boundsOf = live.ToDictionary(c => c, c => c.bounds);
+            foreach (var t in live)
+            {
+                if (!t.isTrigger) continue;
+                bool tMoves = t.IsBody;
+                foreach (var o in live)
+                {
+                    if (o == t || !(tMoves || o.IsBody)) continue;
+                    if (o.isTrigger && touching.Contains((o, t)) || now.Contains((o, t))) continue;
+                    if (t.transform.IsChildOf(o.transform) || o.transform.IsChildOf(t.transform)) continue;
+                    if (!boundsOf[t].Intersects(boundsOf[o]) || !Overlap(t, o)) continue;
+                    now.Add((t, o));
+                }
+            }
+            foreach (var p in now) Send(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+            foreach (var p in touching) if (!now.Contains(p) && p.Item1.Live && p.Item2.Live) Send(p, "OnTriggerExit");
+            touching = now;
+        }
+        static void Send((Collider t, Collider o) p, string msg)
+        {
+            Deliver(p.t.go, msg, p.o);
+            if (!p.o.destroyed && !p.t.destroyed) Deliver(p.o.go, msg, p.t);
+        }
+        static void Deliver(GameObject g, string msg, Collider other)
+        {
+            foreach (var c in g.comps.ToArray())
+                if (c is MonoBehaviour mb && !mb.destroyed) Engine.Message(mb, msg, other, false);
+        }
+        static bool Overlap(Collider x, Collider y)
+        {
+            if (x.IsBox && y.IsBox) return x.bounds.Intersects(y.bounds);
+            if (y.IsBox) { var s = x; x = y; y = s; }
+            y.Segment(out var a, out var b, out var r);
+            if (x.IsBox)
+            {
+                var q = OnSegment(a, b, x.bounds.center);
+                for (int i = 0; i < 3; i++) q = OnSegment(a, b, x.ClosestPoint(q));
+                return (x.ClosestPoint(q) - q).sqrMagnitude <= r * r;
+            }
+            x.Segment(out var a2, out var b2, out var r2);
+            return SegmentDistance(a, b, a2, b2) <= r + r2;
+        }
+
+        // ---- geometry helpers ----
+        internal static void Capsule(Transform t, Vector3 center, float radius, float height, int dir, out Vector3 a, out Vector3 b, out float r)
+        {
+            var s = t.lossyScale;
+            float sa = Math.Abs(s[dir]);
+            r = radius * Math.Max(Math.Abs(s[(dir + 1) % 3]), Math.Abs(s[(dir + 2) % 3]));
+            float half = Math.Max(0f, height * sa * 0.5f - r);
+            var c = t.TransformPoint(center);
+            var axis = Vector3.zero; axis[dir] = 1f;
+            var w = t.TransformDirection(axis).normalized * half;
+            a = c - w; b = c + w;
+        }
+        internal static Vector3 OnSegment(Vector3 a, Vector3 b, Vector3 p)
+        {
+            var ab = b - a; float l = Vector3.Dot(ab, ab);
+            return l < 1e-12f ? a : a + ab * Mathf.Clamp01(Vector3.Dot(p - a, ab) / l);
+        }
+        internal static float SegmentDistance(Vector3 p1, Vector3 q1, Vector3 p2, Vector3 q2)
+        {
+            Vector3 d1 = q1 - p1, d2 = q2 - p2, r = p1 - p2;
+            float a = Vector3.Dot(d1, d1), e = Vector3.Dot(d2, d2), f = Vector3.Dot(d2, r), s, t;
+            if (a < 1e-12f && e < 1e-12f) return r.magnitude;
+            if (a < 1e-12f) { s = 0f; t = Mathf.Clamp01(f / e); }
+            else
+            {
+                float c = Vector3.Dot(d1, r);
+                if (e < 1e-12f) { t = 0f; s = Mathf.Clamp01(-c / a); }
+                else
+                {
+                    float b = Vector3.Dot(d1, d2), den = a * e - b * b;
+                    s = den > 1e-12f ? Mathf.Clamp01((b * f - c * e) / den) : 0f;
+                    t = (b * s + f) / e;
+                    if (t < 0f) { t = 0f; s = Mathf.Clamp01(-c / a); } else if (t > 1f) { t = 1f; s = Mathf.Clamp01((b - c) / a); }
+                }
+            }
+            return ((p1 + d1 * s) - (p2 + d2 * t)).magnitude;
+        }
+        static bool RaySphere(Vector3 o, Vector3 d, Vector3 c, float r, out float t)
+        {
+            var m = o - c; float b = Vector3.Dot(m, d), cc = Vector3.Dot(m, m) - r * r;
+            t = 0f;
+            float disc = b * b - cc;
+            if (disc < 0f) return false;
+            t = -b - (float)Math.Sqrt(disc);
+            return true;
+        }
+        // hit when the ray enters the capsule from outside at t >= 0
+        internal static bool RayCapsule(Vector3 o, Vector3 d, Vector3 a, Vector3 b, float r, out float t, out Vector3 n)
+        {
+            t = 0f; n = Vector3.zero;
+            if ((OnSegment(a, b, o) - o).sqrMagnitude < r * r) return false;
+            float best = float.PositiveInfinity;
+            if (RaySphere(o, d, a, r, out var t1) && t1 >= 0f) best = t1;
+            if (RaySphere(o, d, b, r, out var t2) && t2 >= 0f && t2 < best) best = t2;
+            var ab = b - a; float len = ab.magnitude;
+            if (len > 1e-6f)
+            {
+                var u = ab / len;
+                var dp = d - u * Vector3.Dot(d, u); var op = (o - a) - u * Vector3.Dot(o - a, u);
+                float A = Vector3.Dot(dp, dp), B = Vector3.Dot(op, dp), C = Vector3.Dot(op, op) - r * r;
+                if (A > 1e-12f && B * B - A * C >= 0f)
+                {
+                    float tc = (-B - (float)Math.Sqrt(B * B - A * C)) / A;
+                    float h = Vector3.Dot(o + d * tc - a, u);
+                    if (tc >= 0f && h >= 0f && h <= len && tc < best) best = tc;
+                }
+            }
+            if (float.IsPositiveInfinity(best)) return false;
+            t = best;
+            var p = o + d * t;
+            n = (p - OnSegment(a, b, p)).normalized;
+            return true;
+        }
+    }
+}

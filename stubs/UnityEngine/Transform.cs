@@ -1,0 +1,174 @@
+// Stand-in for Unity's engine: Transform and RectTransform (hierarchy, local/world composition).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public enum Space { World = 0, Self = 1 }
+
+    public class Transform : Component, IEnumerable
+    {
+        internal Vector3 lp, ls = Vector3.one;
+        internal Quaternion lr = Quaternion.identity;
+        internal Transform _parent;
+        internal readonly List<Transform> kids = new List<Transform>();
+        public bool hasChanged { get; set; }
+
+        public Vector3 localPosition { get => lp; set => lp = value; }
+        public Quaternion localRotation { get => lr; set => lr = value; }
+        public Vector3 localScale { get => ls; set => ls = value; }
+        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+        public Vector3 position
+        {
+            get => _parent == null ? lp : _parent.TransformPoint(lp);
+            set => lp = _parent == null ? value : _parent.InverseTransformPoint(value);
+        }
+        public Quaternion rotation
+        {
+            get => _parent == null ? lr : _parent.rotation * lr;
+            set => lr = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
+        }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 lossyScale => _parent == null ? ls : Vector3.Scale(_parent.lossyScale, ls);
+        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
+        public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
+
+        public Vector3 TransformPoint(Vector3 p) { var v = lp + lr * Vector3.Scale(ls, p); return _parent == null ? v : _parent.TransformPoint(v); }
+        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            if (_parent != null) p = _parent.InverseTransformPoint(p);
+            var v = Quaternion.Inverse(lr) * (p - lp);
+            return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+        }
+        static float Div(float a, float b) => b == 0f ? 0f : a / b;
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
+        public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
+
+        public void Translate(Vector3 v) => Translate(v, Space.Self);
+        public void Translate(Vector3 v, Space space) => position += space == Space.Self ? TransformDirection(v) : v;
+        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
+        public void Translate(float x, float y, float z, Space space) => Translate(new Vector3(x, y, z), space);
+        public void Translate(Vector3 v, Transform relativeTo) => position += relativeTo != null ? relativeTo.TransformDirection(v) : v;
+        public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
+        public void Rotate(Vector3 euler, Space space) => Rotate(Quaternion.Euler(euler), space);
+        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
+        public void Rotate(float x, float y, float z, Space space) => Rotate(new Vector3(x, y, z), space);
+        public void Rotate(Vector3 axis, float angle) => Rotate(Quaternion.AngleAxis(angle, axis), Space.Self);
+        public void Rotate(Vector3 axis, float angle, Space space) => Rotate(Quaternion.AngleAxis(angle, axis), space);
+        void Rotate(Quaternion q, Space space) { if (space == Space.Self) lr = lr * q; else rotation = q * rotation; }
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            var q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+        public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
+        public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
+        public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
+        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+        {
+            var d = worldPosition - position;
+            if (d.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(d, worldUp);
+        }
+        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
+
+        // ---- hierarchy ----
+        public Transform parent { get => _parent; set => SetParent(value, true); }
+        public void SetParent(Transform p) => SetParent(p, true);
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p == this) return;
+            for (var t = p; t != null; t = t._parent) if (t == this) return;
+            Vector3 wp = position, ws = lossyScale; Quaternion wr = rotation;
+            _parent?.kids.Remove(this);
+            _parent = p;
+            p?.kids.Add(this);
+            if (worldPositionStays)
+            {
+                position = wp; rotation = wr;
+                if (p != null) { var s = p.lossyScale; ls = new Vector3(Div(ws.x, s.x), Div(ws.y, s.y), Div(ws.z, s.z)); } else ls = ws;
+            }
+            if (!go.asset && !go.destroyed)
+                foreach (var g in GameObject.Walk(go, true)) foreach (var c in g.comps.ToArray()) Engine.Refresh(c);
+        }
+        public Transform root { get { var t = this; while (t._parent != null) t = t._parent; return t; } }
+        public int childCount => kids.Count;
+        public Transform GetChild(int index) => kids[index];
+        public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
+        public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t._parent) if (t == p) return true; return false; }
+        public int GetSiblingIndex() => _parent == null ? 0 : _parent.kids.IndexOf(this);
+        public void SetSiblingIndex(int i) { if (_parent == null) return; _parent.kids.Remove(this); _parent.kids.Insert(Math.Max(0, Math.Min(i, _parent.kids.Count)), this); }
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public void DetachChildren() { foreach (var k in kids.ToArray()) k.SetParent(null); }
+        public Transform Find(string path)
+        {
+            var t = this;
+            foreach (var part in path.Split('/'))
+            {
+                Transform next = null;
+                foreach (var k in t.kids) if (!k.destroyed && k.go._name == part) { next = k; break; }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+        public Transform FindChild(string path) => Find(path);
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f), sizeDelta = new Vector2(100, 100);
+
+        Vector2 ParentSize => _parent is RectTransform p ? p.rect.size : Vector2.zero;
+        Vector2 AnchorRef
+        {
+            get
+            {
+                if (!(_parent is RectTransform p)) return Vector2.zero;
+                var r = p.rect;
+                var a = new Vector2(anchorMin.x + (anchorMax.x - anchorMin.x) * pivot.x, anchorMin.y + (anchorMax.y - anchorMin.y) * pivot.y);
+                return r.min + Vector2.Scale(r.size, a);
+            }
+        }
+        public Vector2 anchoredPosition { get => (Vector2)lp - AnchorRef; set { var a = AnchorRef + value; lp = new Vector3(a.x, a.y, lp.z); } }
+        public Vector3 anchoredPosition3D { get { var a = anchoredPosition; return new Vector3(a.x, a.y, lp.z); } set { anchoredPosition = value; lp.z = value.z; } }
+        public Rect rect
+        {
+            get
+            {
+                var s = sizeDelta + Vector2.Scale(ParentSize, anchorMax - anchorMin);
+                return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y);
+            }
+        }
+        public Vector2 offsetMin
+        {
+            get => anchoredPosition - Vector2.Scale(sizeDelta, pivot);
+            set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
+        }
+        public Vector2 offsetMax
+        {
+            get => anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot);
+            set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
+        }
+        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size)
+        {
+            var s = sizeDelta; var ps = ParentSize; var span = anchorMax - anchorMin;
+            if (axis == Axis.Horizontal) s.x = size - ps.x * span.x; else s.y = size - ps.y * span.y;
+            sizeDelta = s;
+        }
+        public void GetWorldCorners(Vector3[] corners)
+        {
+            var r = rect;
+            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin, 0)); corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax, 0));
+            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax, 0)); corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin, 0));
+        }
+        public enum Axis { Horizontal = 0, Vertical = 1 }
+    }
+}
