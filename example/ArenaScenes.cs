@@ -113,9 +113,10 @@ public static class ArenaScenes
 
 		// The dummy: its "destroy" clip throws dirt and then reports the kill.
 		var dummy = Target("TargetDummy", -3.16f, -6.69f);
-		Build.Child(dummy, "Mesh", typeof(MeshRenderer)).GetComponent<MeshRenderer>().material = Prefabs.Mat();
-		var anims = dummy.AddComponent<TargetDummyAnimations>();
-		anims._animator = Clips(dummy, "destroy", "ShowDirtParticles", 0.3f, "DestroyDummy", 0.8f);
+		var model = Build.Child(dummy, "Model");
+		Build.Child(model, "Mesh", typeof(MeshRenderer)).GetComponent<MeshRenderer>().material = Prefabs.Mat();
+		var anims = model.AddComponent<TargetDummyAnimations>();
+		anims._animator = Clips(model, "destroy", "ShowDirtParticles", 0.3f, "DestroyDummy", 0.8f);
 		dummy.AddComponent<TargetDummyObjective>()._animations = anims;
 		tm.targetDummy = dummy;
 
@@ -192,7 +193,7 @@ public static class ArenaScenes
 		Stick(controls, "Ability01", 760f, 200f, 200f, true);
 		Stick(controls, "Ability02", 300f, -420f, 160f, false);
 		var board = Ui(hud, "Scoreboard");
-		for (int i = 0; i < 4; i++) Txt(board, Teams[i], "0", -300f + 200f * i, 480f);
+		for (int i = 0; i < 4; i++) Txt(board, Teams[i], lobby ? "0" : "", -300f + 200f * i, 480f);
 		Txt(hud, "Time", "", 0f, 400f);
 		Txt(hud, "Ping", "", 860f, 500f);
 		var log = Ui(hud, "Combatlog");

@@ -61,14 +61,16 @@ public static class Host
 		return new Vector2(float.Parse(x, CultureInfo.InvariantCulture), float.Parse(y, CultureInfo.InvariantCulture));
 	}
 
-	// A hierarchy path from an active root object ("Login/LoginPanel/LoginButton").
+	// A hierarchy path whose first name is an active object, a root or not ("Login/LoginPanel/LoginButton").
 	static GameObject Find(string path)
 	{
-		int slash = path.IndexOf('/');
-		GameObject root = GameObject.Find("/" + (slash < 0 ? path : path.Substring(0, slash)));
-		if (root == null || slash < 0) return root;
-		Transform t = root.transform.Find(path.Substring(slash + 1));
-		return t == null ? null : t.gameObject;
+		string[] p = path.Split(new[] { '/' }, 2);
+		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+		{
+			Transform found = t.name != p[0] ? null : p.Length == 1 ? t : t.Find(p[1]);
+			if (found != null) return found.gameObject;
+		}
+		return null;
 	}
 
 	// A tap as the event system delivers it: pointer down, up, then click on the object.
@@ -115,7 +117,7 @@ public static class Host
 		return canvas;
 	}
 
-	// What the screen shows: the scene, the texts and image fills of enabled canvases, the players.
+	// What the screen shows: the scene; texts, image fills and usable widgets of enabled canvases; the players.
 	static string Show()
 	{
 		var sb = new StringBuilder("scene " + SceneManager.GetActiveScene().name);
@@ -123,6 +125,9 @@ public static class Host
 			if (t.enabled && Shown(t) && !string.IsNullOrEmpty(t.text)) sb.Append("\n  " + PathOf(t.transform) + ": " + t.text);
 		foreach (Image i in UnityEngine.Object.FindObjectsOfType<Image>())
 			if (i.enabled && i.type == Image.Type.Filled && Shown(i)) sb.Append("\n  " + PathOf(i.transform) + " fill " + i.fillAmount.ToString("0.##", CultureInfo.InvariantCulture));
+		foreach (Selectable c in UnityEngine.Object.FindObjectsOfType<Selectable>())
+			if (c.IsActive() && c.IsInteractable() && Shown(c))
+				sb.Append("\n  " + PathOf(c.transform) + (c is Toggle t ? (t.isOn ? " [on]" : " [off]") : c is InputField f ? " [" + f.text + "]" : c is Button ? " [button]" : ""));
 		foreach (GameObject p in GameObject.FindGameObjectsWithTag("Player"))
 		{
 			Vector3 v = p.transform.position;

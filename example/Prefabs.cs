@@ -44,7 +44,7 @@ public static class Prefabs
 
 	public static GameObject Load(string path) { return (GameObject)Resources.Load(path); }
 	public static Material Mat() { return new Material(Shader.Find("Standard")); }
-	public static Sprite Art(string n) { var s = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero); s.name = n; return s; }
+	public static Sprite Art(string n) { var s = Sprite.Create(new Texture2D(64, 64), new Rect(0, 0, 64, 64), new Vector2(0.5f, 0.5f)); s.name = n; return s; }
 
 	// A floating bar PlayerEffects/HpBar/Healthbar, kept level by HpBar (characters and dummies).
 	public static void HealthBar(GameObject fx)

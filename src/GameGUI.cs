@@ -268,8 +268,8 @@ public class GameGUI : MonoBehaviour, IGameGUI {
                 // every frame.
                 _GUIControls[i].GUIContainer.localPosition = Vector2.Lerp(_GUIControls[i].GUIContainer.localPosition, _GUIControls[i].targetPos, _folowSpeed);
                 // Cooldown drives the fill of the stick's first Image. GetComponentInChildren also
-                // checks the stick object itself. A value of 1 draws it full.
-                _GUIControls[i].GUIStick.GetComponentInChildren<Image>().fillAmount = _GUIControls[i].cooldown;
+                // checks the stick object itself, hidden or not. A value of 1 draws it full.
+                _GUIControls[i].GUIStick.GetComponentInChildren<Image>(true).fillAmount = _GUIControls[i].cooldown;
             }
 
             _pingText.text = "" + PhotonNetwork.GetPing();

@@ -130,7 +130,7 @@ public static class PhotonNetwork
 		Later(() =>
 		{
 			state = ConnectionState.Disconnected;
-			if (onlineRoom != null) LeftRoom(true);
+			if (onlineRoom != null) LeftRoom(true, false);
 			Send("OnDisconnectedFromPhoton");
 		});
 	}
@@ -196,13 +196,14 @@ public static class PhotonNetwork
 		Send("OnJoinedRoom");
 	}
 
-	// Leaving cleans up as PUN does: remote players go, objects instantiated in the room are destroyed.
-	static void LeftRoom(bool online)
+	// Leaving cleans up: remote players go, objects instantiated in the room are destroyed. A disconnect
+	// answers with OnDisconnectedFromPhoton alone; only LeaveRoom gives OnLeftRoom.
+	static void LeftRoom(bool online, bool notify = true)
 	{
 		if (online) onlineRoom = null; else offlineRoom = null;
 		remotes.Clear(); player.ID = -1;
 		foreach (PhotonView v in Object.FindObjectsOfType<PhotonView>()) if (v.instantiated) Object.Destroy(v.gameObject);
-		Send("OnLeftRoom");
+		if (notify) Send("OnLeftRoom");
 	}
 
 	public static void LoadLevel(string levelName) { SyncScene(levelName); SceneManager.LoadScene(levelName); }

@@ -10,23 +10,16 @@ namespace UnityEngine
     public static class Time
     {
         static float _fixed = 0.02f, _scale = 1f;
-        internal static bool inFixed;
-        internal static float levelLoadTime;
         static double t, ut;
         public static float time => (float)t;
-        public static float unscaledTime => (float)ut;
         internal static bool Reached(float due) => t >= due - 1e-4;
         public static float deltaTime => _fixed * _scale;
-        public static float unscaledDeltaTime => _fixed;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedTime => time;
         public static float fixedDeltaTime { get => _fixed; set => _fixed = Math.Max(0.0001f, value); }
         public static float timeScale { get => _scale; set => _scale = Math.Max(0f, value); }
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - levelLoadTime;
+        public static float realtimeSinceStartup => (float)ut;
         internal static void Advance() { frameCount++; t += deltaTime; ut += _fixed; }
-        internal static void Reset() { t = ut = levelLoadTime = 0f; frameCount = 0; _fixed = 0.02f; _scale = 1f; }
+        internal static void Reset() { t = ut = 0; frameCount = 0; _fixed = 0.02f; _scale = 1f; }
     }
 
     public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
@@ -36,9 +29,6 @@ namespace UnityEngine
         public static int width { get; set; } = 1280;
         public static int height { get; set; } = 720;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static float dpi { get; set; } = 96f;
-        public static bool fullScreen { get; set; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
     }
 
     public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
@@ -46,18 +36,8 @@ namespace UnityEngine
     public static class Application
     {
         public static string persistentDataPath { get { Directory.CreateDirectory(Engine.persistentDataPath); return Engine.persistentDataPath; } }
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
         public static int targetFrameRate { get; set; } = -1;
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
-        public static bool isMobilePlatform => false;
-        public static bool isPlaying => true;
-        public static bool runInBackground { get; set; }
-        public static string version => "1.0";
-        public static string productName => "FurFight";
-        public static string loadedLevelName => SceneManagement.SceneManager.GetActiveScene().name;
-        public static int loadedLevel => SceneManagement.SceneManager.GetActiveScene().buildIndex;
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url);
         public static void Quit() => Debug.Log("Application.Quit");
     }
@@ -75,20 +55,14 @@ namespace UnityEngine
                 return id;
             }
         }
-        public static string deviceModel => "StandIn";
-        public static string deviceName => Environment.MachineName;
-        public static string operatingSystem => Environment.OSVersion.ToString();
     }
 
     public static class QualitySettings
     {
         public static string[] names { get; } = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
         static int level = 3;
-        public static int GetQualityLevel() => level;
         public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = Math.Max(0, Math.Min(index, names.Length - 1));
-        public static int vSyncCount { get; set; }
-        public static int antiAliasing { get; set; }
     }
 
     // In memory; Save writes persistentDataPath/playerprefs.txt, read back on first use after a start or Engine.Reset.
@@ -163,7 +137,6 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f) { }
         public static void Break() { }
-        public static bool isDebugBuild => true;
     }
 
     public static class Resources
@@ -193,19 +166,12 @@ namespace UnityEngine
         static System.Random rng = new System.Random();
         static int _seed;
         public static void InitState(int seed) { _seed = seed; rng = new System.Random(seed); }
-        public static int seed { get => _seed; set => InitState(value); }
         public static float value => (float)rng.NextDouble();
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-        public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
+        public static int Range(int min, int max) => max == min ? min : max > min ? rng.Next(min, max) : rng.Next(max + 1, min + 1);
         public static Vector2 insideUnitCircle
         {
             get { double a = rng.NextDouble() * Math.PI * 2, r = Math.Sqrt(rng.NextDouble()); return new Vector2((float)(Math.Cos(a) * r), (float)(Math.Sin(a) * r)); }
         }
-        public static Vector3 insideUnitSphere
-        {
-            get { Vector3 v; do v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)); while (v.sqrMagnitude > 1f); return v; }
-        }
-        public static Vector3 onUnitSphere => insideUnitSphere.normalized;
-        public static Quaternion rotation => Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f));
     }
 }

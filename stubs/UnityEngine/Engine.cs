@@ -43,7 +43,7 @@ namespace UnityEngine
             foreach (var p in prefabs.Values) foreach (var g in GameObject.Walk(p, true).ToList()) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); pending.Clear(); startQueue.Clear(); routines.Clear();
             invokes.Clear(); timers.Clear(); posts.Clear(); inputs.Clear(); prefabs.Clear(); scenes.Clear(); buildList.Clear();
-            sceneToLoad = null; defer = 0; assetMode = false;
+            sceneToLoad = null; defer = 0; assetMode = false; hover = pressed = null;
             SceneManager.active = default;
             Time.Reset(); Input.Reset(); PlayerPrefs.Unload(); Physics.Clear(); NavMesh.agents.Clear();
             log.Clear(); exceptions.Clear();
@@ -66,7 +66,7 @@ namespace UnityEngine
         public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Frame(); }
         public static void Post(Action callback, int frames = 1) => posts.Add((Time.frameCount + Math.Max(1, frames), callback));
         public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
-        public static void Quit() => Broadcast("OnApplicationQuit", null);
+        public static void Quit() { Broadcast("OnApplicationQuit", null); PlayerPrefs.Save(); }
 
         static void InputAt(Action a) => inputs.Add((Time.frameCount + 1, a));
         public static void KeyDown(KeyCode k) => InputAt(() => Input.Press(k, true));
@@ -85,22 +85,21 @@ namespace UnityEngine
             foreach (var i in inputs.Where(i => i.frame <= Time.frameCount).ToList()) { inputs.Remove(i); Input.Apply(i.act); }
             foreach (var p in posts.Where(p => p.frame <= Time.frameCount).ToList()) { posts.Remove(p); Safe(p.act); }
             RunStarts();
-            Time.inFixed = true;
-            foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b.GetType()).FixedUpdate);
+            foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b).FixedUpdate);
             Physics.Simulate();
             RunRoutines(Coroutine.Wait.Fixed);
-            Time.inFixed = false;
             RunStarts();
-            foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b.GetType()).Update);
+            MouseEvents();
+            foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b).Update);
             NavMesh.Tick();
             foreach (var t in timers.Where(t => Time.Reached(t.due)).ToList()) { timers.Remove(t); Safe(t.act); }
             RunInvokes();
             RunRoutines(Coroutine.Wait.Next);
-            foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b.GetType()).LateUpdate);
+            foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b).LateUpdate);
             foreach (var b in behaviours.ToArray())
             {
                 if (!b.live) continue;
-                var mi = Info(b.GetType());
+                var mi = Info(b);
                 if (mi.OnGUI != null) Call(b, mi.OnGUI);
                 if (mi.OnDrawGizmos != null) Call(b, mi.OnDrawGizmos);
             }
@@ -117,13 +116,37 @@ namespace UnityEngine
             routines.RemoveAll(c => c.done);
         }
 
+        // OnMouseEnter/Over/Exit/Down/Up on the collider under the mouse, seen from Camera.main
+        static GameObject hover, pressed;
+        static void MouseEvents()
+        {
+            if (!behaviours.Exists(b => b.live && Info(b).mouse)) { hover = pressed = null; return; }
+            var cam = Camera.main;
+            GameObject now = null;
+            if (cam != null)
+            {
+                var m = Input.mousePosition;
+                var from = cam.orthographic ? cam.ScreenToWorldPoint(new Vector3(m.x, m.y, 0f)) : cam.transform.position;
+                if (Physics.Raycast(from, cam.ScreenToWorldPoint(new Vector3(m.x, m.y, 1f)) - from, out var hit)) now = hit.collider.gameObject;
+            }
+            if (hover != now) { if (hover) hover.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver); if (now) now.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver); hover = now; }
+            if (now) now.SendMessage("OnMouseOver", SendMessageOptions.DontRequireReceiver);
+            if (now && Input.GetMouseButtonDown(0)) { pressed = now; now.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver); }
+            if (pressed && Input.GetMouseButtonUp(0))
+            {
+                pressed.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
+                if (pressed == now) now.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
+                pressed = null;
+            }
+        }
+
         static void RunStarts()
         {
             while (startQueue.Count > 0)
             {
                 var q = startQueue.ToArray(); startQueue.Clear();
                 foreach (var b in q)
-                    if (!b.destroyed && b.live && !b.started) { b.started = true; Call(b, Info(b.GetType()).Start); }
+                    if (!b.destroyed && b.live && !b.started) { b.started = true; Call(b, Info(b).Start); }
             }
         }
         static void RunRoutines(Coroutine.Wait phase)
@@ -138,7 +161,7 @@ namespace UnityEngine
                 if (i.mb.destroyed) { invokes.Remove(i); continue; }
                 if (!Time.Reached(i.due)) continue;
                 if (i.repeat > 0f) i.due += i.repeat; else invokes.Remove(i);
-                Message(i.mb, i.name, null, false);
+                Message(i.mb, i.name, null);
             }
         }
         internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
@@ -160,15 +183,13 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) if (!g.destroyed && g.tr._parent == null && !g.keep) DestroyNow(g);
             objects.RemoveAll(g => g.destroyed);
             SceneManager.active = new Scene(name, buildList.IndexOf(name));
-            Time.levelLoadTime = Time.time;
             defer++;
             try { build?.Invoke(); } catch (Exception e) { Debug.LogException(e); }
             finally { defer--; }
             Flush();
             int index = SceneManager.active.buildIndex;
             foreach (var b in behaviours.ToArray())
-                if (b.live && Info(b.GetType()).OnLevelWasLoaded is MethodInfo m) Call(b, m, index);
-            SceneManager.RaiseLoaded();
+                if (b.live && Info(b).OnLevelWasLoaded is MethodInfo m) Call(b, m, index);
         }
 
         // ---------------- lifecycle ----------------
@@ -195,7 +216,7 @@ namespace UnityEngine
             if (active && !b.awoken)
             {
                 b.awoken = true; behaviours.Add(b);
-                Call(b, Info(b.GetType()).Awake);
+                Call(b, Info(b).Awake);
                 if (b.destroyed) return;
                 active = c.go.activeInHierarchy;
             }
@@ -203,8 +224,8 @@ namespace UnityEngine
             if (want != b.live)
             {
                 b.live = want;
-                if (want) { if (!b.started) startQueue.Add(b); Call(b, Info(b.GetType()).OnEnable); }
-                else Call(b, Info(b.GetType()).OnDisable);
+                if (want) { if (!b.started) startQueue.Add(b); Call(b, Info(b).OnEnable); }
+                else Call(b, Info(b).OnDisable);
             }
             if (!active) StopRoutines(b, r => true);
         }
@@ -215,20 +236,20 @@ namespace UnityEngine
             {
                 var all = GameObject.Walk(g, true).ToList();
                 foreach (var x in all) foreach (var c in x.comps.ToArray()) Teardown(c);
-                foreach (var x in all) { x.destroyed = true; foreach (var c in x.comps) { c.destroyed = true; c.Detached(); } }
                 g.tr._parent?.kids.Remove(g.tr);
+                foreach (var x in all) { x.destroyed = true; foreach (var c in x.comps) { c.destroyed = true; } }
             }
             else if (o is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
             else if (o is Component c)
             {
-                Teardown(c); c.destroyed = true; c.go.comps.Remove(c); c.Detached();
+                Teardown(c); c.go.comps.Remove(c); c.destroyed = true;
             }
             else o.destroyed = true;
         }
         static void Teardown(Component c)
         {
             if (!(c is MonoBehaviour b)) return;
-            var mi = Info(b.GetType());
+            var mi = Info(b);
             if (b.live) { b.live = false; Call(b, mi.OnDisable); }
             if (b.awoken && !b.destroyed) Call(b, mi.OnDestroy);
             StopRoutines(b, r => true);
@@ -260,6 +281,7 @@ namespace UnityEngine
         {
             readonly Type type;
             readonly Dictionary<string, MethodInfo> found = new Dictionary<string, MethodInfo>();
+            public bool mouse;
             public MethodInfo Awake, Start, Update, FixedUpdate, LateUpdate, OnEnable, OnDisable, OnDestroy, OnGUI, OnDrawGizmos, OnLevelWasLoaded;
             public MsgInfo(Type t)
             {
@@ -267,6 +289,7 @@ namespace UnityEngine
                 Awake = Find("Awake"); Start = Find("Start"); Update = Find("Update"); FixedUpdate = Find("FixedUpdate");
                 LateUpdate = Find("LateUpdate"); OnEnable = Find("OnEnable"); OnDisable = Find("OnDisable"); OnDestroy = Find("OnDestroy");
                 OnGUI = Find("OnGUI"); OnDrawGizmos = Find("OnDrawGizmos"); OnLevelWasLoaded = Find("OnLevelWasLoaded");
+                mouse = new[] { "OnMouseDown", "OnMouseOver", "OnMouseEnter", "OnMouseExit", "OnMouseUp", "OnMouseUpAsButton" }.Any(n => Find(n) != null);
             }
             public MethodInfo Find(string name)
             {
@@ -283,6 +306,7 @@ namespace UnityEngine
             }
         }
         static readonly Dictionary<Type, MsgInfo> infos = new Dictionary<Type, MsgInfo>();
+        internal static MsgInfo Info(MonoBehaviour b) => b.info ??= Info(b.GetType());
         internal static MsgInfo Info(Type t)
         {
             lock (infos) { if (!infos.TryGetValue(t, out var i)) infos[t] = i = new MsgInfo(t); return i; }
@@ -301,16 +325,16 @@ namespace UnityEngine
             catch (TargetInvocationException x) { Debug.LogException(x.InnerException ?? x); }
             catch (Exception x) { Debug.LogException(x); }
         }
-        internal static bool Message(MonoBehaviour b, string name, object arg, bool checkActive)
+        internal static bool Message(MonoBehaviour b, string name, object arg)
         {
-            var m = Info(b.GetType()).Find(name);
+            var m = Info(b).Find(name);
             if (m == null) return false;
             Call(b, m, arg);
             return true;
         }
         internal static void Broadcast(string name, object arg)
         {
-            foreach (var b in behaviours.ToArray()) if (!b.destroyed && b.live) Message(b, name, arg, false);
+            foreach (var b in behaviours.ToArray()) if (!b.destroyed && b.live) Message(b, name, arg);
         }
     }
 }

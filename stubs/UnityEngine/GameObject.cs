@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -43,7 +42,6 @@ namespace UnityEngine
         {
             get { for (var t = tr; t != null; t = t._parent) if (!t.go.activeSelfField) return false; return !destroyed; }
         }
-        public Scene scene => asset ? default : SceneManager.GetActiveScene();
 
         public void SetActive(bool value)
         {
@@ -85,14 +83,8 @@ namespace UnityEngine
             foreach (var c in comps) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (var c in comps) if (!c.destroyed && c.GetType().Name == type) return c;
-            return null;
-        }
         public T[] GetComponents<T>() => GetComponents(typeof(T)).Cast<T>().ToArray();
         public Component[] GetComponents(Type type) => comps.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
         internal static IEnumerable<GameObject> Walk(GameObject g, bool includeInactive)
         {
@@ -112,8 +104,6 @@ namespace UnityEngine
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public void GetComponentsInChildren<T>(List<T> results) => GetComponentsInChildren(false, results);
         public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
@@ -129,13 +119,6 @@ namespace UnityEngine
                 if (includeInactive || t.go.activeInHierarchy) { var c = t.go.GetComponent(type); if (c != null) return c; }
             return null;
         }
-        public T[] GetComponentsInParent<T>(bool includeInactive = false)
-        {
-            var r = new List<T>();
-            for (var t = tr; t != null; t = t._parent)
-                if (includeInactive || t.go.activeInHierarchy) r.AddRange(t.go.GetComponents<T>());
-            return r.ToArray();
-        }
 
         // ---- messages ----
         public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
@@ -143,9 +126,10 @@ namespace UnityEngine
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
+            if (!activeInHierarchy) return;
             bool any = false;
             foreach (var c in comps.ToArray())
-                if (c is MonoBehaviour mb && !c.destroyed) any |= Engine.Message(mb, methodName, value, true);
+                if (c is MonoBehaviour mb && !c.destroyed) any |= Engine.Message(mb, methodName, value);
             if (!any && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
@@ -157,18 +141,9 @@ namespace UnityEngine
             bool any = false;
             foreach (var g in Walk(this, false).ToArray())
                 foreach (var c in g.comps.ToArray())
-                    if (c is MonoBehaviour mb && !c.destroyed) any |= Engine.Message(mb, methodName, parameter, true);
+                    if (c is MonoBehaviour mb && !c.destroyed) any |= Engine.Message(mb, methodName, parameter);
             if (!any && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            for (var t = tr; t != null; t = t._parent)
-                foreach (var c in t.go.comps.ToArray())
-                    if (c is MonoBehaviour mb && !c.destroyed) any |= Engine.Message(mb, methodName, value, true);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
         }
 
         // ---- find ----
@@ -193,7 +168,6 @@ namespace UnityEngine
                 if (!g.destroyed && g._name == name && g.activeInHierarchy) return g;
             return null;
         }
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.objects.Where(g => !g.destroyed && g._tag == tag && g.activeInHierarchy).ToArray();

@@ -11,10 +11,7 @@ namespace UnityEngine
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -35,13 +32,7 @@ namespace UnityEngine
         static readonly Dictionary<KeyCode, int> downAt = new Dictionary<KeyCode, int>(), upAt = new Dictionary<KeyCode, int>();
         static readonly List<Touch> touchList = new List<Touch>();
         internal static Vector2 mousePos;
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported => true;
-        public static bool mousePresent => true;
-        public static bool anyKey => held.Count > 0;
-        public static bool anyKeyDown => downAt.Values.Any(f => f == Time.frameCount);
         public static Vector3 mousePosition => mousePos;
-        public static Vector2 mouseScrollDelta => Vector2.zero;
 
         internal static void Reset() { held.Clear(); downAt.Clear(); upAt.Clear(); touchList.Clear(); mousePos = Vector2.zero; }
         internal static void NewFrame()
@@ -58,7 +49,7 @@ namespace UnityEngine
         internal static void Touch(int id, Vector2? pos, TouchPhase phase)
         {
             int i = touchList.FindIndex(x => x.fingerId == id);
-            if (phase == TouchPhase.Began && i < 0) { touchList.Add(new Touch { fingerId = id, position = pos.Value, rawPosition = pos.Value, phase = TouchPhase.Began, tapCount = 1, deltaTime = Time.deltaTime }); }
+            if (phase == TouchPhase.Began && i < 0) touchList.Add(new Touch { fingerId = id, position = pos.Value, phase = TouchPhase.Began });
             else if (i >= 0)
             {
                 var t = touchList[i];
@@ -84,15 +75,7 @@ namespace UnityEngine
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static bool GetButton(string name) => GetKey(Button(name));
-        public static bool GetButtonDown(string name) => GetKeyDown(Button(name));
-        public static bool GetButtonUp(string name) => GetKeyUp(Button(name));
 
-        static KeyCode Button(string name) => name switch
-        {
-            "Fire1" => KeyCode.Mouse0, "Fire2" => KeyCode.Mouse1, "Jump" => KeyCode.Space, "Submit" => KeyCode.Return, "Cancel" => KeyCode.Escape,
-            _ => throw new ArgumentException("Input Button " + name + " is not setup.")
-        };
         static KeyCode Key(string name)
         {
             var n = name.Trim().ToLowerInvariant();
@@ -112,8 +95,7 @@ namespace UnityEngine
             throw new ArgumentException("Input Key named: " + name + " is unknown");
         }
 
-        public static float GetAxis(string axisName) => GetAxisRaw(axisName);
-        public static float GetAxisRaw(string axisName)
+        public static float GetAxis(string axisName)
         {
             float Pair(KeyCode neg1, KeyCode neg2, KeyCode pos1, KeyCode pos2) =>
                 (GetKey(pos1) || GetKey(pos2) ? 1f : 0f) - (GetKey(neg1) || GetKey(neg2) ? 1f : 0f);

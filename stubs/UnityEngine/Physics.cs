@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: colliders as simple shapes, CharacterController, Rigidbody, ray/overlap queries and trigger messages.
+// Stand-in for Unity's engine: colliders as simple shapes, CharacterController, ray/overlap queries and trigger messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
     [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
     public struct LayerMask
     {
@@ -15,10 +14,6 @@ namespace UnityEngine
         public int value { get => m; set => m = value; }
         public static implicit operator int(LayerMask mask) => mask.m;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m = intVal };
-        static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
-        public static string LayerToName(int layer) => layer >= 0 && layer < names.Length ? names[layer] : "";
-        public static int NameToLayer(string name) => Array.IndexOf(names, name);
-        public static int GetMask(params string[] layerNames) => layerNames.Select(NameToLayer).Where(i => i >= 0).Aggregate(0, (a, i) => a | 1 << i);
     }
 
     public struct Ray
@@ -37,7 +32,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public class Collider : Component
@@ -45,10 +39,9 @@ namespace UnityEngine
         bool _enabled = true;
         public bool enabled { get => _enabled; set => _enabled = value; }
         public bool isTrigger;
-        public Rigidbody attachedRigidbody => go.GetComponentInParent<Rigidbody>(true);
         internal override void Attached() => Physics.all.Add(this);
         internal bool Live => _enabled && !destroyed && go.activeInHierarchy;
-        internal bool IsBody => this is CharacterController || attachedRigidbody != null;
+        internal bool IsBody => this is CharacterController;
 
         // shape: a capsule segment a-b with radius r (a sphere when a == b), or an oriented box
         internal virtual bool IsBox => false;
@@ -64,13 +57,6 @@ namespace UnityEngine
         {
             Segment(out var a, out var b, out var r);
             return Physics.RayCapsule(o, dir, a, b, r, out t, out n);
-        }
-        public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = default;
-            if (!Raycast(ray.origin, ray.direction, out var t, out var n) || t > maxDistance) return false;
-            hitInfo = new RaycastHit { collider = this, distance = t, point = ray.GetPoint(t), normal = n };
-            return true;
         }
         internal static float MaxAbs(float x, float y) => Math.Max(Math.Abs(x), Math.Abs(y));
     }
@@ -121,8 +107,9 @@ namespace UnityEngine
             float tin = float.NegativeInfinity, tout = float.PositiveInfinity; int axis = -1; float sign = 0f;
             for (int i = 0; i < 3; i++)
             {
-                if (Math.Abs(ld[i]) < 1e-9f) { if (lo[i] < min[i] || lo[i] > max[i]) return false; continue; }
-                float t1 = (min[i] - lo[i]) / ld[i], t2 = (max[i] - lo[i]) / ld[i];
+                float di = Physics.Get(ld, i), oi = Physics.Get(lo, i), mn = Physics.Get(min, i), mx = Physics.Get(max, i);
+                if (Math.Abs(di) < 1e-9f) { if (oi < mn || oi > mx) return false; continue; }
+                float t1 = (mn - oi) / di, t2 = (mx - oi) / di;
                 float s = -1f;
                 if (t1 > t2) { var x = t1; t1 = t2; t2 = x; s = 1f; }
                 if (t1 > tin) { tin = t1; axis = i; sign = s; }
@@ -130,8 +117,7 @@ namespace UnityEngine
             }
             if (tin > tout || tin < 0f || axis < 0) return false;
             t = tin;
-            var ln = Vector3.zero; ln[axis] = sign;
-            n = transform.TransformDirection(ln).normalized;
+            n = transform.TransformDirection(Physics.Axis(axis) * sign).normalized;
             return true;
         }
     }
@@ -139,11 +125,7 @@ namespace UnityEngine
     public class CharacterController : Collider
     {
         public Vector3 center;
-        public float radius = 0.5f, height = 2f, slopeLimit = 45f, stepOffset = 0.3f, skinWidth = 0.08f, minMoveDistance;
-        public bool detectCollisions { get; set; } = true;
-        public Vector3 velocity { get; private set; }
-        public bool isGrounded { get; private set; }
-        public CollisionFlags collisionFlags { get; private set; }
+        public float radius = 0.5f, height = 2f, stepOffset = 0.3f;
         internal override void Segment(out Vector3 a, out Vector3 b, out float r) => Physics.Capsule(transform, center, radius, height, 1, out a, out b, out r);
 
         public CollisionFlags Move(Vector3 motion)
@@ -159,7 +141,7 @@ namespace UnityEngine
                 {
                     if (c == this || c.isTrigger || !c.Live || c.transform.IsChildOf(t) || t.IsChildOf(c.transform)) continue;
                     var bo = c.bounds;
-                    if (bo.max.y < Math.Min(a.y, b.y) - r + 0.01f || bo.min.y > Math.Max(a.y, b.y) + r - 0.01f) continue;
+                    if (bo.max.y <= Math.Min(a.y, b.y) - r + stepOffset || bo.min.y >= Math.Max(a.y, b.y) + r) continue;
                     var mid = new Vector3(a.x, Mathf.Clamp((bo.min.y + bo.max.y) * 0.5f, Math.Min(a.y, b.y), Math.Max(a.y, b.y)), a.z);
                     var p = c.ClosestPoint(mid);
                     var d = new Vector3(mid.x - p.x, 0f, mid.z - p.z);
@@ -177,48 +159,16 @@ namespace UnityEngine
                 if (!pushed) break;
             }
             Segment(out var a2, out var b2, out var r2);
-            isGrounded = Math.Min(a2.y, b2.y) - r2 <= skinWidth + 0.01f;
-            if (isGrounded && motion.y <= 0f) flags |= CollisionFlags.Below;
-            collisionFlags = flags;
-            velocity = Time.deltaTime > 0f ? (t.position - start) / Time.deltaTime : Vector3.zero;
+            if (Math.Min(a2.y, b2.y) - r2 <= 0.01f && motion.y <= 0f) flags |= CollisionFlags.Below;
             return flags;
-        }
-        public bool SimpleMove(Vector3 speed) { Move(new Vector3(speed.x, 0f, speed.z) * Time.deltaTime); return isGrounded; }
-    }
-
-    public class Rigidbody : Component
-    {
-        public Vector3 velocity, angularVelocity;
-        public bool isKinematic, useGravity = true, detectCollisions = true;
-        public float mass = 1f, drag, angularDrag = 0.05f;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
-        public Quaternion rotation { get => transform.rotation; set => transform.rotation = value; }
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion r) => transform.rotation = r;
-        public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
-        public void AddForce(Vector3 f, ForceMode mode)
-        {
-            if (isKinematic) return;
-            float dt = Time.fixedDeltaTime;
-            velocity += mode == ForceMode.Force ? f * (dt / mass) : mode == ForceMode.Impulse ? f / mass : mode == ForceMode.Acceleration ? f * dt : f;
-        }
-        internal override void Attached() => Physics.bodies.Add(this);
-        internal void Step(float dt)
-        {
-            if (isKinematic || destroyed || !go.activeInHierarchy) return;
-            if (useGravity) velocity += Physics.gravity * dt;
-            if (drag > 0f) velocity *= Math.Max(0f, 1f - drag * dt);
-            transform.position += velocity * dt;
         }
     }
 
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = ~0, IgnoreRaycastLayer = 1 << 2;
-        public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers { get; set; } = true;
         internal static readonly List<Collider> all = new List<Collider>();
-        internal static readonly List<Rigidbody> bodies = new List<Rigidbody>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
         static bool Accept(Collider c, int mask, QueryTriggerInteraction q) =>
@@ -244,35 +194,28 @@ namespace UnityEngine
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => RaycastAll(origin, direction, maxDistance, layerMask, q).Length > 0;
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, q);
         public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Raycast(ray.origin, ray.direction, maxDistance, layerMask, q);
-        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Raycast(start, end - start, (end - start).magnitude, layerMask);
-        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers) => Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
             all.Where(c => Accept(c, layerMask, q) && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
-        public static bool CheckSphere(Vector3 position, float radius, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => OverlapSphere(position, radius, layerMask, q).Length > 0;
 
-        internal static void Clear() { all.Clear(); bodies.Clear(); touching.Clear(); }
+        internal static void Clear() { all.Clear(); touching.Clear(); }
 
-        // ---- trigger messages, once per fixed step ----
+        // ---- trigger messages, once per fixed step: each trigger collider against each CharacterController ----
         internal static void Simulate()
         {
-            foreach (var b in bodies.ToArray()) b.Step(Time.fixedDeltaTime);
             all.RemoveAll(c => c.destroyed);
-            bodies.RemoveAll(b => b.destroyed);
             var live = all.Where(c => c.Live).ToArray();
+            var triggers = live.Where(c => c.isTrigger).ToArray();
             var now = new HashSet<(Collider, Collider)>();
-            var boundsOf = live.ToDictionary(c => c, c => c.bounds);
-            foreach (var t in live)
+            if (triggers.Length > 0)
             {
-                if (!t.isTrigger) continue;
-                bool tMoves = t.IsBody;
-                foreach (var o in live)
+                var bodies = live.Where(c => c.IsBody && !c.isTrigger).ToArray();
+                foreach (var t in triggers)
                 {
-                    if (o == t || !(tMoves || o.IsBody)) continue;
-                    if (o.isTrigger && touching.Contains((o, t)) || now.Contains((o, t))) continue;
-                    if (t.transform.IsChildOf(o.transform) || o.transform.IsChildOf(t.transform)) continue;
-                    if (!boundsOf[t].Intersects(boundsOf[o]) || !Overlap(t, o)) continue;
-                    now.Add((t, o));
+                    var tb = t.bounds;
+                    foreach (var o in bodies)
+                        if (!t.transform.IsChildOf(o.transform) && !o.transform.IsChildOf(t.transform) && tb.Intersects(o.bounds) && Overlap(t, o))
+                            now.Add((t, o));
                 }
             }
             foreach (var p in now) Send(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
@@ -287,7 +230,7 @@ namespace UnityEngine
         static void Deliver(GameObject g, string msg, Collider other)
         {
             foreach (var c in g.comps.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) Engine.Message(mb, msg, other, false);
+                if (c is MonoBehaviour mb && !mb.destroyed) Engine.Message(mb, msg, other);
         }
         static bool Overlap(Collider x, Collider y)
         {
@@ -308,14 +251,15 @@ namespace UnityEngine
         internal static void Capsule(Transform t, Vector3 center, float radius, float height, int dir, out Vector3 a, out Vector3 b, out float r)
         {
             var s = t.lossyScale;
-            float sa = Math.Abs(s[dir]);
-            r = radius * Math.Max(Math.Abs(s[(dir + 1) % 3]), Math.Abs(s[(dir + 2) % 3]));
+            float sa = Math.Abs(Get(s, dir));
+            r = radius * Math.Max(Math.Abs(Get(s, (dir + 1) % 3)), Math.Abs(Get(s, (dir + 2) % 3)));
             float half = Math.Max(0f, height * sa * 0.5f - r);
             var c = t.TransformPoint(center);
-            var axis = Vector3.zero; axis[dir] = 1f;
-            var w = t.TransformDirection(axis).normalized * half;
+            var w = t.TransformDirection(Axis(dir)).normalized * half;
             a = c - w; b = c + w;
         }
+        internal static float Get(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
+        internal static Vector3 Axis(int i) => i == 0 ? Vector3.right : i == 1 ? Vector3.up : Vector3.forward;
         internal static Vector3 OnSegment(Vector3 a, Vector3 b, Vector3 p)
         {
             var ab = b - a; float l = Vector3.Dot(ab, ab);
