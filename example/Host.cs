@@ -12,7 +12,7 @@ public static class Host
 {
 	public static bool quit;
 
-	public const string Usage = "commands: wait N | click PATH | type PATH TEXT | key NAME | down ID X Y | move ID X Y | up ID | show | quit";
+	public const string Usage = "commands: wait N | click PATH | drag PATH X1 Y1 X2 Y2 | type PATH TEXT | key NAME | down ID X Y | move ID X Y | up ID | show | quit";
 
 	public static void Boot(string persistentPath)
 	{
@@ -38,6 +38,7 @@ public static class Host
 			{
 				case "wait": Engine.Step(int.Parse(a[1])); return string.Empty;
 				case "click": return Click(a[1]);
+				case "drag": return Drag(a[1], Point(a[2], a[3]), Point(a[4], a[5]));
 				case "type":
 					string[] t = commandLine.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 					return Type(t[1], t.Length > 2 ? t[2].Trim() : string.Empty);
@@ -87,16 +88,42 @@ public static class Host
 		return ExecuteEvents.Execute(go, down, ExecuteEvents.pointerClickHandler) ? string.Empty : "nothing to click at " + path;
 	}
 
-	// Focus the field, type the text (onValueChanged), end the edit (onEndEdit).
+	// A finger dragged across the object at path, from one screen point to another over ten frames.
+	static string Drag(string path, Vector2 from, Vector2 to)
+	{
+		GameObject go = Find(path);
+		if (go == null || !go.activeInHierarchy) return "not shown: " + path;
+		var e = new PointerEventData(EventSystem.current) { position = from };
+		ExecuteEvents.Execute(go, e, ExecuteEvents.beginDragHandler);
+		for (int i = 1; i <= 10; i++)
+		{
+			e.position = Vector2.Lerp(from, to, i / 10f);
+			ExecuteEvents.Execute(go, e, ExecuteEvents.dragHandler);
+			Engine.Step();
+		}
+		ExecuteEvents.Execute(go, e, ExecuteEvents.endDragHandler);
+		ExecuteEvents.Execute(go, e, ExecuteEvents.pointerUpHandler);
+		return string.Empty;
+	}
+
+	// Focus the field, type the text (onValueChanged), end the edit (onEndEdit); on a Dropdown,
+	// pick the option with that text.
 	static string Type(string path, string text)
 	{
 		GameObject go = Find(path);
-		InputField f = go == null ? null : go.GetComponent<InputField>();
-		if (f == null) return "no input field " + path;
-		if (!f.IsActive() || !f.IsInteractable()) return "not interactable: " + path;
-		f.ActivateInputField();
-		f.text = text;
-		f.DeactivateInputField();
+		Selectable s = go == null ? null : go.GetComponent<Selectable>();
+		InputField f = s as InputField;
+		Dropdown d = s as Dropdown;
+		if (f == null && d == null) return "no input field " + path;
+		if (!s.IsActive() || !s.IsInteractable()) return "not interactable: " + path;
+		int i = d == null ? 0 : d.options.FindIndex(o => o.text == text);
+		if (i < 0) return "no option " + text;
+		try   // as the event system does, a handler's exception is logged
+		{
+			if (d != null) d.value = i;
+			else { f.ActivateInputField(); f.text = text; f.DeactivateInputField(); }
+		}
+		catch (Exception e) { Debug.LogException(e); }
 		return string.Empty;
 	}
 

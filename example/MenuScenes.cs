@@ -42,7 +42,7 @@ public static class MenuScenes
 	{
 		var t = Add<Toggle>(p, n);
 		t.isOn = on;
-		if (g != null) t.group = g;
+		t.group = g;
 		if (a != null) t.onValueChanged.AddListener(a);
 		return t;
 	}
@@ -67,7 +67,7 @@ public static class MenuScenes
 		var m = root.AddComponent<MenuGUI>();
 		m._playMenuSelected = Prefabs.Art("PlayMenuSelected");
 		m._playMenuUnselected = Prefabs.Art("PlayMenuUnselected");
-		var mainAnim = typeof(MenuButtonAnimation);
+		var anim = typeof(MenuButtonAnimation);
 
 		var bg = Cnv(root, "Background", true);
 		Add<Image>(bg, "BackgroundRoots");
@@ -89,7 +89,7 @@ public static class MenuScenes
 		Btn(fbp, "SendButton", m.LeaveFeedbackButton);
 
 		// Main menu
-		var main = Cnv(root, "MainMenu", false, mainAnim);
+		var main = Cnv(root, "MainMenu", false, anim);
 		Add<Text>(main, "CustomMsg");
 		Btn(main, "PlayButton", m.PlayMenuButton);
 		Btn(main, "StoreButton", m.StoreMenuButton);
@@ -110,7 +110,7 @@ public static class MenuScenes
 		Btn(popup, "AddButton", m.AddFriendButton);
 
 		// Settings and the pages opened from it.
-		var settings = Off(Ui(main, "SettingsContainer", mainAnim, typeof(Settings)));
+		var settings = Off(Ui(main, "SettingsContainer", anim, typeof(Settings)));
 		var st = settings.GetComponent<Settings>();
 		Bcg(settings, "BlackBcg", BlackFadeGUI.returnToWhatMenu.Main);
 		var sp = Ui(settings, "SettingsPanelContainer");
@@ -137,7 +137,7 @@ public static class MenuScenes
 		Btn(sp, "CreditsButton", m.CreditsPanelButton);
 		foreach (string page in new[] { "TermsOfService", "PrivacyPolicy", "Credits" })
 		{
-			var pg = Off(Ui(main, page, mainAnim));
+			var pg = Off(Ui(main, page, anim));
 			Bcg(pg, "BlackBcg", BlackFadeGUI.returnToWhatMenu.Main, true);
 			var text = Ui(pg, "TextPanelContainer");
 			if (page == "Credits") Ui(text, "CreditsText", typeof(Text), typeof(Credits)).GetComponent<Text>().text = "Fur Fight";
@@ -152,7 +152,7 @@ public static class MenuScenes
 		Btn(Off(Ui(chests, "OpenChest")), "InfoButton", m.ChestsInfoButton);
 
 		// Play menu
-		var play = Cnv(root, "PlayMenu", false, mainAnim);
+		var play = Cnv(root, "PlayMenu", false, anim);
 		Btn(play, "OnlineButton", m.OnlinePanelButton);
 		Btn(play, "LocalButton", m.LocalPanelButton);
 		Btn(play, "ReturnButton", m.ReturnPlayMenuButton);
@@ -163,6 +163,7 @@ public static class MenuScenes
 		Btn(online, "PlayWithFriendsButton", m.PlayMenuButton_PlayWithFriends);
 		m._gameNameText = Add<InputField>(online, "GameNameInputField");
 		m._gameNameText.onEndEdit.AddListener(m.UpdateGameName);
+		Btn(online, "RefreshButton", m.UpdateOnlineScrollList);
 		GameList(online, typeof(OnlineVerticalScrollRect));
 		foreach (string screen in new[] { "2v2Screen", "FriendsScreen" })
 		{
@@ -181,9 +182,10 @@ public static class MenuScenes
 		}
 		var local = Off(Ui(play, "LocalContainer"));
 		Btn(local, "HostButton", m.CharacterSelectButtonCreate);
+		Btn(local, "RefreshButton", m.UpdateLocalScrollList);
 		GameList(local, typeof(LocalVerticalScrollRect));
 
-		var choose = Off(Ui(play, "ChooseCharacter", mainAnim, typeof(ToggleGroup), typeof(ChooseCharacter)));
+		var choose = Off(Ui(play, "ChooseCharacter", anim, typeof(ToggleGroup), typeof(ChooseCharacter)));
 		var cc = choose.GetComponent<ChooseCharacter>();
 		cc.charactersToggleGroup = choose.GetComponent<ToggleGroup>();
 		var frame = Ui(choose, "Frame");

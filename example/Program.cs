@@ -9,7 +9,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		int i = Array.IndexOf(args, "--data");
-		string dir = i >= 0 && i + 1 < args.Length ? args[i + 1] : Environment.GetEnvironmentVariable("FURFIGHT_DATA") ?? "save";
+		string dir = i >= 0 && i + 1 < args.Length ? args[i + 1] : Environment.GetEnvironmentVariable("GAME_DATA") ?? "save";
 		Directory.CreateDirectory(dir);
 		Host.Boot(Path.GetFullPath(dir));
 		string line;
@@ -20,7 +20,6 @@ public static class Program
 			if (output.Length > 0) Console.WriteLine(output);
 			Engine.Step();
 		}
-		// Unity writes the preferences when the application quits.
-		PlayerPrefs.Save();
+		Engine.Quit();
 	}
 }

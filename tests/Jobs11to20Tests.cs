@@ -18,9 +18,11 @@ public class Jobs11to20Tests
 		return w;
 	}
 
-	internal static World Round()
+	// Starts the round from the lobby button; a seed makes the random picks (level, boxes, bots) repeatable.
+	internal static World Round(int seed = 1)
 	{
 		var w = Lobby();
+		UnityEngine.Random.InitState(seed);
 		Assert.Equal("", w.Run("click GameGUI/Lobby/StartRoundButton", "wait 5"));
 		return w;
 	}
@@ -51,15 +53,16 @@ public class Jobs11to20Tests
 	[Fact]
 	public void Job11_PowerupBoxSpawnsOnTimerAndGrantsPowerup()
 	{
-		using var w = Round();
+		using var w = Round(5);   // the box nearest the local player comes up
 		var boxes = PowerupManager.instance._powerupGameObjects;
+		w.Frames(240);
 		Assert.DoesNotContain(boxes, b => b.activeSelf);
-		w.Frames(250);
+		w.Frames(10);
 		var box = Assert.Single(boxes, b => b.activeSelf);
-		w.Frames(200);
 		var me = Local().GetComponent<PlayerAbilities>();
-		Assert.Equal(-1, me.currentPowerup);
 		WalkTo(w, box.transform.position);
+		Assert.Equal(-1, me.currentPowerup);
+		w.Frames(150);   // the landing animation arms the box
 		Assert.False(box.activeSelf);
 		Assert.InRange(me.currentPowerup, 0, 3);
 	}

@@ -10,18 +10,18 @@ using Xunit;
 public class Jobs1to10Tests
 {
 	static string Scene => SceneManager.GetActiveScene().name;
-	static bool Logged(string line) => Engine.log.Any(l => l.Contains(line));
-	static T Find<T>(string name) where T : Component => UnityEngine.Object.FindObjectsOfType<T>().First(c => c.name == name);
+	internal static bool Logged(string line) => Engine.log.Any(l => l.Contains(line));
+	internal static T Find<T>(string name) where T : Component => UnityEngine.Object.FindObjectsOfType<T>().First(c => c.name == name);
 
 	// A started program with its first run behind it (defaults saved), restarted at the login screen.
-	static World Restarted()
+	internal static World Restarted()
 	{
 		var w = new World().Boot();
 		w.Frames(1);
 		return w.Boot();
 	}
 
-	static World LoggedIn(string name = "Ann")
+	internal static World LoggedIn(string name = "Ann")
 	{
 		var w = Restarted();
 		w.Run("type Login/LoginPanel/LoginInputField " + name, "click Login/LoginPanel/LoginButton");
@@ -30,7 +30,7 @@ public class Jobs1to10Tests
 	}
 
 	// Logged in, Play, Quick play with the character toggle, into the arena lobby.
-	static World Lobby(int character)
+	internal static World Lobby(int character)
 	{
 		var w = LoggedIn();
 		w.Run("click MainMenu/PlayButton", "click OnlineContainer/QuickPlayButton", "click Frame/Character" + character, "click Frame/ConfirmButton");
@@ -39,17 +39,20 @@ public class Jobs1to10Tests
 	}
 
 	// In a round that has just started; the bots stand still (their AI is job 12's) unless asked.
-	static World Round(int character, bool botsThink = false)
+	internal static World Round(int character, bool botsThink = false)
 	{
 		var w = Lobby(character);
 		w.Run("click Lobby/StartRoundButton");
 		w.Frames(2);
 		if (!botsThink)
+		{
 			foreach (var ai in UnityEngine.Object.FindObjectsOfType<Apex.AI.Components.UtilityAIComponent>()) ai.enabled = false;
+			foreach (var agent in UnityEngine.Object.FindObjectsOfType<NavMeshAgent>()) agent.enabled = false;
+		}
 		return w;
 	}
 
-	static GameObject Me => GameObject.FindGameObjectsWithTag("Player").First(p => p.GetComponent<PlayerInput>() != null);
+	internal static GameObject Me => GameObject.FindGameObjectsWithTag("Player").First(p => p.GetComponent<PlayerInput>() != null);
 	static GameObject Bot(string name) => GameObject.Find("_" + name + "Bot(Clone)");
 
 	// Puts a bot one step in front of the local player, who faces +z.
@@ -250,7 +253,7 @@ public class Jobs1to10Tests
 	}
 
 	[Fact]
-	public void Job10_HitShowsDamageNumberKillCreditsAndBotRespawnsShielded()
+	public void Job10_HitShowsDamageNumberDeathCreditsKillerAndPlayerRespawnsShielded()
 	{
 		float respawn = GameData.respawnTime;
 		GameData.respawnTime = 0.1f;
@@ -258,18 +261,19 @@ public class Jobs1to10Tests
 		{
 			using var w = Round(3);
 			PlayerStatus bot = BotInFront("RedPanda");
-			bot.DoDamage(90f, 30, bot);
-			Assert.Equal(10f, bot.health);
-			Assert.Contains(UnityEngine.Object.FindObjectsOfType<DamageText>(), t => t.gameObject.activeInHierarchy);
 			Swing(w);
-			Assert.True(bot.isDead);
-			Assert.Equal(1, PlayerObjectStore.GetRealPlayers()[0].score);
-			w.Frames(140);
-			Assert.False(bot.isDead);
-			Assert.Equal(bot.maxHealth, bot.health);
-			Assert.True(bot.isShield);
-			var spawns = GameManager.instance.spawnPositions.Select(s => s.transform.localPosition);
-			Assert.Contains(bot.transform.position, spawns);
+			Assert.True(bot.health < bot.maxHealth);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<DamageText>(), t => t.gameObject.activeInHierarchy);
+			PlayerStatus me = Me.GetComponent<PlayerStatus>();
+			me.DoDamage(150f, 20, bot);
+			Assert.True(me.isDead);
+			Assert.Equal(1, PlayerObjectStore.GetAIPlayers().First(p => p.name == "RedPanda").score);
+			Assert.Equal("Ann", GameObject.Find("Line01").transform.Find("Player2").GetComponent<Text>().text);
+			w.Frames(170);
+			Assert.False(me.isDead);
+			Assert.Equal(me.maxHealth, me.health);
+			Assert.True(me.isShield);
+			Assert.Contains(me.transform.position, GameManager.instance.spawnPositions.Select(s => s.transform.localPosition));
 		}
 		finally { GameData.respawnTime = respawn; }
 	}

@@ -11,9 +11,19 @@ public class ScratchT2
 	[Fact]
 	public void S()
 	{
-		var sw = Stopwatch.StartNew();
-		using var w = Jobs11to20Tests.Round();
-		o.WriteLine("round " + sw.ElapsedMilliseconds); foreach (var a in UnityEngine.Object.FindObjectsOfType<Apex.AI.Components.UtilityAIComponent>()) a.enabled = false; o.WriteLine("colliders " + UnityEngine.Object.FindObjectsOfType<Collider>().Length);
-		for (int k = 0; k < 10; k++) { w.Frames(50); o.WriteLine(k + " " + sw.ElapsedMilliseconds + " objs " + UnityEngine.Object.FindObjectsOfType<Transform>().Length); }
+		using var w = Jobs11to20Tests.Round(5);
+		w.Frames(250);
+		var box = PowerupManager.instance._powerupGameObjects[2];
+		var start = new Vector2(200f, 160f);
+		Engine.TouchDown(0, start);
+		w.Frames(1);
+		for (int i = 0; i < 300 && box.activeSelf; i++)
+		{
+			Vector3 d = box.transform.position - Jobs11to20Tests.Local().transform.position;
+			Engine.TouchMove(0, start + new Vector2(d.x, d.z).normalized * 120f);
+			w.Frames(1);
+			if (i % 10 == 0) o.WriteLine(i + " " + string.Join(" ", GameObject.FindGameObjectsWithTag("Player").Select(p => p.name + p.transform.position + p.GetComponent<PlayerAbilities>().currentPowerup)) + " col " + box.GetComponent<SphereCollider>().enabled);
+		}
+		o.WriteLine(string.Join(" ", GameObject.FindGameObjectsWithTag("Player").Select(p => p.name + p.transform.position + p.GetComponent<PlayerAbilities>().currentPowerup)));
 	}
 }

@@ -24,11 +24,20 @@ namespace UnityEngine
             hit = new NavMeshHit { position = sourcePosition, distance = 0f, hit = true };
             return true;
         }
+        // Solid colliders with their bounds, gathered once a frame: a bot's scan samples hundreds of points.
+        static int solidFrame = -1, solidCount = -1;
+        static readonly List<(Collider c, Bounds b)> solid = new List<(Collider, Bounds)>();
         internal static bool Walkable(Vector3 p)
         {
             p += Vector3.up * 0.5f;
-            foreach (var c in Physics.all)
-                if (c.Live && !c.isTrigger && !c.IsBody && (c.ClosestPoint(p) - p).sqrMagnitude < 1e-6f) return false;
+            if (solidFrame != Time.frameCount || solidCount != Physics.all.Count)
+            {
+                solidFrame = Time.frameCount; solidCount = Physics.all.Count; solid.Clear();
+                foreach (var c in Physics.all) if (!c.isTrigger && !c.IsBody) solid.Add((c, c.bounds));
+            }
+            var at = new Bounds(p, Vector3.one * 0.002f);
+            foreach (var s in solid)
+                if (s.c.Live && s.b.Intersects(at) && (s.c.ClosestPoint(p) - p).sqrMagnitude < 1e-6f) return false;
             return true;
         }
         internal static void Tick()

@@ -218,7 +218,8 @@ namespace UnityEngine
                             now.Add((t, o));
                 }
             }
-            foreach (var p in now) Send(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
+            // a pair whose collider an earlier message switched off (a box picked up) gets no message
+            foreach (var p in now) if (p.Item1.Live && p.Item2.Live) Send(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
             foreach (var p in touching) if (!now.Contains(p) && p.Item1.Live && p.Item2.Live) Send(p, "OnTriggerExit");
             touching = now;
         }
