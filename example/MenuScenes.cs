@@ -140,7 +140,7 @@ public static class MenuScenes
 			var pg = Off(Ui(main, page, anim));
 			Bcg(pg, "BlackBcg", BlackFadeGUI.returnToWhatMenu.Main, true);
 			var text = Ui(pg, "TextPanelContainer");
-			if (page == "Credits") Ui(text, "CreditsText", typeof(Text), typeof(Credits)).GetComponent<Text>().text = "Fur Fight";
+			if (page == "Credits") Ui(text, "CreditsText", typeof(Text), typeof(Credits)).GetComponent<Text>().text = "Credits";
 		}
 
 		var ach = Off(Ui(main, "AchievementsContainer"));

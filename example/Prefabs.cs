@@ -187,7 +187,7 @@ public static class Prefabs
 		}
 		a.abilityId = (short)id;
 		// Seconds between uses: basics short, specials long, power-ups are used up anyway.
-		a.cooldown = id >= 100 ? 1f : id % 10 == 0 ? 0.8f : 6f;
+		a.cooldown = id >= 100 || id % 10 == 0 ? 1f : 6f;
 		return a;
 	}
 

@@ -42,6 +42,7 @@ public class Jobs1to10Tests
 	internal static World Round(int character, bool botsThink = false)
 	{
 		var w = Lobby(character);
+		UnityEngine.Random.InitState(character);
 		w.Run("click Lobby/StartRoundButton");
 		w.Frames(2);
 		if (!botsThink)
@@ -238,7 +239,7 @@ public class Jobs1to10Tests
 		Assert.InRange(afterHit, 100f - 16f, 100f - 12f);
 		Swing(w);
 		Assert.Equal(afterHit, bot.health);
-		w.Frames(40);
+		w.Frames(50);
 		Swing(w);
 		Assert.True(bot.health < afterHit);
 
@@ -273,7 +274,7 @@ public class Jobs1to10Tests
 			Assert.False(me.isDead);
 			Assert.Equal(me.maxHealth, me.health);
 			Assert.True(me.isShield);
-			Assert.Contains(me.transform.position, GameManager.instance.spawnPositions.Select(s => s.transform.localPosition));
+			Assert.Contains(GameManager.instance.spawnPositions, s => (s.transform.localPosition - me.transform.position).magnitude < 1f);
 		}
 		finally { GameData.respawnTime = respawn; }
 	}

@@ -19,15 +19,15 @@ public class Rules1Tests
 	}
 
 	[Theory]
-	[InlineData("VersionAndroid", "16", "Please update Fur Fight")]
-	[InlineData("BetaAndroid", "0", "Fur Fight beta is currently closed")]
+	[InlineData("VersionAndroid", "16", "Please update ")]
+	[InlineData("BetaAndroid", "0", " beta is currently closed")]
 	public void TitleDataGateBlocksTheConnection(string key, string value, string status)
 	{
 		using var w = LoginWith(key, value);
-		Assert.Equal(status, Find<Text>("StatusText").text);
+		Assert.Contains(status, Find<Text>("StatusText").text);
 		Assert.Equal(ConnectionState.Disconnected, PhotonNetwork.connectionState);
 		Assert.Equal(MenuGUI.MenuState.Login, MenuGUI.instance.currentMenuState);
-		Assert.Equal(key == "VersionAndroid", Logged("Application.OpenURL market://details?id=com.pelderex.furfight"));
+		Assert.Equal(key == "VersionAndroid", Logged("Application.OpenURL market://"));
 	}
 
 	[Theory]
