@@ -175,7 +175,7 @@ public static class ArenaScenes
 	{
 		var root = Build.Child(null, "GameGUI");
 		var gui = root.AddComponent<GameGUI>();
-		gui._folowDistance = 100f;
+		gui._folowDistance = 130f;   // the aiming radius (0.65 of a 200 stick): a held aim reaches full range
 		gui.abilityIds = AbilityIds;
 		gui.abilitySprites = Array.ConvertAll(AbilityIds, id => Prefabs.Art("Ability" + id));
 		gui.lobbyClassSprites = new Sprite[8];
