@@ -130,7 +130,13 @@ public class Jobs11to20Tests
 		GameData.roundDuration = 2f;
 		try
 		{
-			using var w = Round();
+			using var w = Lobby(1);   // the saved Lemur look: skin 1, helmet 2, weapon 102, placed by assets.bin
+			foreach (var (k, v) in new[] { ("Skin", 1), ("Helmet", 2), ("Weapon", 102) }) PlayerPrefs.SetInt("playerSelected" + k + "_0", v);
+			using (var f = System.IO.File.Create(w.folder + "/assets.bin"))
+				foreach (var a in new[] { new AssetData { assetID = 2, hatPath = MenuPrefabs.Head, scaX = 1f }, new AssetData { assetID = 102, weaponPath = MenuPrefabs.Hand, scaX = 1f } })
+					new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(f, a);
+			UnityEngine.Random.InitState(1);
+			Assert.Equal("", w.Run("click GameGUI/Lobby/StartRoundButton", "wait 5"));
 			var me = Local().GetComponent<PlayerStatus>();
 			var bot = UnityEngine.Object.FindObjectsOfType<PlayerAIController>().First().GetComponent<PlayerStatus>();
 			bot.DoDamage(500f, 0, me);   // a kill scores a point for the local player
@@ -139,7 +145,11 @@ public class Jobs11to20Tests
 			var gui = UnityEngine.Object.FindObjectOfType<PodiumGUI>();
 			Assert.Equal(new[] { "1", "0", "0", "0" }, gui.playerScores.Select(t => t.text));
 			Assert.Equal("Tess", gui.PlayerNames[0].text);
-			Assert.Equal(GameData.TEAM_COLORS[me.team], gui.PlayerNames[0].color);
+			Assert.Equal(MainManager.instance.playerScoresData.Select(p => GameData.TEAM_COLORS[p.team]), gui.PlayerNames.Select(t => t.color));
+			Transform podium = Podium.instance.positions[0].transform.GetChild(0);
+			Assert.Equal("Lemur_skin1", podium.Find("Model/Lemur").GetComponent<SkinnedMeshRenderer>().sharedMaterial.name);
+			Assert.Equal(1, podium.Find(MenuPrefabs.Head).childCount);
+			Assert.Equal(1, podium.Find(MenuPrefabs.Hand).childCount);
 			Assert.All(Podium.instance.positions, p => Assert.NotNull(p.GetComponentInChildren<Animator>()));
 		}
 		finally { GameData.roundDuration = duration; }
@@ -238,6 +248,16 @@ public class Jobs11to20Tests
 	public void Job17_JoinerReplacesBotLeaverIsReplacedLeftRoomAndPauseReconnect()
 	{
 		using var w = Round();
+		var pm = PowerupManager.instance;   // the boxes another client shows follow the host's view
+		var copy = ((GameObject)UnityEngine.Object.Instantiate(pm.gameObject)).GetComponent<PowerupManager>();
+		copy.StopSpawn();
+		Assert.True(Until(w, () => pm._powerupGameObjects.Any(b => b.activeSelf), 300));
+		var view = new PhotonStream(true, null);
+		pm.OnPhotonSerializeView(view, new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.time, pm.photonView));
+		copy.OnPhotonSerializeView(new PhotonStream(false, view.ToArray()), new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.time, copy.photonView));
+		w.Frames(1);
+		Assert.Equal(pm._powerupGameObjects.Select(b => b.activeSelf), copy._powerupGameObjects.Select(b => b.activeSelf));
+		UnityEngine.Object.Destroy(copy.gameObject);
 		Func<int> bots = () => UnityEngine.Object.FindObjectsOfType<PlayerAIController>().Length;
 		var joiner = PhotonNetwork.AddRemotePlayer("Rex", new ExitGames.Client.Photon.Hashtable { { "c", (short)1 } });
 		w.Frames(2);
@@ -268,6 +288,11 @@ public class Jobs11to20Tests
 		w.Frames(6);
 		Assert.Contains(("event:/characters/archer/basic", 0.9f), FMODUnity.RuntimeManager.played);
 		Assert.Contains("[Log] Play sound: event:/characters/archer/basic, vol: 0.9", Engine.log);
+		var bot = UnityEngine.Object.FindObjectsOfType<PlayerAIController>().First().GetComponent<PlayerStatus>();
+		FMODUnity.RuntimeManager.played.Clear();
+		bot.DoDamage(10f, 0);
+		bot.DoDamage(500f, 0);
+		Assert.Equal(new[] { "event:/characters/hit", "event:/characters/death" }, FMODUnity.RuntimeManager.played.Select(p => p.path));
 	}
 
 	[Fact]

@@ -125,6 +125,7 @@ public class Jobs1to10Tests
 		w.Run("click MainMenu/SettingsButton", "click SettingsPanelContainer/CreditsButton");
 		Assert.Equal(MenuGUI.MainMenuState.Credits, menu.currentMainMenuState);
 		w.Frames(13);
+		Assert.NotNull(GameObject.Find("SettingsContainer"));   // the page opened from settings keeps them up
 		w.Run("click Credits/BlackBcg");
 		Assert.Equal(MenuGUI.MainMenuState.Settings, menu.currentMainMenuState);
 		Assert.Null(GameObject.Find("Credits"));
@@ -165,6 +166,7 @@ public class Jobs1to10Tests
 		Assert.True(Logged("name updated: Annie"));
 		w.Run("click VideoSettings/Video0", "click AISettings/AI2");
 		Assert.Equal(0, PlayerPrefs.GetInt("videoSettings"));
+		Assert.Equal(0, QualitySettings.GetQualityLevel());
 		Assert.Equal(2, PlayerPrefs.GetInt("AISettings"));
 		Find<Dropdown>("RegionDropdown").value = (int)CloudRegionCode.asia;
 		w.Frames(40);
@@ -266,6 +268,8 @@ public class Jobs1to10Tests
 			Assert.True(bot.health < bot.maxHealth);
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<DamageText>(), t => t.gameObject.activeInHierarchy);
 			PlayerStatus me = Me.GetComponent<PlayerStatus>();
+			me.transform.position += new Vector3(5f, 0f, 5f);   // dies away from any spawn point
+			Assert.DoesNotContain(GameManager.instance.spawnPositions, s => (s.transform.localPosition - me.transform.position).magnitude < 1f);
 			me.DoDamage(150f, 20, bot);
 			Assert.True(me.isDead);
 			Assert.Equal(1, PlayerObjectStore.GetAIPlayers().First(p => p.name == "RedPanda").score);

@@ -74,8 +74,10 @@ public class Rules2Tests
 		Assert.Equal("0", Text("GameGUI/Canvas/Scoreboard/Blue"));
 		bot.DoDamage(60f, 0, me);
 		bot.DoDamage(60f, 0, me);   // already dead: no second point
+		bot.DoDamage(-50f, 103);    // nor a heal
 		w.Frames(1);
 		Assert.True(bot.isDead);
+		Assert.Equal(0f, bot.health);
 		Assert.Equal(1, PlayerObjectStore.GetPlayer(PhotonNetwork.player).score);
 		Assert.Equal("1", Text("GameGUI/Canvas/Scoreboard/Blue"));
 		Assert.Equal("Tess", Text("GameGUI/Canvas/Combatlog/Line01/Player1"));
@@ -210,6 +212,7 @@ public class Rules2Tests
 		w.Frames(1);
 		Assert.False(special.isOffCooldown);
 		Assert.True(Until(w, () => BlackOutEffectGUI.Instance.enabled, 30));   // after 0.5 s
+		Local().transform.position = checkpoint + new Vector3(0f, 0f, -2f);   // walking is blocked in this step
 		Assert.True(Until(w, () => gui.altTexts[1].activeSelf, 30));           // after 0.8 s: recharged, put back
 		Assert.True(special.isOffCooldown);
 		Assert.Equal(checkpoint.z, Local().transform.position.z, 2);
@@ -249,12 +252,13 @@ public class Rules2Tests
 		for (int f = 0; f < 60; f++)
 		{
 			me.transform.position = path[f] = new Vector3(-5f + 0.1f * f, 0f, -5f);
-			Sync(writer, reader, rex);
+			if (f % 2 == 1) Sync(writer, reader, rex);   // a view every other frame
 			w.Frames(1);
 		}
 		Assert.InRange(remote.transform.position.x, path[47].x, path[54].x);   // 0.15-0.2 s behind
+		if (sync == typeof(PlayerTransform)) Assert.InRange(remote.transform.position.x, 0.23f, 0.27f);   // 0.15 s back: path[52.5], 3/4 from the view of path[51] to path[53]
 		Assert.Equal(-5f, remote.transform.position.z, 3);
-		for (int f = 0; f < 40; f++) { me.transform.position = path[59]; Sync(writer, reader, rex); w.Frames(1); }
+		w.Frames(40);   // no more views: the copy eases on to the last one
 		Assert.True((remote.transform.position - path[59]).magnitude < 0.05f);
 	}
 }

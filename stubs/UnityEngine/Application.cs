@@ -63,6 +63,7 @@ namespace UnityEngine
         static int level = 3;
         public static void SetQualityLevel(int index) => SetQualityLevel(index, true);
         public static void SetQualityLevel(int index, bool applyExpensiveChanges) => level = Math.Max(0, Math.Min(index, names.Length - 1));
+        public static int GetQualityLevel() => level;
     }
 
     // In memory; Save writes persistentDataPath/playerprefs.txt, read back on first use after a start or Engine.Reset.
