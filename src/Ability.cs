@@ -86,7 +86,7 @@ public class Ability : Photon.MonoBehaviour
 	public void ClientTrigger(Vector2 position, Vector2 aimVector)
 	{
 		PlayerStatus owner = Owner;
-		if (!isOffCooldown || owner == null || owner.isDead || owner.isActionStop)
+		if (!isOffCooldown || owner.isDead || owner.isActionStop)
 			return;
 
 		triggerFrame = Frame;
@@ -95,8 +95,7 @@ public class Ability : Photon.MonoBehaviour
 
 		// A held power-up is used up when it fires.
 		PlayerAbilities abilities = GetComponent<PlayerAbilities>();
-		if (abilities != null && abilities.currentPowerup >= 0 && abilities.currentPowerup < abilities._powerups.Length
-			&& abilities._powerups[abilities.currentPowerup] == this)
+		if (abilities.currentPowerup >= 0 && abilities._powerups[abilities.currentPowerup] == this)
 			photonView.RPC("RpcPickedupPowerup", PhotonTargets.All, -1);
 
 		if (serverDelegate != null)
@@ -223,8 +222,7 @@ public class Ability : Photon.MonoBehaviour
 	IEnumerator Casttime(float seconds)
 	{
 		Owner.isCasting = true;
-		for (int i = ToFrames(seconds); i > 0; i--)
-			yield return new WaitForFixedUpdate();
+		yield return Wait(seconds);
 		Owner.isCasting = false;
 	}
 
@@ -236,10 +234,9 @@ public class Ability : Photon.MonoBehaviour
 
 	IEnumerator Sound(string[] soundEffects, float volume, float delay)
 	{
-		for (int i = ToFrames(delay); i > 0; i--)
-			yield return new WaitForFixedUpdate();
+		yield return Wait(delay);
 		IAudio audio = new Locator().getAudio();
-		if (audio != null && soundEffects != null && soundEffects.Length > 0)
+		if (audio != null)
 			audio.PlaySound(soundEffects[Random.Range(0, soundEffects.Length)], volume);
 	}
 
@@ -247,9 +244,7 @@ public class Ability : Photon.MonoBehaviour
 	{
 		return (pos, aim) =>
 		{
-			Animator animator = GetComponent<Animator>();
-			if (animator != null)
-				animator.SetTrigger(trigger);
+			GetComponent<Animator>().SetTrigger(trigger);
 			return null;
 		};
 	}
@@ -259,9 +254,7 @@ public class Ability : Photon.MonoBehaviour
 	{
 		return (pos, aim) =>
 		{
-			PlayerVisuals visuals = GetComponent<PlayerVisuals>();
-			if (visuals != null)
-				visuals.ShowParticleDuration(particleId, duration);
+			GetComponent<PlayerVisuals>().ShowParticleDuration(particleId, duration);
 			return null;
 		};
 	}
@@ -446,25 +439,18 @@ public class Ability : Photon.MonoBehaviour
 	// then explodes there, hitting every target within areaOfEffect.
 	protected AbilityComponent ThrowAC(GameObject projectile, GameObject explosion, GameObject handEffectPrefab, float range, float airTime, float delayTime, float areaOfEffect, HitDelegate effect)
 	{
-		GameObject handEffect = null;
-		if (handEffectPrefab != null)
-		{
-			handEffect = Instantiate(handEffectPrefab, transform.position, Quaternion.identity) as GameObject;
-			handEffect.transform.parent = transform;
-			handEffect.SetActive(false);
-		}
+		GameObject handEffect = Instantiate(handEffectPrefab, transform.position, Quaternion.identity) as GameObject;
+		handEffect.transform.parent = transform;
+		handEffect.SetActive(false);
 		return (pos, aim) => { StartCoroutine(Throw(projectile, explosion, handEffect, range * Flat(aim).magnitude, airTime, delayTime, areaOfEffect, Direction(aim), effect)); return null; };
 	}
 
 	IEnumerator Throw(GameObject projectile, GameObject explosion, GameObject handEffect, float distance, float airTime, float delayTime, float areaOfEffect, Vector3 dir, HitDelegate effect)
 	{
 		int shot = ++_shots;
-		if (handEffect != null)
-			Restart(handEffect, Chest(transform.position) + dir * 0.5f);
-		for (int i = ToFrames(delayTime); i > 0; i--)
-			yield return new WaitForFixedUpdate();
-		if (handEffect != null)
-			handEffect.SetActive(false);
+		Restart(handEffect, Chest(transform.position) + dir * 0.5f);
+		yield return Wait(delayTime);
+		handEffect.SetActive(false);
 
 		Vector3 start = Chest(transform.position);
 		Vector3 target = new Vector3(transform.position.x, 0, transform.position.z) + dir * distance;

@@ -48,47 +48,38 @@ public class AimerGUI : MonoBehaviour
 
 	void Show(GameObject aimer, Vector3 position, float aimX, float aimY, Vector3 scale, float cooldownShare)
 	{
-		if (!_active || aimer == null)
+		if (!_active)
 			return;
 		aimer.SetActive(true);
 		aimer.transform.position = position;
 		if (aimX != 0 || aimY != 0)
 			aimer.transform.rotation = Quaternion.LookRotation(new Vector3(aimX, 0, aimY));
 		aimer.transform.localScale = scale;
-		Image fill = aimer.GetComponentInChildren<Image>();
-		if (fill != null)
-			fill.fillAmount = cooldownShare;
+		aimer.GetComponent<Image>().fillAmount = cooldownShare;
 	}
 
 	public void HideAllAimers()
 	{
-		foreach (GameObject aimer in new GameObject[] { circleAimer, lineAimer, coneAimer })
-			if (aimer != null)
-				aimer.SetActive(false);
+		circleAimer.SetActive(false);
+		lineAimer.SetActive(false);
+		coneAimer.SetActive(false);
 	}
 
 	public void DeactivateAimers()
 	{
 		_active = false;
 		HideAllAimers();
-		if (movementIndicator != null)
-			movementIndicator.SetActive(false);
+		movementIndicator.SetActive(false);
 	}
 
 	public void ActivateAimers()
 	{
 		_active = true;
-		if (movementIndicator != null)
-			movementIndicator.SetActive(true);
+		movementIndicator.SetActive(true);
 	}
 
 	public void SetMovementIndicatorColor(Color color)
 	{
-		if (movementIndicator == null)
-			return;
-		foreach (SpriteRenderer sprite in movementIndicator.GetComponentsInChildren<SpriteRenderer>(true))
-			sprite.color = color;
-		foreach (Image image in movementIndicator.GetComponentsInChildren<Image>(true))
-			image.color = color;
+		movementIndicator.GetComponent<SpriteRenderer>().color = color;
 	}
 }

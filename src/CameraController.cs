@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Sits on (or under) the scene's Camera and moves that camera: follows the target at an offset,
+/// Sits on the scene's Camera and moves it: follows the target at an offset,
 /// zooms out while the local player is dead, and adds short shakes and raises that settle back.
 /// </summary>
 public class CameraController : MonoBehaviour
@@ -17,7 +17,6 @@ public class CameraController : MonoBehaviour
 	public float followSpeed = 10f;                 // share of the gap closed per second
 	public float zoomOutFactor = 1.5f;              // offset scale while zoomed out
 
-	private Transform _rig;
 	private Transform _target;
 	private Vector3 _basePosition;
 	private Quaternion _baseRotation;
@@ -31,10 +30,8 @@ public class CameraController : MonoBehaviour
 	void Awake()
 	{
 		_instance = this;
-		Camera cam = GetComponentInParent<Camera>();
-		_rig = cam != null ? cam.transform : transform;
-		_basePosition = _rig.position;
-		_baseRotation = _rig.rotation;
+		_basePosition = transform.position;
+		_baseRotation = transform.rotation;
 	}
 
 	public void SetTarget(Transform target)
@@ -78,7 +75,7 @@ public class CameraController : MonoBehaviour
 		_shakeDuration = duration;
 		_shakeIntensity = intensity;
 		_shakeKick = kick;
-		_shakeDirection = _rig.forward;
+		_shakeDirection = transform.forward;
 		_shakeRotationRange = rotationRange;
 		_shakePositionRange = positionRange;
 	}
@@ -114,8 +111,8 @@ public class CameraController : MonoBehaviour
 			position += Vector3.up * _raiseAmount * Mathf.Sin(_raiseTime / _raiseDuration * Mathf.PI);
 			_raiseTime += Time.deltaTime;
 		}
-		_rig.position = position;
-		_rig.rotation = rotation;
+		transform.position = position;
+		transform.rotation = rotation;
 	}
 
 	static Vector3 RandomVector(Vector3 range)

@@ -21,8 +21,6 @@ public class FlashEffectGUI : MonoBehaviour {
 
 	public GameObject flashImage; // full-screen RawImage
 
-	public float alpha;
-
 	private float timer;
 	private float duration;
 	private float intensity;
@@ -41,7 +39,6 @@ public class FlashEffectGUI : MonoBehaviour {
 		this.duration = duration;
 		this.intensity = intensity;
 		timer = 0.0f;
-		alpha = 0.0f;
 		if (flashImage != null)
 			flashImage.SetActive(true);
 		enabled = true;
@@ -49,7 +46,7 @@ public class FlashEffectGUI : MonoBehaviour {
 
 	void Update() {
 		timer += Time.deltaTime;
-		alpha = timer < duration ? Mathf.Sin(timer / duration * Mathf.PI) * intensity : 0f;
+		float alpha = timer < duration ? Mathf.Sin(timer / duration * Mathf.PI) * intensity : 0f;
 
 		if (alpha <= 0f) {
 			if (flashImage != null)

@@ -20,10 +20,7 @@ public class MenuButtonAnimation : MonoBehaviour {
 	}
 
 	public void AnimateSpecific(GameObject[] animatedObjects) {
-		if (gameObject.activeInHierarchy)
-			StartCoroutine(Grow(animatedObjects));
-		else
-			SetScale(animatedObjects, 1f);
+		StartCoroutine(Grow(animatedObjects));
 	}
 
 	IEnumerator Grow(GameObject[] animatedObjects) {
@@ -44,7 +41,6 @@ public class MenuButtonAnimation : MonoBehaviour {
 
 	static void SetScale(GameObject[] objects, float scale) {
 		foreach (GameObject obj in objects)
-			if (obj != null)
-				obj.transform.localScale = Vector3.one * scale;
+			obj.transform.localScale = Vector3.one * scale;
 	}
 }

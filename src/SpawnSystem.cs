@@ -10,7 +10,7 @@ public class SpawnSystem : MonoBehaviour
 	private static SpawnSystem _instance;
 
 	public GameObject[] prefabs;
-	public int[] poolSizes; // per prefab; 10 where missing
+	public int[] poolSizes; // per prefab
 
 	private GameObject[][] _pools;
 	private int[] _next;
@@ -22,9 +22,8 @@ public class SpawnSystem : MonoBehaviour
 		_next = new int[prefabs.Length];
 		for (int i = 0; i < prefabs.Length; i++)
 		{
-			int size = poolSizes != null && i < poolSizes.Length && poolSizes[i] > 0 ? poolSizes[i] : 10;
-			_pools[i] = new GameObject[size];
-			for (int j = 0; j < size; j++)
+			_pools[i] = new GameObject[poolSizes[i]];
+			for (int j = 0; j < poolSizes[i]; j++)
 			{
 				_pools[i][j] = Instantiate(prefabs[i], transform.position, prefabs[i].transform.rotation) as GameObject;
 				_pools[i][j].transform.parent = transform;

@@ -78,12 +78,11 @@ public class TutorialGUI : MonoBehaviour {
 	}
 
 	static void Show(GameObject[] objects, int index, bool show) {
-		if (objects != null && index >= 0 && index < objects.Length && objects[index] != null)
-			objects[index].SetActive(show);
+		objects[index].SetActive(show);
 	}
 
 	static void HideAll(GameObject[] objects) {
-		for (int i = 0; objects != null && i < objects.Length; i++)
-			Show(objects, i, false);
+		foreach (GameObject obj in objects)
+			obj.SetActive(false);
 	}
 }

@@ -14,9 +14,10 @@ public class VerticalScrollRect : MonoBehaviour
 	[HideInInspector]
 	public List<RectTransform> panelElements = new List<RectTransform>();
 
+	// Kept up to date by the subclasses.
 	protected int elementsLength;
-	protected float[] elementsDistance = new float[0];
-	protected float[] elementsDistanceReposition = new float[0];
+	protected float[] elementsDistance;
+	protected float[] elementsDistanceReposition;
 
 	// Rebuilds the rows from the subclass's list.
 	public virtual void UpdateScrollList()
@@ -27,11 +28,7 @@ public class VerticalScrollRect : MonoBehaviour
 	public void ResetScrollRect()
 	{
 		foreach (RectTransform element in panelElements)
-			if (element != null)
-				Destroy(element.gameObject);
+			Destroy(element.gameObject);
 		panelElements.Clear();
-		elementsLength = 0;
-		elementsDistance = new float[0];
-		elementsDistanceReposition = new float[0];
 	}
 }

@@ -1,29 +1,19 @@
 // Stand-in for FMOD Studio's Unity integration (FMODUnity.RuntimeManager, FMOD.Studio.EventInstance),
 // a sound device: nothing plays; each started event is recorded (path, volume) in
 // RuntimeManager.played for tests and logged as "FMOD start <path> volume <v>".
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
 namespace FMODUnity
 {
-    public class EventNotFoundException : Exception
-    {
-        public EventNotFoundException(string path) : base("[FMOD] Event not found '" + path + "'") { }
-    }
-
     public static class RuntimeManager
     {
         public static readonly List<(string path, float volume)> played = new List<(string path, float volume)>();
 
         static RuntimeManager() { Engine.Resetting += () => played.Clear(); }
 
-        public static FMOD.Studio.EventInstance CreateInstance(string path)
-        {
-            if (string.IsNullOrEmpty(path)) throw new EventNotFoundException(path);
-            return new FMOD.Studio.EventInstance(path);
-        }
+        public static FMOD.Studio.EventInstance CreateInstance(string path) { return new FMOD.Studio.EventInstance(path); }
 
         internal static void Started(string path, float volume)
         {

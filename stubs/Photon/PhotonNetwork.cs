@@ -19,7 +19,8 @@ public static class PhotonNetwork
 	public const int MAX_VIEW_IDS = 1000;
 	// ConnectUsingSettings picks the best region by ping; with no network to ping, this default.
 	public const CloudRegionCode settingsRegion = CloudRegionCode.eu;
-	public static bool automaticallySyncScene, autoJoinLobby;
+	public static bool automaticallySyncScene, autoJoinLobby;   // no other client here follows the master's scene
+	public static int sendRate, sendRateOnSerialize;
 	public static NetworkingPeer networkingPeer { get; private set; }
 	public static PhotonPlayer player { get; private set; }
 
@@ -27,7 +28,7 @@ public static class PhotonNetwork
 	static ConnectionState state;
 	static Room onlineRoom, offlineRoom;
 	static List<PhotonPlayer> remotes;
-	static int gen, rate, serializeRate, lastActor, lastSubId;
+	static int gen, lastActor, lastSubId;
 	static double nextSerialize;
 	static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
 
@@ -41,25 +42,9 @@ public static class PhotonNetwork
 	static void Reset()
 	{
 		gen++; offline = busy = false; state = ConnectionState.Disconnected; onlineRoom = offlineRoom = null;
-		rate = 20; serializeRate = 10; automaticallySyncScene = false; autoJoinLobby = true;
-		networkingPeer = new NetworkingPeer(); player = new PhotonPlayer(true, -1, ""); remotes = new List<PhotonPlayer>();
+		sendRate = 20; sendRateOnSerialize = 10; automaticallySyncScene = false; autoJoinLobby = true;
+		networkingPeer = new NetworkingPeer(); player = new PhotonPlayer(-1, ""); remotes = new List<PhotonPlayer>();
 		lastActor = lastSubId = 0; nextSerialize = 0;
-	}
-
-	public static int sendRate
-	{
-		get { return rate; }
-		set { rate = value; if (value < serializeRate) serializeRate = value; }
-	}
-
-	public static int sendRateOnSerialize
-	{
-		get { return serializeRate; }
-		set
-		{
-			if (value > rate) { Debug.LogError("Error: Can not set the OnSerialize rate higher than the overall SendRate."); value = rate; }
-			serializeRate = value;
-		}
 	}
 
 	public static bool offlineMode
@@ -89,7 +74,6 @@ public static class PhotonNetwork
 	{
 		get { var list = new List<PhotonPlayer> { player }; list.AddRange(remotes); return list.ToArray(); }
 	}
-	public static PhotonPlayer[] otherPlayers { get { return remotes.ToArray(); } }
 
 	internal static PhotonPlayer FindPlayer(int id)
 	{
@@ -139,13 +123,13 @@ public static class PhotonNetwork
 	public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby = null)
 	{
 		roomOptions = roomOptions ?? new RoomOptions();
-		if (offline) return EnterOfflineRoom(roomName, roomOptions, "CreateRoom");
+		if (offline) return EnterOfflineRoom(roomOptions, "CreateRoom");
 		if (!OnMaster("CreateRoom")) return false;
 		busy = true;
 		Later(() =>
 		{
 			busy = false;
-			onlineRoom = NewRoom(string.IsNullOrEmpty(roomName) ? Guid.NewGuid().ToString() : roomName, roomOptions);
+			onlineRoom = new Room { maxPlayers = roomOptions.maxPlayers };
 			Joined();
 		});
 		return true;
@@ -153,7 +137,7 @@ public static class PhotonNetwork
 
 	public static bool JoinRandomRoom()
 	{
-		if (offline) return EnterOfflineRoom("offline room", new RoomOptions(), "JoinRandomRoom");
+		if (offline) return EnterOfflineRoom(new RoomOptions(), "JoinRandomRoom");
 		if (!OnMaster("JoinRandomRoom")) return false;
 		busy = true;
 		// The server holds only rooms this client made, and it is in none of them now: no match.
@@ -176,17 +160,12 @@ public static class PhotonNetwork
 		return false;
 	}
 
-	static bool EnterOfflineRoom(string name, RoomOptions options, string call)
+	static bool EnterOfflineRoom(RoomOptions options, string call)
 	{
 		if (offlineRoom != null) { Debug.LogError(call + " failed. In offline mode you still have to leave a room to enter another."); return false; }
-		offlineRoom = NewRoom(name, options);
+		offlineRoom = new Room { maxPlayers = options.maxPlayers };
 		Joined();
 		return true;
-	}
-
-	static Room NewRoom(string name, RoomOptions o)
-	{
-		return new Room { name = name, maxPlayers = o.maxPlayers, open = o.isOpen, visible = o.isVisible };
 	}
 
 	static void Joined()
@@ -206,21 +185,20 @@ public static class PhotonNetwork
 		if (notify) Send("OnLeftRoom");
 	}
 
-	public static void LoadLevel(string levelName) { SyncScene(levelName); SceneManager.LoadScene(levelName); }
-	public static void LoadLevel(int levelNumber) { SyncScene(levelNumber); SceneManager.LoadScene(levelNumber); }
-	static void SyncScene(object level) { if (automaticallySyncScene && isMasterClient && room != null) room.customProperties["curScn"] = level; }
+	public static void LoadLevel(string levelName) { SceneManager.LoadScene(levelName); }
+	public static void LoadLevel(int levelNumber) { SceneManager.LoadScene(levelNumber); }
 
 	// ---- remote players (host/test-facing) ----
 	// A remote player joins the online room (gets the next actor number); null when the server would refuse.
 	public static PhotonPlayer AddRemotePlayer(string name, Hashtable props)
 	{
 		Room r = onlineRoom;
-		if (offline || r == null || !r.open || (r.maxPlayers > 0 && r.playerCount >= r.maxPlayers))
+		if (offline || r == null || (r.maxPlayers > 0 && r.playerCount >= r.maxPlayers))
 		{
-			Debug.LogWarning("Remote player " + name + " can't join: no open online room with space.");
+			Debug.LogWarning("Remote player " + name + " can't join: no online room with space.");
 			return null;
 		}
-		var p = new PhotonPlayer(false, ++lastActor, name);
+		var p = new PhotonPlayer(++lastActor, name);
 		p.SetCustomProperties(props);
 		remotes.Add(p);
 		Send("OnPhotonPlayerConnected", p);
@@ -318,11 +296,12 @@ public static class PhotonNetwork
 		else Object.Destroy(targetGo);
 	}
 
-	// ---- serialization: while others are in the room, every 1/sendRateOnSerialize s at frame end ----
+	// ---- serialization: while others are in the room, every 1/sendRateOnSerialize s at frame end;
+	// no remote copy lives here to receive what is written ----
 	static void SerializeViews()
 	{
 		if (room == null || remotes.Count == 0 || time < nextSerialize) return;
-		nextSerialize = time + 1.0 / serializeRate;
+		nextSerialize = time + 1.0 / sendRateOnSerialize;
 		foreach (PhotonView v in Object.FindObjectsOfType<PhotonView>())
 		{
 			if (!v.isMine || v.ObservedComponents == null || v.ObservedComponents.Count == 0) continue;
@@ -330,7 +309,6 @@ public static class PhotonNetwork
 			var info = new PhotonMessageInfo(player, time, v);
 			foreach (Component c in v.ObservedComponents)
 				if (c != null && c is UnityEngine.MonoBehaviour) Message(c, "OnPhotonSerializeView", stream, info);
-			v.lastWritten = stream.ToArray();   // no remote copy lives here to receive it
 		}
 	}
 

@@ -4,39 +4,18 @@ using ExitGames.Client.Photon;
 
 public class PhotonPlayer
 {
-	public readonly bool isLocal;
 	public int ID { get; internal set; }
-	public Hashtable customProperties { get; internal set; }
-	string nameField;
+	public string name { get; set; }
+	public Hashtable customProperties { get; } = new Hashtable();
 
-	public PhotonPlayer(bool isLocal, int actorID, string name)
+	public PhotonPlayer(int actorID, string name)
 	{
-		this.isLocal = isLocal; ID = actorID; nameField = name; customProperties = new Hashtable();
+		ID = actorID; this.name = name;
 	}
 
-	public string name
-	{
-		get { return nameField; }
-		set
-		{
-			if (!isLocal) { UnityEngine.Debug.LogError("Error: Cannot change the name of a remote player!"); return; }
-			nameField = value;
-		}
-	}
-
-	public bool isMasterClient { get { return PhotonNetwork.masterClient == this; } }
-
-	// Merges string keys into customProperties; a null value removes its key.
+	// Merges the given keys into customProperties.
 	public void SetCustomProperties(Hashtable propertiesToSet)
 	{
-		if (propertiesToSet == null) return;
-		foreach (var kv in propertiesToSet)
-		{
-			if (!(kv.Key is string)) continue;
-			if (kv.Value == null) customProperties.Remove(kv.Key);
-			else customProperties[kv.Key] = kv.Value;
-		}
+		foreach (var kv in propertiesToSet) customProperties[kv.Key] = kv.Value;
 	}
-
-	public override string ToString() { return string.Format("#{0:00} '{1}'", ID, name); }
 }

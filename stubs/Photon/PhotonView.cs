@@ -10,7 +10,6 @@ public class PhotonView : Photon.MonoBehaviour
 	public int ownerId;                        // actor number of the owner; 0 for scene views (the master controls them)
 	public object[] instantiationData;
 	public List<Component> ObservedComponents = new List<Component>();   // their OnPhotonSerializeView runs while others are in the room
-	public object[] lastWritten;               // what the observed components last wrote (no remote copy receives it here)
 	public bool instantiated;                  // made by PhotonNetwork.Instantiate/InstantiateSceneObject
 	[SerializeField] int viewIdField;
 
@@ -33,9 +32,7 @@ public class PhotonView : Photon.MonoBehaviour
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
-		bool local = target == PhotonTargets.All || target == PhotonTargets.AllBuffered || target == PhotonTargets.AllViaServer
-			|| target == PhotonTargets.AllBufferedViaServer || (target == PhotonTargets.MasterClient && PhotonNetwork.isMasterClient);
-		Send(methodName, local, parameters);
+		Send(methodName, target == PhotonTargets.All || target == PhotonTargets.AllBuffered, parameters);
 	}
 
 	public void RPC(string methodName, PhotonPlayer targetPlayer, params object[] parameters)

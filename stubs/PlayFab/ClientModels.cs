@@ -32,7 +32,7 @@ namespace PlayFab.ClientModels
     public class GetStoreItemsRequest { public string CatalogVersion; public string StoreId; }
     public class GetStoreItemsResult { public List<StoreItem> Store; }
 
-    public class ItemInstance { public string ItemId, ItemInstanceId, CatalogVersion, DisplayName; }
+    public class ItemInstance { public string ItemId; }
     public class GetUserInventoryRequest { }
     public class GetUserInventoryResult { public List<ItemInstance> Inventory; public Dictionary<string, int> VirtualCurrency; }
 

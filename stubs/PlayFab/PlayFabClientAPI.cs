@@ -15,7 +15,7 @@ namespace PlayFab
 
     public enum PlayFabErrorCode
     {
-        Success = 0, InvalidParams = 1000, AccountNotFound = 1001, AccountBanned = 1002, InvalidTitleId = 1004,
+        InvalidParams = 1000, AccountNotFound = 1001, InvalidTitleId = 1004,
         UsernameNotAvailable = 1009, ItemNotFound = 1047, WrongVirtualCurrency = 1052, WrongPrice = 1053,
         InsufficientFunds = 1059, NotAuthenticated = 1074, UsersAlreadyFriends = 1183, StoreNotFound = 1221
     }
@@ -24,56 +24,53 @@ namespace PlayFab
     {
         // HttpCode carries the PlayFab error number, which is what MainManager's switches read.
         public int HttpCode;
-        public PlayFabErrorCode Error;
         public string ErrorMessage;
-        public string ApiEndpoint;
-        public string GenerateErrorReport() { return ApiEndpoint + ": " + ErrorMessage; }
     }
 
     public static class PlayFabClientAPI
     {
         public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            Call("LoginWithCustomID", request, false, s => PlayFabServer.Login(request), r => { PlayFabServer.session = r.PlayFabId; resultCallback?.Invoke(r); }, errorCallback);
+            Call(request, false, s => PlayFabServer.Login(request), r => { PlayFabServer.session = r.PlayFabId; resultCallback?.Invoke(r); }, errorCallback);
         }
 
         public static void UpdateUserTitleDisplayName(UpdateUserTitleDisplayNameRequest request, Action<UpdateUserTitleDisplayNameResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            Call("UpdateUserTitleDisplayName", request, true, s => PlayFabServer.SetDisplayName(s, request), resultCallback, errorCallback);
+            Call(request, true, s => PlayFabServer.SetDisplayName(s, request), resultCallback, errorCallback);
         }
 
         public static void GetTitleData(GetTitleDataRequest request, Action<GetTitleDataResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            Call("GetTitleData", request, true, s => PlayFabServer.GetTitleData(request), resultCallback, errorCallback);
+            Call(request, true, s => PlayFabServer.GetTitleData(request), resultCallback, errorCallback);
         }
 
         public static void AddFriend(AddFriendRequest request, Action<AddFriendResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            Call("AddFriend", request, true, s => PlayFabServer.AddFriend(s, request), resultCallback, errorCallback);
+            Call(request, true, s => PlayFabServer.AddFriend(s, request), resultCallback, errorCallback);
         }
 
         public static void GetCatalogItems(GetCatalogItemsRequest request, Action<GetCatalogItemsResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            Call("GetCatalogItems", request, true, s => PlayFabServer.GetCatalogItems(request), resultCallback, errorCallback);
+            Call(request, true, s => PlayFabServer.GetCatalogItems(request), resultCallback, errorCallback);
         }
 
         public static void GetStoreItems(GetStoreItemsRequest request, Action<GetStoreItemsResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            Call("GetStoreItems", request, true, s => PlayFabServer.GetStoreItems(request), resultCallback, errorCallback);
+            Call(request, true, s => PlayFabServer.GetStoreItems(request), resultCallback, errorCallback);
         }
 
         public static void GetUserInventory(GetUserInventoryRequest request, Action<GetUserInventoryResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            Call("GetUserInventory", request, true, s => PlayFabServer.GetUserInventory(s), resultCallback, errorCallback);
+            Call(request, true, s => PlayFabServer.GetUserInventory(s), resultCallback, errorCallback);
         }
 
         public static void PurchaseItem(PurchaseItemRequest request, Action<PurchaseItemResult> resultCallback, Action<PlayFabError> errorCallback)
         {
-            Call("PurchaseItem", request, true, s => PlayFabServer.PurchaseItem(s, request), resultCallback, errorCallback);
+            Call(request, true, s => PlayFabServer.PurchaseItem(s, request), resultCallback, errorCallback);
         }
 
         // The session is taken when the call is made (client side); the service answers on the next frame.
-        static void Call<T>(string api, object request, bool needsLogin, Func<string, T> serve, Action<T> ok, Action<PlayFabError> fail)
+        static void Call<T>(object request, bool needsLogin, Func<string, T> serve, Action<T> ok, Action<PlayFabError> fail)
         {
             string session = PlayFabServer.session;
             Engine.Post(() =>
@@ -87,7 +84,7 @@ namespace PlayFab
                 }
                 catch (PlayFabServer.Failure f)
                 {
-                    fail?.Invoke(new PlayFabError { HttpCode = (int)f.Code, Error = f.Code, ErrorMessage = f.Message, ApiEndpoint = "/Client/" + api });
+                    fail?.Invoke(new PlayFabError { HttpCode = (int)f.Code, ErrorMessage = f.Message });
                     return;
                 }
                 ok?.Invoke(result);

@@ -155,7 +155,7 @@ namespace PlayFab
             Dictionary<string, int> money = catalogs.Values.SelectMany(l => l.SelectMany(i => i.VirtualCurrencyPrices.Keys))
                 .Concat(stores.Values.SelectMany(l => l.SelectMany(i => i.VirtualCurrencyPrices.Keys))).Concat(me.Currency.Keys)
                 .Distinct().ToDictionary(c => c, c => Balance(me.Id, c));
-            return new GetUserInventoryResult { Inventory = me.Inventory.Select(Copy).ToList(), VirtualCurrency = money };
+            return new GetUserInventoryResult { Inventory = me.Inventory.Select(i => new ItemInstance { ItemId = i.ItemId }).ToList(), VirtualCurrency = money };
         }
 
         // Buys from the primary catalog at its price in the given currency.
@@ -168,9 +168,8 @@ namespace PlayFab
             if (r.Price != price) throw new Failure(PlayFabErrorCode.WrongPrice, "Price " + r.Price + " does not match " + price);
             if (Balance(me.Id, r.VirtualCurrency) < price) throw new Failure(PlayFabErrorCode.InsufficientFunds, "Insufficient funds in " + r.VirtualCurrency);
             me.Currency[r.VirtualCurrency] = Balance(me.Id, r.VirtualCurrency) - (int)price;
-            ItemInstance bought = new ItemInstance { ItemId = item.ItemId, ItemInstanceId = NextId(), CatalogVersion = item.CatalogVersion, DisplayName = item.DisplayName };
-            me.Inventory.Add(bought);
-            return new PurchaseItemResult { Items = new List<ItemInstance> { Copy(bought) } };
+            me.Inventory.Add(new ItemInstance { ItemId = item.ItemId });
+            return new PurchaseItemResult { Items = new List<ItemInstance> { new ItemInstance { ItemId = item.ItemId } } };
         }
 
         // ---- helpers ----
@@ -193,11 +192,6 @@ namespace PlayFab
         static CatalogItem FindItem(string catalogVersion, string itemId)
         {
             return catalogVersion != null && catalogs.TryGetValue(catalogVersion, out List<CatalogItem> items) ? items.FirstOrDefault(i => i.ItemId == itemId) : null;
-        }
-
-        static ItemInstance Copy(ItemInstance i)
-        {
-            return new ItemInstance { ItemId = i.ItemId, ItemInstanceId = i.ItemInstanceId, CatalogVersion = i.CatalogVersion, DisplayName = i.DisplayName };
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the PlayFab SDK's UUnit test framework (the part of PlayFab/UUnit that
 // UnityIncrementalTestRunner uses): a small working runner. A test is a public instance method
 // with no parameters marked [UUnitTest] on a non-abstract class derived from the given
-// UUnitTestCase type; each runs on a fresh instance between SetUp and TearDown and fails by throwing.
+// UUnitTestCase type; each runs on a fresh instance and fails by throwing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,11 +12,7 @@ namespace PlayFab.UUnit
     [AttributeUsage(AttributeTargets.Method)]
     public class UUnitTestAttribute : Attribute { }
 
-    public abstract class UUnitTestCase
-    {
-        public virtual void SetUp() { }
-        public virtual void TearDown() { }
-    }
+    public abstract class UUnitTestCase { }
 
     public class UUnitTestResult
     {
@@ -54,9 +50,7 @@ namespace PlayFab.UUnit
             results.RunCount++;
             try
             {
-                UUnitTestCase test = (UUnitTestCase)Activator.CreateInstance(m.ReflectedType, true);
-                test.SetUp();
-                try { m.Invoke(test, null); } finally { test.TearDown(); }
+                m.Invoke(Activator.CreateInstance(m.ReflectedType, true), null);
                 results.PassedCount++;
             }
             catch (Exception e)

@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine: Animator parameters and host-registered clip events (no state machine is evaluated).
+// Stand-in for Unity's engine: Animator with host-registered clip events run by triggers (no state machine is evaluated;
+// float and bool parameters are not kept, nothing reads them).
 using System;
 using System.Collections.Generic;
 
@@ -9,22 +10,15 @@ namespace UnityEngine
     {
         [Serializable] public class ClipEvent { public string trigger, message; public float delay; }
         internal List<ClipEvent> clipEvents = new List<ClipEvent>();
-        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         readonly Dictionary<string, int> plays = new Dictionary<string, int>();
         public float speed { get; set; } = 1f;
 
         public void AddClipEvent(string trigger, string message, float delay) => clipEvents.Add(new ClipEvent { trigger = trigger, message = message, delay = delay });
 
-        public void SetFloat(string name, float value) => parameters[name] = value;
-        public void SetBool(string name, bool value) => parameters[name] = value;
-        public void SetInteger(string name, int value) => parameters[name] = value;
-        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void ResetTrigger(string name) => parameters.Remove(name);
+        public void SetFloat(string name, float value) { }
+        public void SetBool(string name, bool value) { }
         public void SetTrigger(string name)
         {
-            parameters[name] = true;
             if (!isActiveAndEnabled) return;
             // Triggering again restarts the clip: events still pending from the last start are dropped.
             int start = plays[name] = (plays.TryGetValue(name, out int n) ? n : 0) + 1;
@@ -32,12 +26,10 @@ namespace UnityEngine
                 if (e.trigger == name)
                 {
                     var msg = e.message;
-                    Engine.After(e.delay, () => { if (this && isActiveAndEnabled && plays[name] == start) gameObject.SendMessage(msg, SendMessageOptions.DontRequireReceiver); });
+                    Engine.After(e.delay, () => { if (!destroyed && isActiveAndEnabled && plays[name] == start) gameObject.SendMessage(msg); });
                 }
         }
-        public void Play(string stateName) => Play(stateName, -1, 0f);
-        public void Play(string stateName, int layer) => Play(stateName, layer, 0f);
-        public void Play(string stateName, int layer, float normalizedTime) { }
+        public void Play(string stateName, int layer) { }
         public void Stop() { }
     }
 }

@@ -8,13 +8,11 @@ namespace UnityEngine
     public class YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForFixedUpdate : YieldInstruction { }
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Next, Time, Fixed, End, Routine }
+        internal enum Wait { Next, Time, Fixed, Routine }
         internal MonoBehaviour owner;
         internal string method;
-        internal IEnumerator root;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done;
         internal Wait wait;
@@ -30,7 +28,6 @@ namespace UnityEngine
                 case Wait.Next: return phase == Wait.Next && frame < Time.frameCount;
                 case Wait.Time: return phase == Wait.Next && frame < Time.frameCount && Time.Reached(until);
                 case Wait.Fixed: return phase == Wait.Fixed && frame < Time.frameCount;
-                case Wait.End: return phase == Wait.End;
                 default: return child.done;
             }
         }
@@ -53,7 +50,6 @@ namespace UnityEngine
                     case null: wait = Wait.Next; return;
                     case WaitForSeconds s: wait = Wait.Time; until = Time.time + s.seconds; return;
                     case WaitForFixedUpdate _: wait = Wait.Fixed; return;
-                    case WaitForEndOfFrame _: wait = Wait.End; return;
                     case Coroutine c: if (c.done) continue; wait = Wait.Routine; child = c; return;
                     case IEnumerator e: stack.Push(e); continue;
                     default: wait = Wait.Next; return;

@@ -23,7 +23,6 @@ namespace UnityEngine
         internal static readonly List<Component> pending = new List<Component>();
         internal static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
-        internal static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<(float due, Action act)> timers = new List<(float, Action)>();
         static readonly List<(int frame, Action act)> posts = new List<(int, Action)>();
         static readonly List<(int frame, Action act)> inputs = new List<(int, Action)>();
@@ -34,16 +33,14 @@ namespace UnityEngine
         internal static int defer;
         internal static bool assetMode;
 
-        internal sealed class Invocation { public MonoBehaviour mb; public string name; public float due, repeat; }
-
         // ---------------- host-facing ----------------
         public static void Reset()
         {
             foreach (var g in objects.ToArray()) if (!g.destroyed && g.tr._parent == null) DestroyNow(g);
             foreach (var p in prefabs.Values) foreach (var g in GameObject.Walk(p, true).ToList()) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); pending.Clear(); startQueue.Clear(); routines.Clear();
-            invokes.Clear(); timers.Clear(); posts.Clear(); inputs.Clear(); prefabs.Clear(); scenes.Clear(); buildList.Clear();
-            sceneToLoad = null; defer = 0; assetMode = false; hover = pressed = null;
+            timers.Clear(); posts.Clear(); inputs.Clear(); prefabs.Clear(); scenes.Clear(); buildList.Clear();
+            sceneToLoad = null; defer = 0; assetMode = false;
             SceneManager.active = default;
             Time.Reset(); Input.Reset(); PlayerPrefs.Unload(); Physics.Clear(); NavMesh.agents.Clear();
             log.Clear(); exceptions.Clear();
@@ -64,18 +61,15 @@ namespace UnityEngine
             return prefabs[resourcesPath] = root;
         }
         public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Frame(); }
-        public static void Post(Action callback, int frames = 1) => posts.Add((Time.frameCount + Math.Max(1, frames), callback));
+        public static void Post(Action callback) => posts.Add((Time.frameCount + 1, callback));
         public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
-        public static void Quit() { Broadcast("OnApplicationQuit", null); PlayerPrefs.Save(); }
+        public static void Quit() => PlayerPrefs.Save();
 
         static void InputAt(Action a) => inputs.Add((Time.frameCount + 1, a));
-        public static void KeyDown(KeyCode k) => InputAt(() => Input.Press(k, true));
-        public static void KeyUp(KeyCode k) => InputAt(() => Input.Press(k, false));
-        public static void PressKey(KeyCode k) { KeyDown(k); inputs.Add((Time.frameCount + 2, () => Input.Press(k, false))); }
+        public static void PressKey(KeyCode k) { InputAt(() => Input.Press(k, true)); inputs.Add((Time.frameCount + 2, () => Input.Press(k, false))); }
         public static void TouchDown(int fingerId, Vector2 pos) => InputAt(() => Input.Touch(fingerId, pos, TouchPhase.Began));
         public static void TouchMove(int fingerId, Vector2 pos) => InputAt(() => Input.Touch(fingerId, pos, TouchPhase.Moved));
         public static void TouchUp(int fingerId) => InputAt(() => Input.Touch(fingerId, null, TouchPhase.Ended));
-        public static void SetMouse(Vector2 pos, bool button0) => InputAt(() => { Input.mousePos = pos; Input.Press(KeyCode.Mouse0, button0); });
 
         // ---------------- frame ----------------
         static void Frame()
@@ -93,7 +87,6 @@ namespace UnityEngine
             foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b).Update);
             NavMesh.Tick();
             foreach (var t in timers.Where(t => Time.Reached(t.due)).ToList()) { timers.Remove(t); Safe(t.act); }
-            RunInvokes();
             RunRoutines(Coroutine.Wait.Next);
             foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b).LateUpdate);
             foreach (var b in behaviours.ToArray())
@@ -104,7 +97,6 @@ namespace UnityEngine
                 if (mi.OnDrawGizmos != null) Call(b, mi.OnDrawGizmos);
             }
             Safe(() => FrameEnd?.Invoke());
-            RunRoutines(Coroutine.Wait.End);
             for (int guard = 0; destroyQueue.Count > 0 && guard < 100; guard++)
             {
                 var q = destroyQueue.ToArray(); destroyQueue.Clear();
@@ -116,28 +108,18 @@ namespace UnityEngine
             routines.RemoveAll(c => c.done);
         }
 
-        // OnMouseEnter/Over/Exit/Down/Up on the collider under the mouse, seen from Camera.main
-        static GameObject hover, pressed;
+        // OnMouseOver and OnMouseDown (the two the scripts have) on the collider under the mouse, seen from Camera.main
         static void MouseEvents()
         {
-            if (!behaviours.Exists(b => b.live && Info(b).mouse)) { hover = pressed = null; return; }
+            if (!behaviours.Exists(b => b.live && Info(b).mouse)) return;
             var cam = Camera.main;
-            GameObject now = null;
-            if (cam != null)
-            {
-                var m = Input.mousePosition;
-                var from = cam.orthographic ? cam.ScreenToWorldPoint(new Vector3(m.x, m.y, 0f)) : cam.transform.position;
-                if (Physics.Raycast(from, cam.ScreenToWorldPoint(new Vector3(m.x, m.y, 1f)) - from, out var hit)) now = hit.collider.gameObject;
-            }
-            if (hover != now) { if (hover) hover.SendMessage("OnMouseExit", SendMessageOptions.DontRequireReceiver); if (now) now.SendMessage("OnMouseEnter", SendMessageOptions.DontRequireReceiver); hover = now; }
-            if (now) now.SendMessage("OnMouseOver", SendMessageOptions.DontRequireReceiver);
-            if (now && Input.GetMouseButtonDown(0)) { pressed = now; now.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver); }
-            if (pressed && Input.GetMouseButtonUp(0))
-            {
-                pressed.SendMessage("OnMouseUp", SendMessageOptions.DontRequireReceiver);
-                if (pressed == now) now.SendMessage("OnMouseUpAsButton", SendMessageOptions.DontRequireReceiver);
-                pressed = null;
-            }
+            if (cam == null) return;
+            var m = Input.mousePosition;
+            var from = cam.transform.position;
+            if (!Physics.Raycast(from, cam.ScreenToWorldPoint(new Vector3(m.x, m.y, 1f)) - from, out var hit)) return;
+            var now = hit.collider.gameObject;
+            now.SendMessage("OnMouseOver");
+            if (Input.GetMouseButtonDown(0)) now.SendMessage("OnMouseDown");
         }
 
         static void RunStarts()
@@ -152,22 +134,6 @@ namespace UnityEngine
         static void RunRoutines(Coroutine.Wait phase)
         {
             foreach (var c in routines.ToArray()) if (c.Ready(phase)) c.Advance();
-        }
-        static void RunInvokes()
-        {
-            foreach (var i in invokes.ToArray())
-            {
-                if (!invokes.Contains(i)) continue;
-                if (i.mb.destroyed) { invokes.Remove(i); continue; }
-                if (!Time.Reached(i.due)) continue;
-                if (i.repeat > 0f) i.due += i.repeat; else invokes.Remove(i);
-                Message(i.mb, i.name, null);
-            }
-        }
-        internal static void AddInvoke(MonoBehaviour mb, string name, float time, float repeat)
-        {
-            if (Info(mb.GetType()).Find(name) == null) { Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + name + " couldn't be called."); return; }
-            invokes.Add(new Invocation { mb = mb, name = name, due = Time.time + time, repeat = repeat });
         }
         internal static void After(float seconds, Action a) => timers.Add((Time.time + seconds, a));
         static void Safe(Action a) { try { a?.Invoke(); } catch (Exception e) { Debug.LogException(e); } }
@@ -251,9 +217,7 @@ namespace UnityEngine
             if (!(c is MonoBehaviour b)) return;
             var mi = Info(b);
             if (b.live) { b.live = false; Call(b, mi.OnDisable); }
-            if (b.awoken && !b.destroyed) Call(b, mi.OnDestroy);
             StopRoutines(b, r => true);
-            invokes.RemoveAll(i => ReferenceEquals(i.mb, b));
         }
 
         // ---------------- coroutines ----------------
@@ -265,7 +229,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = mb, method = method, root = e };
+            var co = new Coroutine { owner = mb, method = method };
             co.stack.Push(e);
             routines.Add(co);
             co.Advance();
@@ -282,14 +246,14 @@ namespace UnityEngine
             readonly Type type;
             readonly Dictionary<string, MethodInfo> found = new Dictionary<string, MethodInfo>();
             public bool mouse;
-            public MethodInfo Awake, Start, Update, FixedUpdate, LateUpdate, OnEnable, OnDisable, OnDestroy, OnGUI, OnDrawGizmos, OnLevelWasLoaded;
+            public MethodInfo Awake, Start, Update, FixedUpdate, LateUpdate, OnEnable, OnDisable, OnGUI, OnDrawGizmos, OnLevelWasLoaded;
             public MsgInfo(Type t)
             {
                 type = t;
                 Awake = Find("Awake"); Start = Find("Start"); Update = Find("Update"); FixedUpdate = Find("FixedUpdate");
-                LateUpdate = Find("LateUpdate"); OnEnable = Find("OnEnable"); OnDisable = Find("OnDisable"); OnDestroy = Find("OnDestroy");
+                LateUpdate = Find("LateUpdate"); OnEnable = Find("OnEnable"); OnDisable = Find("OnDisable");
                 OnGUI = Find("OnGUI"); OnDrawGizmos = Find("OnDrawGizmos"); OnLevelWasLoaded = Find("OnLevelWasLoaded");
-                mouse = new[] { "OnMouseDown", "OnMouseOver", "OnMouseEnter", "OnMouseExit", "OnMouseUp", "OnMouseUpAsButton" }.Any(n => Find(n) != null);
+                mouse = Find("OnMouseDown") != null || Find("OnMouseOver") != null;
             }
             public MethodInfo Find(string name)
             {

@@ -10,23 +10,18 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected readonly List<System.Delegate> listeners = new List<System.Delegate>();
-        public void RemoveAllListeners() => listeners.Clear();
-        public int listenerCount => listeners.Count;
         protected void Add(System.Delegate d) { if (d != null) listeners.Add(d); }
-        protected void Remove(System.Delegate d) => listeners.Remove(d);
     }
 
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (UnityAction a in listeners.ToArray()) a(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in listeners.ToArray()) a(arg0); }
     }
 }

@@ -10,15 +10,15 @@ namespace UnityEngine
         public GUIContent(string text) { this.text = text ?? ""; }
     }
 
+    // Every style has the default font size (13 px): nothing sets another.
     public class GUIStyle
     {
-        public int fontSize; // 0 = default size (13 px)
         public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { if (other != null) fontSize = other.fontSize; }
+        public GUIStyle(GUIStyle other) { }
         // Size from a fixed-pitch estimate: 0.6 em per character of the longest line, 1.2 em per line.
         public Vector2 CalcSize(GUIContent content)
         {
-            float em = fontSize > 0 ? fontSize : 13f;
+            const float em = 13f;
             var lines = (content?.text ?? "").Split('\n');
             int longest = 0;
             foreach (var l in lines) longest = Math.Max(longest, l.Length);

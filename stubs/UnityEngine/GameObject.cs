@@ -1,19 +1,15 @@
-// Stand-in for Unity's engine: GameObject (components, activity, tags, layers, Find, messages).
+// Stand-in for Unity's engine: GameObject (components, activity, tags, Find, messages).
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver = 0, DontRequireReceiver = 1 }
-
     public sealed class GameObject : Object
     {
         internal readonly List<Component> comps = new List<Component>();
         internal Transform tr;
         internal bool activeSelfField = true, asset, keep;
-        public int layer { get; set; }
         public bool isStatic { get; set; }
         string _tag = "Untagged";
         public string tag { get => _tag; set => _tag = value ?? "Untagged"; }
@@ -24,7 +20,6 @@ namespace UnityEngine
             asset = Engine.assetMode;
             if (!asset) Engine.objects.Add(this);
         }
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, (Type[])null) { }
         public GameObject(string name, params Type[] components) : this(name, true)
         {
@@ -50,7 +45,6 @@ namespace UnityEngine
             if (asset) return;
             foreach (var c in Walk(this, true).SelectMany(g => g.comps).ToArray()) Engine.Refresh(c);
         }
-        public bool CompareTag(string t) => _tag == t;
 
         // ---- components ----
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
@@ -58,8 +52,7 @@ namespace UnityEngine
         {
             if (destroyed) return null;
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-                    if (req != null && GetComponent(req) == null) AddComponent(req);
+                if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
             if (type == typeof(Transform)) return tr;
             var c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
@@ -95,7 +88,6 @@ namespace UnityEngine
         }
         public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T), false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return null;
@@ -104,46 +96,24 @@ namespace UnityEngine
         }
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return new Component[0];
             return Walk(this, includeInactive).SelectMany(g => g.GetComponents(type)).ToArray();
         }
-        public T GetComponentInParent<T>() => (T)(object)GetComponentInParent(typeof(T), false);
-        public T GetComponentInParent<T>(bool includeInactive) => (T)(object)GetComponentInParent(typeof(T), includeInactive);
-        public Component GetComponentInParent(Type type) => GetComponentInParent(type, false);
-        public Component GetComponentInParent(Type type, bool includeInactive)
+        public T GetComponentInParent<T>()
         {
             for (var t = tr; t != null; t = t._parent)
-                if (includeInactive || t.go.activeInHierarchy) { var c = t.go.GetComponent(type); if (c != null) return c; }
-            return null;
+                if (t.go.activeInHierarchy && t.go.GetComponent(typeof(T)) is Component c) return (T)(object)c;
+            return default;
         }
 
-        // ---- messages ----
-        public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        // Unity's SendMessage with DontRequireReceiver, for the engine's own messages: no script calls it.
+        internal void SendMessage(string methodName, object value = null)
         {
             if (!activeInHierarchy) return;
-            bool any = false;
             foreach (var c in comps.ToArray())
-                if (c is MonoBehaviour mb && !c.destroyed) any |= Engine.Message(mb, methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-        public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            bool any = false;
-            foreach (var g in Walk(this, false).ToArray())
-                foreach (var c in g.comps.ToArray())
-                    if (c is MonoBehaviour mb && !c.destroyed) any |= Engine.Message(mb, methodName, parameter);
-            if (!any && options == SendMessageOptions.RequireReceiver)
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+                if (c is MonoBehaviour mb && !c.destroyed) Engine.Message(mb, methodName, value);
         }
 
         // ---- find ----
@@ -168,7 +138,6 @@ namespace UnityEngine
                 if (!g.destroyed && g._name == name && g.activeInHierarchy) return g;
             return null;
         }
-        public static GameObject FindGameObjectWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
         public static GameObject[] FindGameObjectsWithTag(string tag) =>
             Engine.objects.Where(g => !g.destroyed && g._tag == tag && g.activeInHierarchy).ToArray();
     }

@@ -5,13 +5,12 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
+    public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3 }
 
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -37,8 +36,8 @@ namespace UnityEngine
         internal static void Reset() { held.Clear(); downAt.Clear(); upAt.Clear(); touchList.Clear(); mousePos = Vector2.zero; }
         internal static void NewFrame()
         {
-            touchList.RemoveAll(t => t.phase == TouchPhase.Ended || t.phase == TouchPhase.Canceled);
-            for (int i = 0; i < touchList.Count; i++) { var t = touchList[i]; t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; touchList[i] = t; }
+            touchList.RemoveAll(t => t.phase == TouchPhase.Ended);
+            for (int i = 0; i < touchList.Count; i++) { var t = touchList[i]; t.phase = TouchPhase.Stationary; touchList[i] = t; }
         }
         internal static void Apply(Action a) => a();
         internal static void Press(KeyCode k, bool down)
@@ -53,7 +52,7 @@ namespace UnityEngine
             else if (i >= 0)
             {
                 var t = touchList[i];
-                if (pos != null) { t.deltaPosition = pos.Value - t.position; t.position = pos.Value; }
+                if (pos != null) t.position = pos.Value;
                 if (t.phase != TouchPhase.Began || phase == TouchPhase.Ended) t.phase = phase;
                 touchList[i] = t;
             }
@@ -69,10 +68,7 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => downAt.TryGetValue(key, out var f) && f == Time.frameCount;
         public static bool GetKeyUp(KeyCode key) => upAt.TryGetValue(key, out var f) && f == Time.frameCount;
-        public static bool GetKey(string name) => GetKey(Key(name));
         public static bool GetKeyDown(string name) => GetKeyDown(Key(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Key(name));
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
@@ -110,6 +106,5 @@ namespace UnityEngine
 
         public static int touchCount => touchList.Count;
         public static Touch GetTouch(int index) => touchList[index];
-        public static Touch[] touches => touchList.ToArray();
     }
 }

@@ -3,15 +3,9 @@ namespace UnityEngine.Networking.Match
 {
     public class MatchDesc
     {
-        public ulong networkId;
         public string name = "";
         public int currentSize, maxSize;
     }
 
-    public class MatchInfo
-    {
-        public ulong networkId;
-        public string address = "";
-        public int port;
-    }
+    public class MatchInfo { }
 }

@@ -7,8 +7,6 @@ namespace UnityEngine
     public struct NavMeshHit
     {
         public Vector3 position { get; set; }
-        public float distance { get; set; }
-        public bool hit { get; set; }
     }
 
     public static class NavMesh
@@ -21,7 +19,7 @@ namespace UnityEngine
         {
             hit = default;
             if (!Walkable(sourcePosition)) return false;
-            hit = new NavMeshHit { position = sourcePosition, distance = 0f, hit = true };
+            hit = new NavMeshHit { position = sourcePosition };
             return true;
         }
         // Solid colliders with their bounds, gathered once a frame: a bot's scan samples hundreds of points.
@@ -62,7 +60,6 @@ namespace UnityEngine
             if (!isActiveAndEnabled) { Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh."); return false; }
             this.target = target; hasPath = true; return true;
         }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; hasPath = false; return true; }
 
         // straight toward the destination on the plane, keeping the height
         internal void Tick(float dt)

@@ -21,7 +21,6 @@ namespace UnityEngine
             get => this is Component c && !ReferenceEquals(c.go, null) ? c.go._name : _name;
             set { if (this is Component c && !ReferenceEquals(c.go, null)) c.go._name = value; else _name = value; }
         }
-        public int GetInstanceID() => id;
         public override int GetHashCode() => id;
         public override bool Equals(object o) => o is Object ob ? this == ob : o == null && destroyed;
         public override string ToString() => name + " (" + GetType().FullName + ")";
@@ -29,32 +28,17 @@ namespace UnityEngine
         static bool Dead(Object o) => ReferenceEquals(o, null) || o.destroyed;
         public static bool operator ==(Object a, Object b) { bool an = Dead(a), bn = Dead(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) => !(a == b);
-        public static implicit operator bool(Object o) => !Dead(o);
 
         // ---- Instantiate ----
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, false, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, false, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) => Cloner.Clone(original, parent, instantiateInWorldSpace, null, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, true, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Cloner.Clone(original, parent, worldPositionStays, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, true, position, rotation);
+        public static Object Instantiate(Object original) => Cloner.Clone(original, null, null);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, position, rotation);
 
         internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
 
         // ---- Destroy ----
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
-        {
-            if (Dead(obj)) return;
-            if (t <= 0f) Engine.destroyQueue.Add(obj);
-            else Engine.After(t, () => { if (!Dead(obj)) Engine.destroyQueue.Add(obj); });
-        }
-        public static void DestroyObject(Object obj) => Destroy(obj, 0f);
-        public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
+        public static void Destroy(Object obj) { if (!Dead(obj)) Engine.destroyQueue.Add(obj); }
+        public static void DestroyObject(Object obj) => Destroy(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             var go = target as GameObject ?? (target as Component)?.go;
@@ -65,7 +49,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static T[] FindObjectsOfType<T>() where T : Object => FindAll(typeof(T)).Cast<T>().ToArray();
         public static Object FindObjectOfType(Type type) => FindAll(type).FirstOrDefault();
-        public static Object[] FindObjectsOfType(Type type) => FindAll(type).ToArray();
         static IEnumerable<Object> FindAll(Type type)
         {
             foreach (var go in Engine.objects.ToArray())
@@ -98,7 +81,7 @@ namespace UnityEngine
             }
         }
 
-        public static Object Clone(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        public static Object Clone(Object original, Vector3? pos, Quaternion? rot)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcRoot = original as GameObject ?? (original as Component)?.go;
@@ -126,9 +109,7 @@ namespace UnityEngine
                     CopyFields(src, dst, Fields(src.GetType(), true), map);
                 }
                 foreach (var (_, dst) in pairs) Engine.Added(dst);
-                var t = root.transform;
-                if (parent != null) t.SetParent(parent, worldStays && pos == null);
-                if (pos != null) { t.position = pos.Value; t.rotation = rot.Value; }
+                if (pos != null) { root.transform.position = pos.Value; root.transform.rotation = rot.Value; }
             }
             finally { Engine.defer--; }
             Engine.Flush();
@@ -138,7 +119,7 @@ namespace UnityEngine
         static GameObject CopyObject(GameObject src, Transform parent, Dictionary<object, object> map, List<(Component, Component)> pairs)
         {
             var go = new GameObject(src._name, true);
-            go.activeSelfField = src.activeSelfField; go.tag = src.tag; go.layer = src.layer; go.isStatic = src.isStatic;
+            go.activeSelfField = src.activeSelfField; go.tag = src.tag; go.isStatic = src.isStatic;
             map[src] = go;
             foreach (var c in src.comps)
             {

@@ -5,31 +5,16 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-    [Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
-
     public struct LayerMask
     {
         int m;
-        public int value { get => m; set => m = value; }
         public static implicit operator int(LayerMask mask) => mask.m;
         public static implicit operator LayerMask(int intVal) => new LayerMask { m = intVal };
-    }
-
-    public struct Ray
-    {
-        Vector3 o, d;
-        public Ray(Vector3 origin, Vector3 direction) { o = origin; d = direction.normalized; }
-        public Vector3 origin { get => o; set => o = value; }
-        public Vector3 direction { get => d; set => d = value.normalized; }
-        public Vector3 GetPoint(float distance) => o + d * distance;
     }
 
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public Vector3 point { get; set; }
-        public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Transform transform => collider?.transform;
     }
@@ -53,21 +38,20 @@ namespace UnityEngine
             var c = Physics.OnSegment(a, b, p); var d = p - c;
             return d.magnitude <= r ? p : c + d.normalized * r;
         }
-        internal virtual bool Raycast(Vector3 o, Vector3 dir, out float t, out Vector3 n)
+        internal virtual bool Raycast(Vector3 o, Vector3 dir, out float t)
         {
             Segment(out var a, out var b, out var r);
-            return Physics.RayCapsule(o, dir, a, b, r, out t, out n);
+            return Physics.RayCapsule(o, dir, a, b, r, out t);
         }
         internal static float MaxAbs(float x, float y) => Math.Max(Math.Abs(x), Math.Abs(y));
     }
 
     public class SphereCollider : Collider
     {
-        public Vector3 center;
         public float radius = 0.5f;
         internal override void Segment(out Vector3 a, out Vector3 b, out float r)
         {
-            a = b = transform.TransformPoint(center);
+            a = b = transform.position;
             var s = transform.lossyScale; r = radius * Math.Max(Math.Abs(s.z), MaxAbs(s.x, s.y));
         }
     }
@@ -76,48 +60,45 @@ namespace UnityEngine
     {
         public Vector3 center;
         public float radius = 0.5f, height = 2f;
-        public int direction = 1;
-        internal override void Segment(out Vector3 a, out Vector3 b, out float r) => Physics.Capsule(transform, center, radius, height, direction, out a, out b, out r);
+        internal override void Segment(out Vector3 a, out Vector3 b, out float r) => Physics.Capsule(transform, center, radius, height, out a, out b, out r);
     }
 
+    // A unit cube around the object's origin, sized and turned by its transform.
     public class BoxCollider : Collider
     {
-        public Vector3 center, size = Vector3.one;
         internal override bool IsBox => true;
-        internal override void Segment(out Vector3 a, out Vector3 b, out float r) { a = b = transform.TransformPoint(center); r = 0f; }
-        Vector3 Min => center - size * 0.5f;
-        Vector3 Max => center + size * 0.5f;
+        internal override void Segment(out Vector3 a, out Vector3 b, out float r) { a = b = transform.position; r = 0f; }
+        static Vector3 Min => Vector3.one * -0.5f;
+        static Vector3 Max => Vector3.one * 0.5f;
         public override Bounds bounds
         {
             get
             {
-                var bo = new Bounds(transform.TransformPoint(center), Vector3.zero);
+                var bo = new Bounds(transform.position, Vector3.zero);
                 Vector3 lo = Min, hi = Max;
                 for (int i = 0; i < 8; i++) bo.Encapsulate(transform.TransformPoint(new Vector3((i & 1) == 0 ? lo.x : hi.x, (i & 2) == 0 ? lo.y : hi.y, (i & 4) == 0 ? lo.z : hi.z)));
                 return bo;
             }
         }
         public override Vector3 ClosestPoint(Vector3 p) => transform.TransformPoint(Vector3.Max(Min, Vector3.Min(Max, transform.InverseTransformPoint(p))));
-        internal override bool Raycast(Vector3 o, Vector3 dir, out float t, out Vector3 n)
+        internal override bool Raycast(Vector3 o, Vector3 dir, out float t)
         {
-            t = 0f; n = Vector3.zero;
+            t = 0f;
             var lo = transform.InverseTransformPoint(o);
             var ld = transform.InverseTransformPoint(o + dir) - lo;
             Vector3 min = Min, max = Max;
-            float tin = float.NegativeInfinity, tout = float.PositiveInfinity; int axis = -1; float sign = 0f;
+            float tin = float.NegativeInfinity, tout = float.PositiveInfinity; int axis = -1;
             for (int i = 0; i < 3; i++)
             {
                 float di = Physics.Get(ld, i), oi = Physics.Get(lo, i), mn = Physics.Get(min, i), mx = Physics.Get(max, i);
                 if (Math.Abs(di) < 1e-9f) { if (oi < mn || oi > mx) return false; continue; }
                 float t1 = (mn - oi) / di, t2 = (mx - oi) / di;
-                float s = -1f;
-                if (t1 > t2) { var x = t1; t1 = t2; t2 = x; s = 1f; }
-                if (t1 > tin) { tin = t1; axis = i; sign = s; }
+                if (t1 > t2) { var x = t1; t1 = t2; t2 = x; }
+                if (t1 > tin) { tin = t1; axis = i; }
                 tout = Math.Min(tout, t2);
             }
             if (tin > tout || tin < 0f || axis < 0) return false;
             t = tin;
-            n = transform.TransformDirection(Physics.Axis(axis) * sign).normalized;
             return true;
         }
     }
@@ -126,13 +107,12 @@ namespace UnityEngine
     {
         public Vector3 center;
         public float radius = 0.5f, height = 2f, stepOffset = 0.3f;
-        internal override void Segment(out Vector3 a, out Vector3 b, out float r) => Physics.Capsule(transform, center, radius, height, 1, out a, out b, out r);
+        internal override void Segment(out Vector3 a, out Vector3 b, out float r) => Physics.Capsule(transform, center, radius, height, out a, out b, out r);
 
-        public CollisionFlags Move(Vector3 motion)
+        public void Move(Vector3 motion)
         {
-            var t = transform; var start = t.position;
-            t.position = start + motion;
-            var flags = CollisionFlags.None;
+            var t = transform;
+            t.position += motion;
             for (int iter = 0; iter < 3; iter++)
             {
                 bool pushed = false;
@@ -154,49 +134,41 @@ namespace UnityEngine
                     }
                     else d /= dist;
                     t.position += d * (r - dist + 1e-4f);
-                    flags |= CollisionFlags.Sides; pushed = true;
+                    pushed = true;
                 }
                 if (!pushed) break;
             }
-            Segment(out var a2, out var b2, out var r2);
-            if (Math.Min(a2.y, b2.y) - r2 <= 0.01f && motion.y <= 0f) flags |= CollisionFlags.Below;
-            return flags;
         }
     }
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2), AllLayers = ~0, IgnoreRaycastLayer = 1 << 2;
-        public static bool queriesHitTriggers { get; set; } = true;
+        const int DefaultRaycastLayers = ~(1 << 2);
         internal static readonly List<Collider> all = new List<Collider>();
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static bool Accept(Collider c, int mask, QueryTriggerInteraction q) =>
-            c.Live && (mask & (1 << c.go.layer)) != 0 && (!c.isTrigger || (q == QueryTriggerInteraction.Collide || q == QueryTriggerInteraction.UseGlobal && queriesHitTriggers));
+        // Every object is on layer 0 (nothing sets another); queries hit triggers too, as with Unity's default setting.
+        static bool Accept(Collider c, int mask) => c.Live && (mask & 1) != 0;
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             var d = direction.normalized;
             var hits = new List<RaycastHit>();
             if (d == Vector3.zero) return hits.ToArray();
             foreach (var c in all.ToArray())
-                if (Accept(c, layerMask, q) && c.Raycast(origin, d, out var t, out var n) && t <= maxDistance)
-                    hits.Add(new RaycastHit { collider = c, distance = t, point = origin + d * t, normal = n });
+                if (Accept(c, layerMask) && c.Raycast(origin, d, out var t) && t <= maxDistance)
+                    hits.Add(new RaycastHit { collider = c, distance = t });
             return hits.OrderBy(h => h.distance).ToArray();
         }
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => RaycastAll(ray.origin, ray.direction, maxDistance, layerMask, q);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
-            var h = RaycastAll(origin, direction, maxDistance, layerMask, q);
+            var h = RaycastAll(origin, direction, maxDistance, layerMask);
             hitInfo = h.Length > 0 ? h[0] : default;
             return h.Length > 0;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => RaycastAll(origin, direction, maxDistance, layerMask, q).Length > 0;
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask, q);
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) => Raycast(ray.origin, ray.direction, maxDistance, layerMask, q);
 
-        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
-            all.Where(c => Accept(c, layerMask, q) && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
+        public static Collider[] OverlapSphere(Vector3 position, float radius) =>
+            all.Where(c => Accept(c, ~0) && (c.ClosestPoint(position) - position).sqrMagnitude <= radius * radius).ToArray();
 
         internal static void Clear() { all.Clear(); touching.Clear(); }
 
@@ -220,18 +192,12 @@ namespace UnityEngine
             }
             // a pair whose collider an earlier message switched off (a box picked up) gets no message
             foreach (var p in now) if (p.Item1.Live && p.Item2.Live) Send(p, touching.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
-            foreach (var p in touching) if (!now.Contains(p) && p.Item1.Live && p.Item2.Live) Send(p, "OnTriggerExit");
             touching = now;
         }
         static void Send((Collider t, Collider o) p, string msg)
         {
-            Deliver(p.t.go, msg, p.o);
-            if (!p.o.destroyed && !p.t.destroyed) Deliver(p.o.go, msg, p.t);
-        }
-        static void Deliver(GameObject g, string msg, Collider other)
-        {
-            foreach (var c in g.comps.ToArray())
-                if (c is MonoBehaviour mb && !mb.destroyed) Engine.Message(mb, msg, other);
+            p.t.go.SendMessage(msg, p.o);
+            if (!p.o.destroyed && !p.t.destroyed) p.o.go.SendMessage(msg, p.t);
         }
         static bool Overlap(Collider x, Collider y)
         {
@@ -249,18 +215,17 @@ namespace UnityEngine
         }
 
         // ---- geometry helpers ----
-        internal static void Capsule(Transform t, Vector3 center, float radius, float height, int dir, out Vector3 a, out Vector3 b, out float r)
+        // an upright capsule (along the local y axis)
+        internal static void Capsule(Transform t, Vector3 center, float radius, float height, out Vector3 a, out Vector3 b, out float r)
         {
             var s = t.lossyScale;
-            float sa = Math.Abs(Get(s, dir));
-            r = radius * Math.Max(Math.Abs(Get(s, (dir + 1) % 3)), Math.Abs(Get(s, (dir + 2) % 3)));
-            float half = Math.Max(0f, height * sa * 0.5f - r);
+            r = radius * Collider.MaxAbs(s.z, s.x);
+            float half = Math.Max(0f, height * Math.Abs(s.y) * 0.5f - r);
             var c = t.TransformPoint(center);
-            var w = t.TransformDirection(Axis(dir)).normalized * half;
+            var w = t.TransformDirection(Vector3.up).normalized * half;
             a = c - w; b = c + w;
         }
         internal static float Get(Vector3 v, int i) => i == 0 ? v.x : i == 1 ? v.y : v.z;
-        internal static Vector3 Axis(int i) => i == 0 ? Vector3.right : i == 1 ? Vector3.up : Vector3.forward;
         internal static Vector3 OnSegment(Vector3 a, Vector3 b, Vector3 p)
         {
             var ab = b - a; float l = Vector3.Dot(ab, ab);
@@ -296,9 +261,9 @@ namespace UnityEngine
             return true;
         }
         // hit when the ray enters the capsule from outside at t >= 0
-        internal static bool RayCapsule(Vector3 o, Vector3 d, Vector3 a, Vector3 b, float r, out float t, out Vector3 n)
+        internal static bool RayCapsule(Vector3 o, Vector3 d, Vector3 a, Vector3 b, float r, out float t)
         {
-            t = 0f; n = Vector3.zero;
+            t = 0f;
             if ((OnSegment(a, b, o) - o).sqrMagnitude < r * r) return false;
             float best = float.PositiveInfinity;
             if (RaySphere(o, d, a, r, out var t1) && t1 >= 0f) best = t1;
@@ -318,8 +283,6 @@ namespace UnityEngine
             }
             if (float.IsPositiveInfinity(best)) return false;
             t = best;
-            var p = o + d * t;
-            n = (p - OnSegment(a, b, p)).normalized;
             return true;
         }
     }

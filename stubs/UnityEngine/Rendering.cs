@@ -1,4 +1,4 @@
-// Stand-in for Unity's renderers and render assets (Renderer, Material, Shader, Sprite, Texture) and
+// Stand-in for Unity's renderers and render assets (Renderer, Material, Shader, Sprite, Texture2D) and
 // audio (AudioSource, AudioClip): data holders, nothing drawn or played.
 using System.Collections.Generic;
 
@@ -9,53 +9,37 @@ namespace UnityEngine
         public static Shader Find(string name) => string.IsNullOrEmpty(name) ? null : new Shader { name = name };
     }
 
-    // Named float, colour and texture properties; `color`, `mainTexture`, `mainTextureOffset` are "_Color" and "_MainTex".
+    // Named float properties and the main texture's offset; colours are not kept, nothing reads them.
     public class Material : Object
     {
-        public Shader shader;
         internal Renderer owner; // renderer that made this instance through Renderer.material
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
-        readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-        public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : "Material"; }
+        public Material(Shader shader) { name = shader != null ? shader.name : "Material"; }
         public Material(Material source)
         {
-            shader = source.shader; name = source.name;
-            floats = new Dictionary<string, float>(source.floats); colors = new Dictionary<string, Color>(source.colors);
-            textures = new Dictionary<string, Texture>(source.textures); offsets = new Dictionary<string, Vector2>(source.offsets);
+            name = source.name; mainTextureOffset = source.mainTextureOffset;
+            floats = new Dictionary<string, float>(source.floats);
         }
         public void SetFloat(string n, float v) => floats[n] = v;
         public float GetFloat(string n) => floats.TryGetValue(n, out var v) ? v : 0f;
-        public void SetColor(string n, Color v) => colors[n] = v;
-        public Color GetColor(string n) => colors.TryGetValue(n, out var v) ? v : new Color(0, 0, 0, 0);
-        public void SetTexture(string n, Texture t) => textures[n] = t;
-        public Texture GetTexture(string n) => textures.TryGetValue(n, out var t) ? t : null;
-        public void SetTextureOffset(string n, Vector2 v) => offsets[n] = v;
-        public Vector2 GetTextureOffset(string n) => offsets.TryGetValue(n, out var v) ? v : Vector2.zero;
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
-        public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
+        public void SetColor(string n, Color v) { }
+        public Vector2 mainTextureOffset { get; set; }
     }
 
-    public class Texture : Object { }
-
-    public class Texture2D : Texture
+    public class Texture2D : Object
     {
-        public int width, height;
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
     }
 
     // rect and pivot in texture pixels; bounds in world units (pixelsPerUnit), centred as the pivot puts it.
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
         public Bounds bounds => new Bounds((rect.size * 0.5f - pivot) / pixelsPerUnit, rect.size / pixelsPerUnit);
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { texture = texture, rect = rect, pivot = Vector2.Scale(rect.size, pivot), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+            new Sprite { rect = rect, pivot = Vector2.Scale(rect.size, pivot), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
     }
 
     public class Renderer : Component
@@ -86,24 +70,12 @@ namespace UnityEngine
 
     public class AudioClip : Object
     {
-        public int samples { get; private set; }
-        public int channels { get; private set; }
-        public int frequency { get; private set; }
-        public float length => frequency > 0 ? (float)samples / frequency : 0f;
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name };
     }
 
-    // Plays nothing; isPlaying lasts for the clip's length in game time.
+    // Plays nothing.
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1f;
-        public bool loop;
-        float endTime = -1f;
-        public bool isPlaying => endTime >= 0f && (loop || Time.time < endTime);
-        public void Play() { if (clip != null) endTime = Time.time + clip.length; }
-        public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c != null) endTime = System.Math.Max(endTime, Time.time + c.length); }
-        public void Stop() => endTime = -1f;
+        public void PlayOneShot(AudioClip c) { }
     }
 }

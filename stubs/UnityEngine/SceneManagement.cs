@@ -1,27 +1,19 @@
 // Stand-in for Unity's engine: UnityEngine.SceneManagement (scenes from the host's build list, loaded at the end of the frame).
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
-
     public struct Scene
     {
         readonly string _name; readonly int _index;
         internal Scene(string name, int index) { _name = name; _index = index; }
         public string name => _name;
         public int buildIndex => _name == null ? -1 : _index;
-        public bool IsValid() => _name != null;
-        public static bool operator ==(Scene a, Scene b) => a._name == b._name;
-        public static bool operator !=(Scene a, Scene b) => a._name != b._name;
-        public override bool Equals(object o) => o is Scene s && s == this;
-        public override int GetHashCode() => _name?.GetHashCode() ?? 0;
     }
 
     public static class SceneManager
     {
         internal static Scene active;
         public static Scene GetActiveScene() => active;
-        public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        public static void LoadScene(string sceneName)
         {
             var i = Engine.buildList.IndexOf(sceneName);
             if (i < 0 || !Engine.scenes.ContainsKey(sceneName))
@@ -31,15 +23,14 @@ namespace UnityEngine.SceneManagement
             }
             Engine.sceneToLoad = sceneName;
         }
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex, LoadSceneMode.Single);
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode)
+        public static void LoadScene(int sceneBuildIndex)
         {
             if (sceneBuildIndex < 0 || sceneBuildIndex >= Engine.buildList.Count)
             {
                 Debug.LogError("Scene with build index " + sceneBuildIndex + " couldn't be loaded because it is not in the build settings.");
                 return;
             }
-            LoadScene(Engine.buildList[sceneBuildIndex], mode);
+            LoadScene(Engine.buildList[sceneBuildIndex]);
         }
     }
 }

@@ -17,12 +17,9 @@ namespace UnityEngine.EventSystems
     // Base of the UI components; Unity's lifecycle messages are virtual here so subclasses extend them.
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
         protected virtual void OnEnable() { }
-        protected virtual void Start() { }
         protected virtual void OnDisable() { }
-        protected virtual void OnDestroy() { }
-        public virtual bool IsActive() => isActiveAndEnabled;
+        public bool IsActive() => isActiveAndEnabled;
     }
 
     public class EventSystem : UIBehaviour
@@ -44,33 +41,17 @@ namespace UnityEngine.EventSystems
 
         public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
         public bool IsPointerOverGameObject() => pointerOver != null && pointerOver.activeInHierarchy;
-        public bool IsPointerOverGameObject(int pointerId) => IsPointerOverGameObject();
     }
 
     public class BaseEventData
     {
-        protected readonly EventSystem m_EventSystem;
-        public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
-        public bool used { get; private set; }
-        public void Use() => used = true;
-        public GameObject selectedObject
-        {
-            get => m_EventSystem != null ? m_EventSystem.currentSelectedGameObject : null;
-            set { if (m_EventSystem != null) m_EventSystem.SetSelectedGameObject(value); }
-        }
+        public BaseEventData(EventSystem eventSystem) { }
     }
 
     public class PointerEventData : BaseEventData
     {
-        public enum InputButton { Left = 0, Right = 1, Middle = 2 }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId;
         public Vector2 position, delta, pressPosition;
-        public InputButton button;
-        public int clickCount;
-        public float clickTime;
-        public bool dragging, eligibleForClick;
-        public GameObject pointerEnter, pointerPress, pointerDrag;
     }
 
     public static class ExecuteEvents
@@ -91,9 +72,8 @@ namespace UnityEngine.EventSystems
         public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             if (target == null || !target.activeInHierarchy) return false;
-            if (eventData is PointerEventData p)
+            if (eventData is PointerEventData)
             {
-                if (p.pointerEnter == null) p.pointerEnter = target;
                 var es = EventSystem.current;
                 if (es != null) es.pointerOver = target;
             }
@@ -106,26 +86,6 @@ namespace UnityEngine.EventSystems
                 catch (Exception e) { Debug.LogException(e); }
             }
             return handlers.Count > 0;
-        }
-        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler
-        {
-            if (go == null || !go.activeInHierarchy) return false;
-            foreach (var c in go.GetComponents<Component>())
-                if (c is T && (!(c is Behaviour b) || b.isActiveAndEnabled)) return true;
-            return false;
-        }
-        // The first object from root upwards that handles T.
-        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
-        {
-            for (var t = root != null ? root.transform : null; t != null; t = t.parent)
-                if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
-            return null;
-        }
-        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
-        {
-            var go = GetEventHandler<T>(root);
-            if (go != null) Execute(go, eventData, functor);
-            return go;
         }
     }
 }
