@@ -236,7 +236,10 @@ public class Jobs1to10Tests
 	{
 		using var w = Round(3);
 		PlayerStatus bot = BotInFront("Lemur");
-		Swing(w);
+		w.Run("down 1 1080 160", "move 1 1080 260", "up 1");
+		w.Frames(2);
+		Assert.True((Me.transform.position + CameraController.instance.offset - CameraController.instance.transform.position).magnitude > 0.05f);   // the swing kicks the camera
+		w.Frames(6);
 		float afterHit = bot.health;
 		Assert.InRange(afterHit, 100f - 16f, 100f - 12f);
 		Swing(w);
@@ -258,28 +261,27 @@ public class Jobs1to10Tests
 	[Fact]
 	public void Job10_HitShowsDamageNumberDeathCreditsKillerAndPlayerRespawnsShielded()
 	{
-		float respawn = GameData.respawnTime;
-		GameData.respawnTime = 0.1f;
-		try
-		{
-			using var w = Round(3);
-			PlayerStatus bot = BotInFront("RedPanda");
-			Swing(w);
-			Assert.True(bot.health < bot.maxHealth);
-			Assert.Contains(UnityEngine.Object.FindObjectsOfType<DamageText>(), t => t.gameObject.activeInHierarchy);
-			PlayerStatus me = Me.GetComponent<PlayerStatus>();
-			me.transform.position += new Vector3(5f, 0f, 5f);   // dies away from any spawn point
-			Assert.DoesNotContain(GameManager.instance.spawnPositions, s => (s.transform.localPosition - me.transform.position).magnitude < 1f);
-			me.DoDamage(150f, 20, bot);
-			Assert.True(me.isDead);
-			Assert.Equal(1, PlayerObjectStore.GetAIPlayers().First(p => p.name == "RedPanda").score);
-			Assert.Equal("Ann", GameObject.Find("Line01").transform.Find("Player2").GetComponent<Text>().text);
-			w.Frames(170);
-			Assert.False(me.isDead);
-			Assert.Equal(me.maxHealth, me.health);
-			Assert.True(me.isShield);
-			Assert.Contains(GameManager.instance.spawnPositions, s => (s.transform.localPosition - me.transform.position).magnitude < 1f);
-		}
-		finally { GameData.respawnTime = respawn; }
+		using var w = Round(3);
+		PlayerStatus bot = BotInFront("RedPanda");
+		Swing(w);
+		Assert.True(bot.health < bot.maxHealth);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<DamageText>(), t => t.gameObject.activeInHierarchy);
+		PlayerStatus me = Me.GetComponent<PlayerStatus>();
+		me.transform.position += new Vector3(5f, 0f, 5f);   // dies away from any spawn point
+		Assert.DoesNotContain(GameManager.instance.spawnPositions, s => (s.transform.localPosition - me.transform.position).magnitude < 1f);
+		me.DoDamage(150f, 20, bot);
+		Assert.True(me.isDead);
+		Assert.Equal(1, PlayerObjectStore.GetAIPlayers().First(p => p.name == "RedPanda").score);
+		Assert.Equal("Ann", GameObject.Find("Line01").transform.Find("Player2").GetComponent<Text>().text);
+		Transform camera = CameraController.instance.transform;
+		w.Frames(140);
+		Assert.True(me.isDead);
+		Assert.True(camera.position.y > CameraController.instance.offset.y + 1f);   // zoomed out while dead
+		w.Frames(180);
+		Assert.False(me.isDead);
+		Assert.Equal(me.maxHealth, me.health);
+		Assert.True(me.isShield);
+		Assert.Contains(GameManager.instance.spawnPositions, s => (s.transform.localPosition - me.transform.position).magnitude < 1f);
+		Assert.True((me.transform.position + CameraController.instance.offset - camera.position).magnitude < 0.01f);   // follows, zoomed in
 	}
 }
