@@ -22,6 +22,7 @@ public class AbilitiesAndMendsTests
 		me.position = Origin;
 		bot.transform.position = Origin + Vector3.forward * distance;
 		w.Frames(1);
+		int sounds = FMODUnity.RuntimeManager.played.Count;
 		Aim(w, stick, bot.transform.position);
 		w.Frames(1);   // the release is acted on in the next fixed step
 		Assert.False(a.isOffCooldown);
@@ -48,6 +49,7 @@ public class AbilitiesAndMendsTests
 		else Assert.True(moved < 0.1f);
 		Assert.InRange(step, 0f, fx.Contains("teleport") ? 7f : 0.5f);
 		Assert.False(a.isOffCooldown);
+		Assert.Contains(FMODUnity.RuntimeManager.played.Skip(sounds), p => p.path != "event:/characters/hit");   // its own sound
 		float fill = GameObject.Find("GameGUI/Canvas/Controls/" + (hud == 1 ? "Aiming" : "Ability01") + "/Stick").GetComponent<Image>().fillAmount;
 		Assert.InRange(fill, a.cooldownShare - 0.05f, a.cooldownShare);   // the HUD, a frame behind
 		bot.transform.position = new Vector3(8f, 0f, 0f);   // out of the next shot's way
