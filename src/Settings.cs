@@ -127,7 +127,11 @@ public class Settings : MonoBehaviour
     {
         if (_soundToggle.isOn)
         {
-			
+			FMODUnity.RuntimeManager.GetBus("bus:/").setMute(false);
+        }
+        else
+        {
+            FMODUnity.RuntimeManager.GetBus("bus:/").setMute(true);
         }
     }
 }

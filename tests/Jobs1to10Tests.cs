@@ -177,6 +177,23 @@ public class Jobs1to10Tests
 	}
 
 	[Fact]
+	public void Job5_SoundToggleMutesTheGameAndUnmutesIt()
+	{
+		using var w = LoggedIn();
+		w.Run("click MainMenu/SettingsButton", "click SettingsPanelContainer/SoundToggle");
+		Toggle sound = Find<Toggle>("SoundToggle");
+		w.Run("click SettingsContainer/BlackBcg");
+		w.Frames(5);
+		FMODUnity.RuntimeManager.played.Clear();
+		w.Run("click MainMenu/PlayButton");
+		Assert.Empty(FMODUnity.RuntimeManager.played);
+		Assert.True(Logged("FMOD start event:/menu/button muted"));
+		sound.isOn = true;
+		w.Run("click OnlineContainer/QuickPlayButton");
+		Assert.Contains(("event:/menu/button", 1f), FMODUnity.RuntimeManager.played);
+	}
+
+	[Fact]
 	public void Job6_QuickPlayWithNoRoomHostsOneAndLoadsAnArenaWithTheChosenClass()
 	{
 		using var w = Lobby(5);

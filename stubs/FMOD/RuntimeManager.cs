@@ -1,6 +1,7 @@
-// Stand-in for FMOD Studio's Unity integration (FMODUnity.RuntimeManager, FMOD.Studio.EventInstance),
+// Stand-in for FMOD Studio's Unity integration (FMODUnity.RuntimeManager, FMOD.Studio.EventInstance, FMOD.Studio.Bus),
 // a sound device: nothing plays; each started event is recorded (path, volume) in
-// RuntimeManager.played for tests and logged as "FMOD start <path> volume <v>".
+// RuntimeManager.played for tests and logged as "FMOD start <path> volume <v>". While the master bus
+// "bus:/" is muted a started event is not recorded and its log line says it is muted.
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
@@ -11,12 +12,16 @@ namespace FMODUnity
     {
         public static readonly List<(string path, float volume)> played = new List<(string path, float volume)>();
 
-        static RuntimeManager() { Engine.Resetting += () => played.Clear(); }
+        internal static readonly HashSet<string> mutedBuses = new HashSet<string>();
+
+        static RuntimeManager() { Engine.Resetting += () => { played.Clear(); mutedBuses.Clear(); }; }
 
         public static FMOD.Studio.EventInstance CreateInstance(string path) { return new FMOD.Studio.EventInstance(path); }
+        public static FMOD.Studio.Bus GetBus(string path) { return new FMOD.Studio.Bus(path); }
 
         internal static void Started(string path, float volume)
         {
+            if (mutedBuses.Contains("bus:/")) { Debug.Log("FMOD start " + path + " muted"); return; }
             played.Add((path, volume));
             Debug.Log("FMOD start " + path + " volume " + volume.ToString(CultureInfo.InvariantCulture));
         }
@@ -34,5 +39,14 @@ namespace FMOD.Studio
 
         public void setVolume(float volume) { this.volume = volume; }
         public void start() { FMODUnity.RuntimeManager.Started(path, volume); }
+    }
+
+    public struct Bus
+    {
+        readonly string path;
+
+        internal Bus(string path) { this.path = path; }
+
+        public void setMute(bool mute) { if (mute) FMODUnity.RuntimeManager.mutedBuses.Add(path); else FMODUnity.RuntimeManager.mutedBuses.Remove(path); }
     }
 }
