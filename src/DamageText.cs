@@ -62,7 +62,7 @@ public class DamageText : MonoBehaviour {
 	}
 
 	public void InitText (int damage, Color color, Vector3 start_position) {
-		InitText(damage, color, start_position, new Vector3 (0,0,0), new Vector3 (0,0,0));
+		InitText(damage, color, start_position, new Vector3 (0,0,0), start_position);
 	}
 
 	public void InitText (int damage, Color color, Vector3 start_position, Vector3 movement_direction, Vector3 impact_source_position) {

@@ -42,7 +42,7 @@ public class PlayerDeath : MonoBehaviour
     }
 
     [PunRPC]
-    private void RpcDisablePlayer()
+    protected void RpcDisablePlayer()
     {
         StartCoroutine (Death ());
     }
@@ -96,7 +96,7 @@ public class PlayerDeath : MonoBehaviour
     }
 
     [PunRPC]
-    private void RpcEnablePlayer(Vector3 respawnPos)
+    protected void RpcEnablePlayer(Vector3 respawnPos)
     {
         StartCoroutine (Respawn (respawnPos));
     }

@@ -87,8 +87,7 @@ public class TargetDummyObjective : MonoBehaviour, IDamagable {
 			// Shown damage is truncated, e.g. 2.9 displays as 2.
 			dmgTxt.GetComponent<DamageText>().InitText((int)dmg, 
 					new Color(77f/255f, 222f/255f, 1), 
-					new Vector3 (transform.position.x, transform.position.y + 1.3f, transform.position.z),
-					Vector3.zero, Vector3.zero);
+					new Vector3 (transform.position.x, transform.position.y + 1.3f, transform.position.z));
 		}
 	}
 

@@ -13,7 +13,10 @@ public class TestLALALA : Photon.PunBehaviour {
 	}
 
 	public override void OnCreatedRoom() {
-		PhotonNetwork.Instantiate("_Lemur", Vector3.zero, Quaternion.identity, 0);
+		// team, class, skin, helmet and weapon, as GameManager sends them
+		int characterClass = (int) GameData.CHARACTER_CLASS.LEMUR;
+		object[] objData = new object[] { 0, characterClass, PlayerPrefs.GetInt("playerSelectedSkin_" + characterClass), PlayerPrefs.GetInt("playerSelectedHelmet_" + characterClass), PlayerPrefs.GetInt("playerSelectedWeapon_" + characterClass) };
+		PhotonNetwork.Instantiate("_Lemur", Vector3.zero, Quaternion.identity, 0, objData);
 	}
 	
 }

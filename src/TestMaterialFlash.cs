@@ -36,8 +36,7 @@ public class TestMaterialFlash : MonoBehaviour {
 			GameObject dmgTxt = SpawnSystem.GetNextObject(0, true);
 			dmgTxt.GetComponent<DamageText>().InitText(64, 
 					new Color(77f/255f, 222f/255f, 1), 
-					new Vector3 (player.position.x, player.position.y + 1.2f, player.position.z - 0.3f),
-					Vector3.zero, Vector3.zero);
+					new Vector3 (player.position.x, player.position.y + 1.2f, player.position.z - 0.3f));
 
 			rend.material.SetFloat("_Outline", 1);
 			rend.material.SetFloat("_Brightness", 10);

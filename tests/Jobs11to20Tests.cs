@@ -351,4 +351,18 @@ public class Jobs11to20Tests
 		Assert.Contains(Engine.log, l => l.StartsWith("[Log] " + "2 tests run, 1 passed, 1 failed"));
 		Assert.True(runner == null);
 	}
+
+	[Fact]
+	public void Job20_TestLALALASpawnsALemurInAnOfflineRoom()
+	{
+		using var w = new World().Boot();
+		w.Frames(1);
+		UnityEngine.SceneManagement.SceneManager.LoadScene("Arena1");
+		UnityEngine.Object.Destroy(UnityEngine.Object.FindObjectOfType<FFNetworkManager>());   // a test scene loads no arena on joining
+		w.Frames(1);
+		new GameObject("Test").AddComponent<TestLALALA>();
+		w.Frames(2);
+		Assert.True(PhotonNetwork.offlineMode);
+		Assert.NotNull(GameObject.Find("_Lemur(Clone)"));
+	}
 }

@@ -282,7 +282,9 @@ public class Jobs1to10Tests
 		PlayerStatus bot = BotInFront("RedPanda");
 		Swing(w);
 		Assert.True(bot.health < bot.maxHealth);
-		Assert.Contains(UnityEngine.Object.FindObjectsOfType<DamageText>(), t => t.gameObject.activeInHierarchy);
+		DamageText number = UnityEngine.Object.FindObjectsOfType<DamageText>().First(t => t.gameObject.activeInHierarchy);
+		w.Frames(20);
+		Assert.True(Vector3.Distance(number.transform.position, bot.transform.position + Vector3.up * 1.3f) < 1f);   // plays where it was spawned
 		PlayerStatus me = Me.GetComponent<PlayerStatus>();
 		me.transform.position += new Vector3(5f, 0f, 5f);   // dies away from any spawn point
 		Assert.DoesNotContain(GameManager.instance.spawnPositions, s => (s.transform.localPosition - me.transform.position).magnitude < 1f);
@@ -291,6 +293,7 @@ public class Jobs1to10Tests
 		Assert.Equal(1, PlayerObjectStore.GetAIPlayers().First(p => p.name == "RedPanda").score);
 		Assert.Equal("Ann", GameObject.Find("Line01").transform.Find("Player2").GetComponent<Text>().text);
 		Transform camera = CameraController.instance.transform;
+		bot.DoDamage(150f, 0, me);
 		w.Frames(140);
 		Assert.True(me.isDead);
 		Assert.True(camera.position.y > CameraController.instance.offset.y + 1f);   // zoomed out while dead
@@ -300,5 +303,9 @@ public class Jobs1to10Tests
 		Assert.True(me.isShield);
 		Assert.Contains(GameManager.instance.spawnPositions, s => (s.transform.localPosition - me.transform.position).magnitude < 1f);
 		Assert.True((me.transform.position + CameraController.instance.offset - camera.position).magnitude < 0.01f);   // follows, zoomed in
+		Assert.True(bot.isDead);
+		w.Frames(100);
+		Assert.False(bot.isDead);   // the bot's death and respawn RPCs are its base's
+		Assert.Equal(bot.maxHealth, bot.health);
 	}
 }

@@ -68,16 +68,15 @@ public class PhotonView : Photon.MonoBehaviour
 
 	static readonly Dictionary<string, List<MethodInfo>> rpcCache = new Dictionary<string, List<MethodInfo>>();
 
-	// [PunRPC] methods of that name on the type and its bases (private ones included); an override is found once.
+	// [PunRPC] methods of that name as PUN finds them: the type's instance methods, public or not, which leave out a base's private ones.
 	static List<MethodInfo> RpcMethods(Type type, string name)
 	{
 		string key = type.FullName + ":" + name;
 		List<MethodInfo> list;
 		if (rpcCache.TryGetValue(key, out list)) return list;
 		list = new List<MethodInfo>();
-		for (Type t = type; t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
-			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if (m.Name == name && m.IsDefined(typeof(PunRPC), true) && m.GetBaseDefinition().DeclaringType == t) list.Add(m);
+		foreach (MethodInfo m in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			if (m.Name == name && m.IsDefined(typeof(PunRPC), true)) list.Add(m);
 		return rpcCache[key] = list;
 	}
 }
