@@ -19,6 +19,9 @@ public static class Host
 		Engine.Reset();
 		quit = false;
 		Engine.persistentDataPath = persistentPath;
+		// The installer's part: a data folder without item placements (none, or empty) gets the shipped ones.
+		var assets = new System.IO.FileInfo(persistentPath + "/assets.bin");
+		if (!assets.Exists || assets.Length == 0) System.IO.File.Copy(AppContext.BaseDirectory + "assets.bin", assets.FullName, true);
 		Engine.SetBuildList("MainMenu", "Arena1", "Arena2", "Tutorial", "FinalScore", "Animatics");
 		MenuScenes.Register();
 		ArenaScenes.Register();

@@ -148,7 +148,7 @@ public class AbilitiesAndMendsTests
 	}
 
 	[Fact]
-	public void Tutorial_RedPandaSpawnsWithTheSavedSkin()
+	public void Tutorial_RedPandaSpawnsWithTheSavedSkinAndStarterWeapon()
 	{
 		using var w = Menu();
 		PlayerPrefs.SetInt("playerSelectedSkin_2", 1);
@@ -156,5 +156,7 @@ public class AbilitiesAndMendsTests
 		Transform model = Local().transform.Find("Model");
 		Assert.Equal("RedPanda_skin1", model.Find("RedPanda").GetComponent<SkinnedMeshRenderer>().sharedMaterial.name);
 		Assert.Equal("RedPanda_eyes1", model.Find("RedPanda_eyes").GetComponent<SkinnedMeshRenderer>().sharedMaterial.name);
+		// weapon 103, placed by the assets.bin the host installs from the build
+		Assert.Equal(Vector3.one, Local().transform.Find(MenuPrefabs.Hand).GetChild(0).localScale);
 	}
 }
