@@ -192,6 +192,7 @@ public static class ArenaScenes
 		Stick(controls, "Aiming", 660f, -300f, 200f, true);
 		Stick(controls, "Ability01", 760f, 200f, 200f, true);
 		Stick(controls, "Ability02", 300f, -420f, 160f, false);
+		Off(controls.transform.Find("Ability02/Stick").gameObject);   // the power-up button shows once one is picked up
 		var board = Ui(hud, "Scoreboard");
 		for (int i = 0; i < 4; i++) Txt(board, Teams[i], lobby ? "0" : "", -300f + 200f * i, 480f);
 		Txt(hud, "Time", "", 0f, 400f);

@@ -74,12 +74,12 @@ public static class Host
 		return null;
 	}
 
-	// A tap as the event system delivers it: pointer down, up, then click on the object.
+	// A tap as the event system delivers it: pointer down, up, then click on the object, if shown.
 	static string Click(string path)
 	{
 		GameObject go = Find(path);
 		if (go == null) return "no object " + path;
-		if (!go.activeInHierarchy) return "not shown: " + path;
+		if (!go.activeInHierarchy || !Shown(go.transform)) return "not shown: " + path;
 		Selectable s = go.GetComponent<Selectable>();
 		if (s != null && !(s.IsActive() && s.IsInteractable())) return "not interactable: " + path;
 		var down = new PointerEventData(EventSystem.current);

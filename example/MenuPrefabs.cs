@@ -1,5 +1,6 @@
 // Host assets for the menu side: the character models CharacterFactory builds from, its item
-// prefabs, and the game-list row, as the project's asset files would hold them. Art is blank.
+// prefabs, the game-list row and the Store character's default hat and weapon, as the project's asset
+// files would hold them. Art is blank.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,7 +13,7 @@ public static class MenuPrefabs
 	public const string Hand = "rig/DEF-root/DEF-spine1/DEF-spine2/DEF-spine3/DEF-shoulder.L/DEF-upper_arm.L/DEF-forearm.L/DEF-hand.L/DEF-weapon.L";
 	static GameObject[] models;
 	static GameObject wrapper, helmet, weapon;
-	public static GameObject Row;
+	public static GameObject Row, Hat, Sword;
 
 	// Body mesh path under a character root; CharacterFactory sets skins on it and on path + "_eyes".
 	public static string RendererPath(int c) { return "Model/" + Names[c]; }
@@ -54,6 +55,9 @@ public static class MenuPrefabs
 			Build.Child(r, "GamePlayers", typeof(RectTransform), typeof(Text));
 			Build.Child(r, "Join", typeof(RectTransform), typeof(Button));
 		});
+		// The Store character's default hat and weapon, placed on its bones by their Asset values.
+		Hat = Engine.RegisterPrefab("Menu/DefaultHat", r => { r.tag = "Asset"; r.AddComponent<Asset>(); });
+		Sword = Engine.RegisterPrefab("Menu/DefaultWeapon", r => { r.tag = "Asset"; r.AddComponent<Asset>(); });
 	}
 
 	// A scene's CharacterFactory with the seven characters (two skins each: body, eyes), helmets

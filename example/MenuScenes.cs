@@ -78,6 +78,7 @@ public static class MenuScenes
 		// Login
 		var login = Cnv(root, "Login", true);
 		Add<Text>(login, "StatusText");
+		Ui(login, "Spinner", typeof(Image), typeof(arrowRotation));
 		var lp = Ui(login, "LoginPanel");
 		Add<InputField>(lp, "LoginInputField");
 		Btn(lp, "LoginButton", m.LoginButton);
@@ -195,7 +196,7 @@ public static class MenuScenes
 		Btn(frame, "ReturnButton", m.ReturnPlayMenuButton);
 
 		// Store: item row arrows, card carousel, collection character turned by drags.
-		var store = Off(Ui(root, "Store"));
+		var store = Off(Cnv(root, "Store", true));
 		Btn(store, "ReturnButton", m.ReturnButton);
 		var bar = Add<Scrollbar>(store, "ItemsScrollbar");
 		var grid = Ui(store, "GridHorizontal");
@@ -221,7 +222,16 @@ public static class MenuScenes
 		Btn(store, "CardRight", cards.MoveToRightElement);
 		Btn(store, "CardLeft", cards.MoveToLeftElement);
 		var coll = Ui(store, "Collection", typeof(Image), typeof(MyCollectionRotateCharacter));
-		coll.GetComponent<MyCollectionRotateCharacter>().characterContainer = Build.Child(coll, "CharacterContainer").transform;
+		var container = Build.Child(coll, "CharacterContainer");
+		coll.GetComponent<MyCollectionRotateCharacter>().characterContainer = container.transform;
+		// The character it turns puts on its default hat and weapon when the store opens.
+		var look = Build.Child(container, "Character", typeof(AssetsOnCharacter)).GetComponent<AssetsOnCharacter>();
+		MenuPrefabs.AddModel(look.gameObject, 0);
+		look.head = look.transform.Find(MenuPrefabs.Head);
+		look.weaponHand = look.transform.Find(MenuPrefabs.Hand);
+		look.setDefaultOnStart = true;
+		look.defaultHatAsset = MenuPrefabs.Hat.transform;
+		look.defaultWeaponAsset = MenuPrefabs.Sword.transform;
 	}
 
 	// A game list under a play container: the list controller with its panel, centre and row prefab.
@@ -264,5 +274,16 @@ public static class MenuScenes
 		a._music = g.GetComponent<AudioSource>();
 		a._animator = g.GetComponent<Animator>();
 		a._clip = AudioClip.Create("Animatic", 44100 * 14, 1, 44100, false);
+
+		// The camera travels its waypoints while the animatic plays.
+		var cam = Build.Child(null, "Main Camera", typeof(Camera)).AddComponent<FolowCammera>();
+		cam.speed = 1f;
+		cam.waypoints = new GameObject[3];
+		for (int i = 0; i < 3; i++)
+		{
+			cam.waypoints[i] = Build.Child(null, "Waypoint" + i);
+			cam.waypoints[i].transform.position = new Vector3(4f * i, 3f, -10f + 2f * i);
+			cam.waypoints[i].transform.rotation = Quaternion.Euler(10f, -20f * i, 0f);
+		}
 	}
 }

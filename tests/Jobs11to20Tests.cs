@@ -203,9 +203,11 @@ public class Jobs11to20Tests
 		Assert.Equal(new[] { "Lemur", "Meerkat", "RedPanda" }, slots.Select(p => p.Find("Character").GetChild(0).GetChild(0).name));
 		Assert.All(slots, p => Assert.False(p.Find("WaitingText").gameObject.activeSelf));
 
-		Assert.Equal("", w.Run("click MenuGUI/PlayMenu/ReturnButton", "click MenuGUI/MainMenu/StoreButton", "wait 2"));
+		Assert.Equal("", w.Run("click MenuGUI/PlayMenu/ReturnButton", "click MenuGUI/PlayMenu/ReturnButton", "click MenuGUI/MainMenu/StoreButton", "wait 2"));
 		Assert.Equal("", w.Run("drag MenuGUI/Store/Collection 500 300 470 300"));
 		var turn = GameObject.Find("MenuGUI/Store/Collection");
+		var look = turn.GetComponentInChildren<AssetsOnCharacter>();   // wears its default hat and weapon
+		Assert.Equal(new[] { look.head, look.weaponHand }, look.getAllAssets().Select(a => a.transform.parent));
 		Assert.Equal(30f, turn.GetComponent<MyCollectionRotateCharacter>().characterContainer.localRotation.eulerAngles.y, 3);
 
 		var bar = GameObject.Find("MenuGUI/Store/ItemsScrollbar").GetComponent<Scrollbar>();

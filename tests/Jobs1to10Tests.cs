@@ -249,6 +249,7 @@ public class Jobs1to10Tests
 		Assert.True(bot.health < afterHit);
 
 		var abilities = Me.GetComponent<PlayerAbilities>();
+		Assert.False(GameObject.Find("Ability02").transform.Find("Stick").gameObject.activeSelf);
 		abilities.RpcPickedupPowerup(2);
 		Assert.True(GameObject.Find("Ability02").transform.Find("Stick").gameObject.activeSelf);
 		w.Run("down 2 840 80", "up 2");
