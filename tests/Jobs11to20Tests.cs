@@ -225,7 +225,7 @@ public class Jobs11to20Tests
 	{
 		using var w = Menu();
 		string catalog = MatchmakingData.gameName + " Assets";   // the catalog PlayFabManager names
-		PlayFab.PlayFabServer.AddCatalogItem(catalog, "Helmet3", "Viking helmet", "GE", 50);
+		PlayFab.PlayFabServer.AddCatalogItem(catalog, "Helmet3", "GE", 50);
 		PlayFab.PlayFabServer.AddStoreItem(catalog, "AndroidChestStore", "Helmet3", "GE", 40);
 		var shop = UnityEngine.Object.FindObjectOfType<PlayFabManager>();
 		Engine.log.Clear();

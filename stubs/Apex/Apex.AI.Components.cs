@@ -25,7 +25,7 @@ namespace Apex.AI.Components
         private float[] _due;
 
         // The configured AIs in order; null where the registry has no AI of that id (logged).
-        public UtilityAI[] ais
+        private UtilityAI[] ais
         {
             get
             {

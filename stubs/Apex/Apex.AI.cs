@@ -26,7 +26,6 @@ namespace Apex.AI
 
     public struct ScoredOption<T>
     {
-        public ScoredOption(T option, float score) { this.option = option; this.score = score; }
         public T option;
         public float score;
     }
@@ -54,12 +53,6 @@ namespace Apex.AI
                 if (s > bestScore) { bestScore = s; best = o; }
             }
             return best;
-        }
-
-        public void GetAllScores(IAIContext context, IList<T> options, IList<ScoredOption<T>> result)
-        {
-            result.Clear();
-            foreach (var o in options) result.Add(new ScoredOption<T>(o, Score(context, o)));
         }
     }
 
@@ -112,19 +105,6 @@ namespace Apex.AI
             if (a != null) a.Execute(context);
         }
 
-        // Every action in the AI, composites opened, in qualifier order then the default.
-        public IEnumerable<ActionBase> AllActions()
-        {
-            var todo = new List<ActionBase>();
-            foreach (var q in qualifiers) todo.Add(q.action);
-            todo.Add(defaultAction);
-            for (int i = 0; i < todo.Count; i++)
-            {
-                if (todo[i] == null) continue;
-                if (todo[i] is CompositeAction c) todo.InsertRange(i + 1, c.actions);
-                yield return todo[i];
-            }
-        }
     }
 
     // The registry: every AppContext.BaseDirectory/AI/*.json, loaded on first use. One instance per AI, shared by all agents (state lives in the context).

@@ -12,16 +12,16 @@ namespace FMODUnity
     {
         public static readonly List<(string path, float volume)> played = new List<(string path, float volume)>();
 
-        internal static readonly HashSet<string> mutedBuses = new HashSet<string>();
+        internal static bool masterMuted;   // "bus:/", the bus every event plays through
 
-        static RuntimeManager() { Engine.Resetting += () => { played.Clear(); mutedBuses.Clear(); }; }
+        static RuntimeManager() { Engine.Resetting += () => { played.Clear(); masterMuted = false; }; }
 
         public static FMOD.Studio.EventInstance CreateInstance(string path) { return new FMOD.Studio.EventInstance(path); }
         public static FMOD.Studio.Bus GetBus(string path) { return new FMOD.Studio.Bus(path); }
 
         internal static void Started(string path, float volume)
         {
-            if (mutedBuses.Contains("bus:/")) { Debug.Log("FMOD start " + path + " muted"); return; }
+            if (masterMuted) { Debug.Log("FMOD start " + path + " muted"); return; }
             played.Add((path, volume));
             Debug.Log("FMOD start " + path + " volume " + volume.ToString(CultureInfo.InvariantCulture));
         }
@@ -47,6 +47,6 @@ namespace FMOD.Studio
 
         internal Bus(string path) { this.path = path; }
 
-        public void setMute(bool mute) { if (mute) FMODUnity.RuntimeManager.mutedBuses.Add(path); else FMODUnity.RuntimeManager.mutedBuses.Remove(path); }
+        public void setMute(bool mute) { if (path == "bus:/") FMODUnity.RuntimeManager.masterMuted = mute; }
     }
 }

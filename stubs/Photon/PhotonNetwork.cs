@@ -16,7 +16,6 @@ public class NetworkingPeer
 
 public static class PhotonNetwork
 {
-	public const int MAX_VIEW_IDS = 1000;
 	// ConnectUsingSettings picks the best region by ping; with no network to ping, this default.
 	public const CloudRegionCode settingsRegion = CloudRegionCode.eu;
 	public static bool automaticallySyncScene, autoJoinLobby;   // no other client here follows the master's scene
@@ -28,9 +27,8 @@ public static class PhotonNetwork
 	static ConnectionState state;
 	static Room onlineRoom, offlineRoom;
 	static List<PhotonPlayer> remotes;
-	static int gen, lastActor, lastSubId;
+	static int gen, lastActor;
 	static double nextSerialize;
-	static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
 
 	static PhotonNetwork()
 	{
@@ -44,7 +42,7 @@ public static class PhotonNetwork
 		gen++; offline = busy = false; state = ConnectionState.Disconnected; onlineRoom = offlineRoom = null;
 		sendRate = 20; sendRateOnSerialize = 10; automaticallySyncScene = false; autoJoinLobby = true;
 		networkingPeer = new NetworkingPeer(); player = new PhotonPlayer(-1, ""); remotes = new List<PhotonPlayer>();
-		lastActor = lastSubId = 0; nextSerialize = 0;
+		lastActor = 0; nextSerialize = 0;
 	}
 
 	public static bool offlineMode
@@ -141,7 +139,7 @@ public static class PhotonNetwork
 		if (!OnMaster("JoinRandomRoom")) return false;
 		busy = true;
 		// The server holds only rooms this client made, and it is in none of them now: no match.
-		Later(() => { busy = false; Send("OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" }); });
+		Later(() => { busy = false; Send("OnPhotonRandomJoinFailed", new object[] { (short)32760, "No match found" }); });
 		return true;
 	}
 
@@ -253,46 +251,28 @@ public static class PhotonNetwork
 			Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". Verify the Prefab is in a Resources folder and has a PhotonView.");
 			return null;
 		}
-		int[] ids = new int[views.Length];
-		for (int i = 0; i < ids.Length; i++) ids[i] = AllocateViewID(owner);
 		// As in PUN, the prefab's views carry the setup while it is copied, so the copy's Awake sees owner and data.
-		Setup(views, ids, data, true);
+		Setup(views, owner, data, true);
 		GameObject go;
 		try { go = (GameObject)Object.Instantiate(prefab, position, rotation); }
-		finally { Setup(views, new int[views.Length], null, false); }
-		Setup(go.GetComponentsInChildren<PhotonView>(true), ids, data, true);
+		finally { Setup(views, 0, null, false); }
+		Setup(go.GetComponentsInChildren<PhotonView>(true), owner, data, true);
 		var info = new PhotonMessageInfo(sender, time, null);
-		foreach (UnityEngine.MonoBehaviour mb in go.GetComponents<UnityEngine.MonoBehaviour>()) Message(mb, "OnPhotonInstantiate", info);
+		foreach (UnityEngine.MonoBehaviour mb in go.GetComponents<UnityEngine.MonoBehaviour>()) Engine.Message(mb, "OnPhotonInstantiate", info);
 		return go;
 	}
 
-	static void Setup(PhotonView[] views, int[] ids, object[] data, bool instantiated)
+	static void Setup(PhotonView[] views, int owner, object[] data, bool instantiated)
 	{
-		for (int i = 0; i < views.Length; i++)
-		{
-			views[i].viewID = ids[i]; views[i].instantiationData = data; views[i].instantiated = instantiated;
-		}
-	}
-
-	// owner * 1000 + a sub id not used by a live view (owner 0: scene views).
-	internal static int AllocateViewID(int owner)
-	{
-		var used = new HashSet<int>();
-		foreach (PhotonView v in Object.FindObjectsOfType<PhotonView>()) used.Add(v.viewID);
-		for (int i = 1; i < MAX_VIEW_IDS; i++)
-		{
-			lastSubId = lastSubId % (MAX_VIEW_IDS - 1) + 1;
-			if (!used.Contains(owner * MAX_VIEW_IDS + lastSubId)) return owner * MAX_VIEW_IDS + lastSubId;
-		}
-		throw new InvalidOperationException("AllocateViewID() failed: out of view ids for owner " + owner);
+		foreach (PhotonView v in views) { v.ownerId = owner; v.instantiationData = data; v.instantiated = instantiated; }
 	}
 
 	public static void Destroy(GameObject targetGo)
 	{
 		PhotonView v = targetGo == null ? null : targetGo.GetComponent<PhotonView>();
 		if (v == null) Debug.LogError("Failed to 'network-remove' GameObject because has no PhotonView components: " + targetGo);
-		else if (!v.instantiated) Debug.LogError("Failed to 'network-remove' GameObject because it is missing a valid InstantiationId on view: " + v.viewID);
-		else if (!v.isMine && !isMasterClient) Debug.LogError("Failed to 'network-remove' GameObject. Client is neither owner nor masterClient taking over for owner who left: " + v.viewID);
+		else if (!v.instantiated) Debug.LogError("Failed to 'network-remove' GameObject because it is missing a valid InstantiationId on view: " + targetGo.name);
+		else if (!v.isMine && !isMasterClient) Debug.LogError("Failed to 'network-remove' GameObject. Client is neither owner nor masterClient taking over for owner who left: " + targetGo.name);
 		else Object.Destroy(targetGo);
 	}
 
@@ -308,7 +288,7 @@ public static class PhotonNetwork
 			var stream = new PhotonStream(true, null);
 			var info = new PhotonMessageInfo(player, time, v);
 			foreach (Component c in v.ObservedComponents)
-				if (c != null && c is UnityEngine.MonoBehaviour) Message(c, "OnPhotonSerializeView", stream, info);
+				if (c != null && c.GetType().GetMethod("OnPhotonSerializeView") is MethodInfo m) Call(c, m, new object[] { stream, info });
 		}
 	}
 
@@ -320,27 +300,9 @@ public static class PhotonNetwork
 	}
 
 	// A PUN callback to every MonoBehaviour that defines it.
-	internal static void Send(string name, params object[] args)
+	static void Send(string name, object arg = null)
 	{
-		foreach (UnityEngine.MonoBehaviour mb in Object.FindObjectsOfType<UnityEngine.MonoBehaviour>()) Message(mb, name, args);
-	}
-
-	// Calls the method of that name (on the type or a base, private included) that takes these arguments or none.
-	internal static void Message(object target, string name, params object[] args)
-	{
-		string key = target.GetType().FullName + ":" + name + ":" + args.Length;
-		MethodInfo found;
-		if (!messages.TryGetValue(key, out found))
-		{
-			for (Type t = target.GetType(); found == null && t != null && t != typeof(UnityEngine.MonoBehaviour); t = t.BaseType)
-				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					int n = m.GetParameters().Length;
-					if (m.Name == name && (n == 0 || n == args.Length)) { found = m; break; }
-				}
-			messages[key] = found;
-		}
-		if (found != null) Call(target, found, args);
+		foreach (UnityEngine.MonoBehaviour mb in Object.FindObjectsOfType<UnityEngine.MonoBehaviour>()) Engine.Message(mb, name, arg);
 	}
 
 	// Runs a Photon message as Unity would: an exception is logged and the caller goes on.

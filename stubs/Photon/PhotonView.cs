@@ -11,24 +11,11 @@ public class PhotonView : Photon.MonoBehaviour
 	public object[] instantiationData;
 	public List<Component> ObservedComponents = new List<Component>();   // their OnPhotonSerializeView runs while others are in the room
 	public bool instantiated;                  // made by PhotonNetwork.Instantiate/InstantiateSceneObject
-	[SerializeField] int viewIdField;
 
-	public int viewID
-	{
-		get { return viewIdField; }
-		set { viewIdField = value; ownerId = value / PhotonNetwork.MAX_VIEW_IDS; }
-	}
-
-	public bool isSceneView { get { return viewID / PhotonNetwork.MAX_VIEW_IDS == 0; } }
+	public bool isSceneView { get { return ownerId == 0; } }
 	public PhotonPlayer owner { get { return PhotonNetwork.FindPlayer(ownerId); } }
 	// Mine when I own it, or when its owner is not in the room (a scene view) and I am the master.
 	public bool isMine { get { return ownerId == PhotonNetwork.player.ID || (owner == null && PhotonNetwork.isMasterClient); } }
-
-	// A view placed in a scene gets a free scene view id; instantiated copies already carry theirs.
-	void Awake()
-	{
-		if (viewID == 0) viewID = PhotonNetwork.AllocateViewID(0);
-	}
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
@@ -60,10 +47,10 @@ public class PhotonView : Photon.MonoBehaviour
 					parameters.CopyTo(args, 0);
 					args[ps.Length - 1] = info;
 				}
-				if (ps.Length != args.Length) { Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" that takes " + parameters.Length + " argument(s)"); continue; }
+				if (ps.Length != args.Length) { Debug.LogError("PhotonView on " + name + " has no method \"" + methodName + "\" that takes " + parameters.Length + " argument(s)"); continue; }
 				PhotonNetwork.Call(mb, m, args);
 			}
-		if (!found) Debug.LogError("PhotonView with ID " + viewID + " has no method \"" + methodName + "\" marked with the [PunRPC](C#) or @PunRPC(JS) property!");
+		if (!found) Debug.LogError("PhotonView on " + name + " has no method \"" + methodName + "\" marked with the [PunRPC](C#) or @PunRPC(JS) property!");
 	}
 
 	static readonly Dictionary<string, List<MethodInfo>> rpcCache = new Dictionary<string, List<MethodInfo>>();

@@ -10,7 +10,7 @@ namespace PlayFab.ClientModels
     public class UpdateUserTitleDisplayNameRequest { public string DisplayName; }
     public class UpdateUserTitleDisplayNameResult { public string DisplayName; }
 
-    public class GetTitleDataRequest { public List<string> Keys; }
+    public class GetTitleDataRequest { }
     public class GetTitleDataResult { public Dictionary<string, string> Data; }
 
     public class AddFriendRequest { public string FriendTitleDisplayName; }
@@ -18,7 +18,7 @@ namespace PlayFab.ClientModels
 
     public class CatalogItem
     {
-        public string ItemId, CatalogVersion, DisplayName;
+        public string ItemId;
         public Dictionary<string, uint> VirtualCurrencyPrices = new Dictionary<string, uint>();
     }
     public class GetCatalogItemsRequest { public string CatalogVersion; }

@@ -61,13 +61,12 @@ namespace PlayFab
         }
 
         /// <summary>Adds an item (or another currency price of it) to a catalog version; the first version added is the primary catalog.</summary>
-        public static void AddCatalogItem(string catalogVersion, string itemId, string displayName, string currency, uint price)
+        public static void AddCatalogItem(string catalogVersion, string itemId, string currency, uint price)
         {
             if (!catalogs.TryGetValue(catalogVersion, out List<CatalogItem> items)) catalogs[catalogVersion] = items = new List<CatalogItem>();
             primaryCatalog = primaryCatalog ?? catalogVersion;
             CatalogItem item = items.FirstOrDefault(i => i.ItemId == itemId);
-            if (item == null) items.Add(item = new CatalogItem { ItemId = itemId, CatalogVersion = catalogVersion });
-            item.DisplayName = displayName;
+            if (item == null) items.Add(item = new CatalogItem { ItemId = itemId });
             item.VirtualCurrencyPrices[currency] = price;
         }
 
@@ -120,7 +119,7 @@ namespace PlayFab
 
         internal static GetTitleDataResult GetTitleData(GetTitleDataRequest r)
         {
-            return new GetTitleDataResult { Data = TitleData.Where(kv => r.Keys == null || r.Keys.Contains(kv.Key)).ToDictionary(kv => kv.Key, kv => kv.Value) };
+            return new GetTitleDataResult { Data = new Dictionary<string, string>(TitleData) };
         }
 
         internal static AddFriendResult AddFriend(string session, AddFriendRequest r)
@@ -138,7 +137,7 @@ namespace PlayFab
         {
             catalogs.TryGetValue(r.CatalogVersion ?? primaryCatalog ?? "", out List<CatalogItem> items);
             return new GetCatalogItemsResult { Catalog = (items ?? new List<CatalogItem>()).Select(i => new CatalogItem
-                { ItemId = i.ItemId, CatalogVersion = i.CatalogVersion, DisplayName = i.DisplayName, VirtualCurrencyPrices = new Dictionary<string, uint>(i.VirtualCurrencyPrices) }).ToList() };
+                { ItemId = i.ItemId, VirtualCurrencyPrices = new Dictionary<string, uint>(i.VirtualCurrencyPrices) }).ToList() };
         }
 
         internal static GetStoreItemsResult GetStoreItems(GetStoreItemsRequest r)
@@ -151,11 +150,7 @@ namespace PlayFab
         internal static GetUserInventoryResult GetUserInventory(string session)
         {
             Account me = Me(session);
-            // Every currency the title prices in shows, at 0 when the player holds none.
-            Dictionary<string, int> money = catalogs.Values.SelectMany(l => l.SelectMany(i => i.VirtualCurrencyPrices.Keys))
-                .Concat(stores.Values.SelectMany(l => l.SelectMany(i => i.VirtualCurrencyPrices.Keys))).Concat(me.Currency.Keys)
-                .Distinct().ToDictionary(c => c, c => Balance(me.Id, c));
-            return new GetUserInventoryResult { Inventory = me.Inventory.Select(i => new ItemInstance { ItemId = i.ItemId }).ToList(), VirtualCurrency = money };
+            return new GetUserInventoryResult { Inventory = me.Inventory.Select(i => new ItemInstance { ItemId = i.ItemId }).ToList(), VirtualCurrency = new Dictionary<string, int>(me.Currency) };
         }
 
         // Buys from the primary catalog at its price in the given currency.
