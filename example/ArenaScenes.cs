@@ -2,6 +2,7 @@
 // components and inspector values (and UI event wiring) the Unity scene files would hold.
 using System;
 using UnityEngine;
+using static Build;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
@@ -18,12 +19,6 @@ public static class ArenaScenes
 		Engine.RegisterScene("Tutorial", Tutorial);
 	}
 
-	static GameObject Ui(GameObject p, string n, params Type[] t)
-	{
-		var g = Build.Child(p, n, typeof(RectTransform));
-		foreach (Type c in t) g.AddComponent(c);
-		return g;
-	}
 	// A UI element of the given size at a place in the 1920x1080 layout centred on its parent.
 	static GameObject Place(GameObject p, string n, float x, float y, float w, float h, params Type[] t)
 	{
@@ -52,7 +47,6 @@ public static class ArenaScenes
 		i.fillAmount = 1f;
 		return i;
 	}
-	static GameObject Off(GameObject g) { g.SetActive(false); return g; }
 	static GameObject At(GameObject g, float x, float y, float z) { g.transform.position = new Vector3(x, y, z); return g; }
 	static Animator Clips(GameObject g, string trigger, params object[] events)
 	{

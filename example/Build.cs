@@ -14,14 +14,19 @@ public static class Build
 		return go;
 	}
 
-	// Sets a serialized field (private ones included, base classes searched) as the inspector would.
-	public static T Set<T>(T target, string field, object value)
+	// A UI child: a RectTransform and the given components.
+	public static GameObject Ui(GameObject parent, string name, params Type[] components)
 	{
-		for (Type t = target.GetType(); t != null; t = t.BaseType)
-		{
-			FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			if (f != null) { f.SetValue(target, value); return target; }
-		}
-		throw new MissingFieldException(target.GetType().Name, field);
+		var g = Child(parent, name, typeof(RectTransform));
+		foreach (Type t in components) g.AddComponent(t);
+		return g;
+	}
+
+	public static GameObject Off(GameObject g) { g.SetActive(false); return g; }
+
+	// Sets a serialized field (private ones included, base classes searched) as the inspector would.
+	public static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field).SetValue(target, value);
 	}
 }

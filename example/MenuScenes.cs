@@ -2,6 +2,7 @@
 // components and inspector values (and UI event wiring) the Unity scene files would hold.
 using System;
 using UnityEngine;
+using static Build;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
@@ -17,14 +18,7 @@ public static class MenuScenes
 	}
 
 	// UI object helpers.
-	static GameObject Ui(GameObject p, string n, params Type[] t)
-	{
-		var g = Build.Child(p, n, typeof(RectTransform));
-		foreach (Type c in t) g.AddComponent(c);
-		return g;
-	}
 	static T Add<T>(GameObject p, string n) where T : Component { return Ui(p, n, typeof(T)).GetComponent<T>(); }
-	static GameObject Off(GameObject g) { g.SetActive(false); return g; }
 	static Button Btn(GameObject p, string n, UnityAction a)
 	{
 		var b = Ui(p, n, typeof(Image), typeof(Button)).GetComponent<Button>();
@@ -78,7 +72,7 @@ public static class MenuScenes
 		// Login
 		var login = Cnv(root, "Login", true);
 		Add<Text>(login, "StatusText");
-		Ui(login, "Spinner", typeof(Image), typeof(arrowRotation));
+		Ui(login, "Spinner", typeof(arrowRotation));
 		var lp = Ui(login, "LoginPanel");
 		Add<InputField>(lp, "LoginInputField");
 		Btn(lp, "LoginButton", m.LoginButton);

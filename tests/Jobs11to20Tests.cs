@@ -10,10 +10,8 @@ public class Jobs11to20Tests
 	// A second boot on the first run's folder skips the animatic; then log in to the main menu.
 	internal static World Menu()
 	{
-		var w = new World().Boot();
-		w.Frames(1);
-		w.Boot();
-		Assert.Equal("", w.Run("type Login/LoginPanel/LoginInputField Tess", "click Login/LoginPanel/LoginButton", "wait 20"));
+		var w = Jobs1to10Tests.LoggedIn("Tess");
+		w.Frames(15);
 		return w;
 	}
 
@@ -41,16 +39,10 @@ public class Jobs11to20Tests
 	// A round whose bots stand still, so only the test touches the players.
 	internal static World CalmRound(int seed = 1)
 	{
-		var w = Round(seed);
-		foreach (var ai in UnityEngine.Object.FindObjectsOfType<Apex.AI.Components.UtilityAIComponent>()) ai.enabled = false;
-		foreach (var agent in UnityEngine.Object.FindObjectsOfType<NavMeshAgent>()) agent.enabled = false;
-		return w;
+		return Jobs1to10Tests.Calm(Round(seed));
 	}
 
-	internal static GameObject Local()
-	{
-		return GameObject.FindGameObjectsWithTag("Player").First(p => p.GetComponent<PlayerInput>() != null);
-	}
+	internal static GameObject Local() => Jobs1to10Tests.Me;
 
 	// Drags finger 0 from the movement stick toward a ground point until the player is near it.
 	internal static void WalkTo(World w, Vector3 target, float near = 0.3f, int frames = 600)
@@ -130,11 +122,8 @@ public class Jobs11to20Tests
 		GameData.roundDuration = 2f;
 		try
 		{
-			using var w = Lobby(1);   // the saved Lemur look: skin 1, helmet 2, weapon 102, placed by assets.bin
-			foreach (var (k, v) in new[] { ("Skin", 1), ("Helmet", 2), ("Weapon", 102) }) PlayerPrefs.SetInt("playerSelected" + k + "_0", v);
-			using (var f = System.IO.File.Create(w.folder + "/assets.bin"))
-				foreach (var a in new[] { new AssetData { assetID = 2, hatPath = MenuPrefabs.Head, scaX = 1f }, new AssetData { assetID = 102, weaponPath = MenuPrefabs.Hand, scaX = 1f } })
-					new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(f, a);
+			using var w = Lobby(1);   // the saved Lemur look: skin 1, helmet 1, weapon 101, placed by the shipped assets.bin
+			foreach (var (k, v) in new[] { ("Skin", 1), ("Helmet", 1), ("Weapon", 101) }) PlayerPrefs.SetInt("playerSelected" + k + "_0", v);
 			UnityEngine.Random.InitState(1);
 			Assert.Equal("", w.Run("click GameGUI/Lobby/StartRoundButton", "wait 5"));
 			var me = Local().GetComponent<PlayerStatus>();
@@ -254,9 +243,7 @@ public class Jobs11to20Tests
 		var copy = ((GameObject)UnityEngine.Object.Instantiate(pm.gameObject)).GetComponent<PowerupManager>();
 		copy.StopSpawn();
 		Assert.True(Until(w, () => pm._powerupGameObjects.Any(b => b.activeSelf), 300));
-		var view = new PhotonStream(true, null);
-		pm.OnPhotonSerializeView(view, new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.time, pm.photonView));
-		copy.OnPhotonSerializeView(new PhotonStream(false, view.ToArray()), new PhotonMessageInfo(PhotonNetwork.player, PhotonNetwork.time, copy.photonView));
+		Rules2Tests.Sync(pm, copy, PhotonNetwork.player);
 		w.Frames(1);
 		Assert.Equal(pm._powerupGameObjects.Select(b => b.activeSelf), copy._powerupGameObjects.Select(b => b.activeSelf));
 		UnityEngine.Object.Destroy(copy.gameObject);
@@ -309,11 +296,6 @@ public class Jobs11to20Tests
 		var stun = Local().transform.Find("PlayerEffects/Stun");
 		Local().GetComponent<PlayerStatus>().AddActionStop(1f);
 		var snow = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("Effects/SnowballHand"));
-		var arrow = new GameObject("Arrow").AddComponent<arrowRotation>().transform;
-		var cam = new GameObject("Cam").AddComponent<FolowCammera>();
-		cam.waypoints = new[] { new GameObject("A"), new GameObject("B") };
-		cam.waypoints[1].transform.position = new Vector3(0f, 0f, 2f);
-		cam.speed = 10f;
 		Local().AddComponent<TestFlashEffect>();
 		w.Run("key V");
 		var flash = FlashEffectGUI.Instance.flashImage;
@@ -322,8 +304,6 @@ public class Jobs11to20Tests
 		Assert.Equal(Mathf.Repeat(y - 0.11f, 1f), water.mainTextureOffset.y, 3);    // 0.5 a second, 11 frames
 		Assert.InRange(stun.eulerAngles.y, 8 * 0.02f * 260f, 11 * 0.02f * 260f);   // shown from the next frame
 		Assert.True(snow.transform.localPosition.z < 0.04f - 0.015f);
-		Assert.Equal(11 * 20f, arrow.eulerAngles.z, 1);
-		Assert.Equal(new Vector3(0f, 0f, 2f), cam.transform.position);
 		w.Frames(2);
 		Assert.False(flash.activeSelf);   // the 0.2 s flash is over
 	}

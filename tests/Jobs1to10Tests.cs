@@ -45,11 +45,13 @@ public class Jobs1to10Tests
 		UnityEngine.Random.InitState(character);
 		w.Run("click Lobby/StartRoundButton");
 		w.Frames(2);
-		if (!botsThink)
-		{
-			foreach (var ai in UnityEngine.Object.FindObjectsOfType<Apex.AI.Components.UtilityAIComponent>()) ai.enabled = false;
-			foreach (var agent in UnityEngine.Object.FindObjectsOfType<NavMeshAgent>()) agent.enabled = false;
-		}
+		return botsThink ? w : Calm(w);
+	}
+
+	internal static World Calm(World w)
+	{
+		foreach (var ai in UnityEngine.Object.FindObjectsOfType<Apex.AI.Components.UtilityAIComponent>()) ai.enabled = false;
+		foreach (var agent in UnityEngine.Object.FindObjectsOfType<NavMeshAgent>()) agent.enabled = false;
 		return w;
 	}
 
@@ -82,6 +84,8 @@ public class Jobs1to10Tests
 		Assert.Equal(104, PlayerPrefs.GetInt("playerSelectedWeapon_3"));
 		w.Frames(690);
 		Assert.Equal("Animatics", Scene);
+		var cam = UnityEngine.Object.FindObjectOfType<FolowCammera>();
+		Assert.Equal(cam.waypoints[2].transform.position, cam.transform.position);
 		w.Frames(20);
 		Assert.Equal("Tutorial", Scene);
 		Assert.True(PhotonNetwork.offlineMode && PhotonNetwork.inRoom);
@@ -96,7 +100,9 @@ public class Jobs1to10Tests
 	public void Job2_LoginRejectsEmptyNameThenSetsDisplayNameAndShowsMainMenu()
 	{
 		using var w = Restarted();
+		float turned = GameObject.Find("MenuGUI/Login/Spinner").transform.eulerAngles.z;
 		w.Run("click Login/LoginPanel/LoginButton");
+		Assert.Equal(Mathf.Repeat(turned + 20f, 360f), GameObject.Find("MenuGUI/Login/Spinner").transform.eulerAngles.z, 1);
 		Assert.Equal("Please, enter a name", Find<Text>("StatusText").text);
 		Assert.Null(PlayFabServer.LoggedInPlayFabId);
 		w.Run("type Login/LoginPanel/LoginInputField Ann", "click Login/LoginPanel/LoginButton");

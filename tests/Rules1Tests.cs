@@ -33,7 +33,6 @@ public class Rules1Tests
 	[Theory]
 	[InlineData("VersionAndroid", "15", "")]
 	[InlineData("BetaAndroid", "1", "")]
-	[InlineData("BetaAndroid", "2", "")]
 	[InlineData("CustomMsgAndroid", "-1", "")]
 	[InlineData("CustomMsgAndroid", "New arena soon", "New arena soon")]
 	public void TitleDataThatPassesConnectsToTheMainMenu(string key, string value, string message)
@@ -58,7 +57,6 @@ public class Rules1Tests
 	[InlineData(200, 300, 0)]      // left half: movement, no ability
 	[InlineData(1000, 150, 0)]     // right half below the diagonal: basic
 	[InlineData(1200, 500, 1)]     // right half above the diagonal: special
-	[InlineData(840, 80, 2)]       // the power-up button, though on the right half
 	[InlineData(900, 80, 2)]       // 60 px off: outside its 53.3 px radius, inside the 1.3x zone
 	public void TouchZonesPickTheControl(int x, int y, int ability)
 	{

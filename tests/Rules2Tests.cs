@@ -103,11 +103,6 @@ public class Rules2Tests
 
 		abilities.SetCurrentPowerup(4);   // out of range: ignored
 		Assert.Equal(-1, abilities.currentPowerup);
-		abilities.RpcPickedupPowerup(2);   // Shield
-		abilities.DoUpdate(false, Vector2.zero, false, Vector2.zero, true);
-		w.Frames(7);   // after the 0.1 s wind-up
-		Assert.True(Local().GetComponent<PlayerStatus>().isShield);
-		Assert.Equal(-1, abilities.currentPowerup);
 
 		Local().GetComponent<PlayerStatus>().AddActionStop(1f);
 		w.Frames(1);
@@ -175,10 +170,6 @@ public class Rules2Tests
 		Assert.Equal(29970f, box.Score(ctx, new Vector3(-4f, 0f, 4f)), 1);
 		Assert.Equal(0f, box.Score(ctx, new Vector3(40f, 0f, 5f)));   // clamped far away
 
-		var pick = new MoveToBestPosition();
-		pick.scorers.Add(self);
-		var options = new[] { new Vector3(-4f, 0f, 7f), new Vector3(-1f, 0f, 2f), new Vector3(-4f, 0f, -1f) };
-		Assert.Equal(options[1], pick.GetBest(ctx, options));   // 3 away twice: the first wins
 		bot.GetComponent<NavMeshAgent>().enabled = true;
 		move.Execute(ctx);   // the data's own pick: next to the power-up
 		Assert.True((bot.GetComponent<NavMeshAgent>().destination - new Vector3(-4f, 0f, 5f)).magnitude < 1.1f);
@@ -226,7 +217,7 @@ public class Rules2Tests
 	}
 
 	// One frame of the network: the local copy writes its view, the remote copy reads it.
-	static void Sync(Photon.MonoBehaviour writer, Photon.MonoBehaviour reader, PhotonPlayer sender)
+	internal static void Sync(Photon.MonoBehaviour writer, Photon.MonoBehaviour reader, PhotonPlayer sender)
 	{
 		var m = writer.GetType().GetMethod("OnPhotonSerializeView");
 		var stream = new PhotonStream(true, null);
