@@ -44,6 +44,30 @@ public class Jobs11to20Tests
 
 	internal static GameObject Local() => Jobs1to10Tests.Me;
 
+	// The tutorial, started from the main menu.
+	internal static World Tutorial()
+	{
+		var w = Menu();
+		Assert.Equal("", w.Run("click MenuGUI/MainMenu/TutorialButton", "wait 30"));
+		return w;
+	}
+
+	// Walks to the first checkpoint, hits the dummy and walks to the second: the special ability's step.
+	internal static void ToSpecialAbility(World w, Func<TutorialManager.TutorialState, bool> at)
+	{
+		var tm = TutorialManager.instance;
+		Assert.True(at(TutorialManager.TutorialState.Movement));
+		WalkTo(w, tm.moveToObjective.transform.position);
+		Assert.True(at(TutorialManager.TutorialState.BasicAbility));
+		w.Frames(5);
+		Aim(w, new Vector2(1080f, 160f), tm.targetDummy.transform.position);
+		Assert.True(at(TutorialManager.TutorialState.SecondCheckpoint));
+		w.Frames(20);
+		WalkTo(w, tm.moveToObjective2.transform.position);
+		Assert.True(at(TutorialManager.TutorialState.SpecialAbility));
+		w.Frames(15);
+	}
+
 	// Drags finger 0 from the movement stick toward a ground point until the player is near it.
 	internal static void WalkTo(World w, Vector3 target, float near = 0.3f, int frames = 600)
 	{
@@ -147,21 +171,11 @@ public class Jobs11to20Tests
 	[Fact]
 	public void Job14_TutorialStepsCompleteFromTouchesAndEndInMainMenu()
 	{
-		using var w = Menu();
-		Assert.Equal("", w.Run("click MenuGUI/MainMenu/TutorialButton", "wait 30"));
+		using var w = Tutorial();
 		var tm = TutorialManager.instance;
 		Func<TutorialManager.TutorialState, bool> at = s => Until(w, () => tm.currentTutorialState == s, 300);
 		Vector2 basic = new Vector2(1080f, 160f), special = new Vector2(1147f, 493f), powerup = new Vector2(840f, 80f);
-		Assert.True(at(TutorialManager.TutorialState.Movement));
-		WalkTo(w, tm.moveToObjective.transform.position);
-		Assert.True(at(TutorialManager.TutorialState.BasicAbility));
-		w.Frames(5);
-		Aim(w, basic, tm.targetDummy.transform.position);
-		Assert.True(at(TutorialManager.TutorialState.SecondCheckpoint));
-		w.Frames(20);
-		WalkTo(w, tm.moveToObjective2.transform.position);
-		Assert.True(at(TutorialManager.TutorialState.SpecialAbility));
-		w.Frames(15);
+		ToSpecialAbility(w, at);
 		Aim(w, special, tm.targetDummy.transform.position);
 		Assert.True(at(TutorialManager.TutorialState.Powerup));
 		w.Frames(20);

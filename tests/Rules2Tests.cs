@@ -12,13 +12,6 @@ using static Jobs11to20Tests;
 
 public class Rules2Tests
 {
-	static World Tutorial()
-	{
-		var w = Menu();
-		Assert.Equal("", w.Run("click MenuGUI/MainMenu/TutorialButton", "wait 30"));
-		return w;
-	}
-
 	static PlayerStatus Bot(int i = 0)
 	{
 		return UnityEngine.Object.FindObjectsOfType<PlayerAIController>()[i].GetComponent<PlayerStatus>();
@@ -182,16 +175,7 @@ public class Rules2Tests
 		var tm = TutorialManager.instance;
 		var gui = TutorialGUI.instance;
 		Func<TutorialManager.TutorialState, bool> at = s => Until(w, () => tm.currentTutorialState == s, 300);
-		Assert.True(at(TutorialManager.TutorialState.Movement));
-		WalkTo(w, tm.moveToObjective.transform.position);
-		Assert.True(at(TutorialManager.TutorialState.BasicAbility));
-		w.Frames(5);
-		Aim(w, new Vector2(1080f, 160f), tm.targetDummy.transform.position);
-		Assert.True(at(TutorialManager.TutorialState.SecondCheckpoint));
-		w.Frames(20);
-		WalkTo(w, tm.moveToObjective2.transform.position);
-		Assert.True(at(TutorialManager.TutorialState.SpecialAbility));
-		w.Frames(15);
+		ToSpecialAbility(w, at);
 		var special = Local().GetComponent<PlayerAbilities>()._specialAbility;
 		for (int i = 0; i < 2; i++) w.Run("down 1 1147 493", "up 1");   // quick taps: cancelled and counted
 		Assert.True(special.isOffCooldown);
