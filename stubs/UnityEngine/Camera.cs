@@ -6,19 +6,13 @@ namespace UnityEngine
     {
         const float fieldOfView = 60f;
 
-        // The first enabled camera tagged MainCamera, else the first enabled camera, else null.
+        // The first enabled camera tagged MainCamera, else null.
         public static Camera main
         {
             get
             {
-                Camera any = null;
-                foreach (var c in FindObjectsOfType<Camera>())
-                {
-                    if (!c.isActiveAndEnabled) continue;
-                    if (c.tag == "MainCamera") return c;
-                    if (any == null) any = c;
-                }
-                return any;
+                foreach (var c in FindObjectsOfType<Camera>()) if (c.isActiveAndEnabled && c.tag == "MainCamera") return c;
+                return null;
             }
         }
 
@@ -36,13 +30,6 @@ namespace UnityEngine
             if (half.y == 0f) return new Vector3(0.5f, 0.5f, local.z);
             return new Vector3(0.5f + local.x / half.x * 0.5f, 0.5f + local.y / half.y * 0.5f, local.z);
         }
-        Vector3 ViewportToWorldPoint(Vector3 v)
-        {
-            var half = HalfSize(v.z);
-            var local = new Vector3((v.x - 0.5f) * 2f * half.x, (v.y - 0.5f) * 2f * half.y, v.z);
-            return transform.position + transform.rotation * local;
-        }
         public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
-        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
     }
 }

@@ -8,7 +8,7 @@ namespace UnityEngine
         internal GameObject go;
         public GameObject gameObject => go;
         public Transform transform => go?.tr;
-        public string tag { get => go.tag; set => go.tag = value; }
+        public string tag => go.tag;
 
         internal virtual void Attached() { }
 

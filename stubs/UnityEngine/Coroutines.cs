@@ -10,7 +10,7 @@ namespace UnityEngine
     public sealed class WaitForFixedUpdate : YieldInstruction { }
     public sealed class Coroutine : YieldInstruction
     {
-        internal enum Wait { Next, Time, Fixed, Routine }
+        internal enum Wait { Next, Time, Fixed }
         internal MonoBehaviour owner;
         internal string method;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
@@ -18,7 +18,6 @@ namespace UnityEngine
         internal Wait wait;
         internal float until;
         internal int frame;
-        internal Coroutine child;
 
         internal bool Ready(Wait phase)
         {
@@ -27,8 +26,7 @@ namespace UnityEngine
             {
                 case Wait.Next: return phase == Wait.Next && frame < Time.frameCount;
                 case Wait.Time: return phase == Wait.Next && frame < Time.frameCount && Time.Reached(until);
-                case Wait.Fixed: return phase == Wait.Fixed && frame < Time.frameCount;
-                default: return child.done;
+                default: return phase == Wait.Fixed && frame < Time.frameCount;
             }
         }
 
@@ -50,7 +48,6 @@ namespace UnityEngine
                     case null: wait = Wait.Next; return;
                     case WaitForSeconds s: wait = Wait.Time; until = Time.time + s.seconds; return;
                     case WaitForFixedUpdate _: wait = Wait.Fixed; return;
-                    case Coroutine c: if (c.done) continue; wait = Wait.Routine; child = c; return;
                     case IEnumerator e: stack.Push(e); continue;
                     default: wait = Wait.Next; return;
                 }

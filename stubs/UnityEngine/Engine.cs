@@ -25,7 +25,6 @@ namespace UnityEngine
         internal static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<(float due, Action act)> timers = new List<(float, Action)>();
         static readonly List<(int frame, Action act)> posts = new List<(int, Action)>();
-        static readonly List<(int frame, Action act)> inputs = new List<(int, Action)>();
         internal static readonly Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>(StringComparer.OrdinalIgnoreCase);
         internal static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         internal static readonly List<string> buildList = new List<string>();
@@ -39,10 +38,10 @@ namespace UnityEngine
             foreach (var g in objects.ToArray()) if (!g.destroyed && g.tr._parent == null) DestroyNow(g);
             foreach (var p in prefabs.Values) foreach (var g in GameObject.Walk(p, true).ToList()) { g.destroyed = true; foreach (var c in g.comps) c.destroyed = true; }
             objects.Clear(); behaviours.Clear(); destroyQueue.Clear(); pending.Clear(); startQueue.Clear(); routines.Clear();
-            timers.Clear(); posts.Clear(); inputs.Clear(); prefabs.Clear(); scenes.Clear(); buildList.Clear();
+            timers.Clear(); posts.Clear(); prefabs.Clear(); scenes.Clear(); buildList.Clear();
             sceneToLoad = null; defer = 0; assetMode = false;
             SceneManager.active = default;
-            Time.Reset(); Input.Reset(); PlayerPrefs.Unload(); Physics.Clear(); NavMesh.agents.Clear();
+            Time.Reset(); Input.Reset(); PlayerPrefs.Unload(); Physics.Clear(); NavMesh.Reset();
             log.Clear(); exceptions.Clear();
             Resetting?.Invoke();
         }
@@ -65,37 +64,28 @@ namespace UnityEngine
         public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
         public static void Quit() => PlayerPrefs.Save();
 
-        static void InputAt(Action a) => inputs.Add((Time.frameCount + 1, a));
-        public static void PressKey(KeyCode k) { InputAt(() => Input.Press(k, true)); inputs.Add((Time.frameCount + 2, () => Input.Press(k, false))); }
-        public static void TouchDown(int fingerId, Vector2 pos) => InputAt(() => Input.Touch(fingerId, pos, TouchPhase.Began));
-        public static void TouchMove(int fingerId, Vector2 pos) => InputAt(() => Input.Touch(fingerId, pos, TouchPhase.Moved));
-        public static void TouchUp(int fingerId) => InputAt(() => Input.Touch(fingerId, null, TouchPhase.Ended));
+        public static void PressKey(KeyCode k) { Post(() => Input.Press(k, true)); posts.Add((Time.frameCount + 2, () => Input.Press(k, false))); }
+        public static void TouchDown(int fingerId, Vector2 pos) => Post(() => Input.Touch(fingerId, pos, TouchPhase.Began));
+        public static void TouchMove(int fingerId, Vector2 pos) => Post(() => Input.Touch(fingerId, pos, TouchPhase.Moved));
+        public static void TouchUp(int fingerId) => Post(() => Input.Touch(fingerId, null, TouchPhase.Ended));
 
         // ---------------- frame ----------------
         static void Frame()
         {
             Time.Advance();
             Input.NewFrame();
-            foreach (var i in inputs.Where(i => i.frame <= Time.frameCount).ToList()) { inputs.Remove(i); Input.Apply(i.act); }
             foreach (var p in posts.Where(p => p.frame <= Time.frameCount).ToList()) { posts.Remove(p); Safe(p.act); }
             RunStarts();
             foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b).FixedUpdate);
             Physics.Simulate();
             RunRoutines(Coroutine.Wait.Fixed);
             RunStarts();
-            MouseEvents();
             foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b).Update);
             NavMesh.Tick();
             foreach (var t in timers.Where(t => Time.Reached(t.due)).ToList()) { timers.Remove(t); Safe(t.act); }
             RunRoutines(Coroutine.Wait.Next);
             foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b).LateUpdate);
-            foreach (var b in behaviours.ToArray())
-            {
-                if (!b.live) continue;
-                var mi = Info(b);
-                if (mi.OnGUI != null) Call(b, mi.OnGUI);
-                if (mi.OnDrawGizmos != null) Call(b, mi.OnDrawGizmos);
-            }
+            foreach (var b in behaviours.ToArray()) if (b.live) Call(b, Info(b).OnGUI);
             Safe(() => FrameEnd?.Invoke());
             for (int guard = 0; destroyQueue.Count > 0 && guard < 100; guard++)
             {
@@ -106,20 +96,6 @@ namespace UnityEngine
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             routines.RemoveAll(c => c.done);
-        }
-
-        // OnMouseOver and OnMouseDown (the two the scripts have) on the collider under the mouse, seen from Camera.main
-        static void MouseEvents()
-        {
-            if (!behaviours.Exists(b => b.live && Info(b).mouse)) return;
-            var cam = Camera.main;
-            if (cam == null) return;
-            var m = Input.mousePosition;
-            var from = cam.transform.position;
-            if (!Physics.Raycast(from, cam.ScreenToWorldPoint(new Vector3(m.x, m.y, 1f)) - from, out var hit)) return;
-            var now = hit.collider.gameObject;
-            now.SendMessage("OnMouseOver");
-            if (Input.GetMouseButtonDown(0)) now.SendMessage("OnMouseDown");
         }
 
         static void RunStarts()
@@ -141,11 +117,7 @@ namespace UnityEngine
         // ---------------- scenes ----------------
         internal static void LoadNow(string name)
         {
-            if (!scenes.TryGetValue(name, out var build))
-            {
-                Debug.LogError("Scene '" + name + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
-                return;
-            }
+            var build = scenes[name];   // SceneManager.LoadScene checked it
             foreach (var g in objects.ToArray()) if (!g.destroyed && g.tr._parent == null && !g.keep) DestroyNow(g);
             objects.RemoveAll(g => g.destroyed);
             SceneManager.active = new Scene(name, buildList.IndexOf(name));
@@ -163,7 +135,7 @@ namespace UnityEngine
         {
             if (c.go.asset) return;
             c.Attached();
-            if (defer > 0) pending.Add(c); else Refresh(c);
+            Refresh(c);
         }
         internal static void Flush()
         {
@@ -245,45 +217,38 @@ namespace UnityEngine
         {
             readonly Type type;
             readonly Dictionary<string, MethodInfo> found = new Dictionary<string, MethodInfo>();
-            public bool mouse;
-            public MethodInfo Awake, Start, Update, FixedUpdate, LateUpdate, OnEnable, OnDisable, OnGUI, OnDrawGizmos, OnLevelWasLoaded;
+            public MethodInfo Awake, Start, Update, FixedUpdate, LateUpdate, OnEnable, OnDisable, OnGUI, OnLevelWasLoaded;
             public MsgInfo(Type t)
             {
                 type = t;
                 Awake = Find("Awake"); Start = Find("Start"); Update = Find("Update"); FixedUpdate = Find("FixedUpdate");
                 LateUpdate = Find("LateUpdate"); OnEnable = Find("OnEnable"); OnDisable = Find("OnDisable");
-                OnGUI = Find("OnGUI"); OnDrawGizmos = Find("OnDrawGizmos"); OnLevelWasLoaded = Find("OnLevelWasLoaded");
-                mouse = Find("OnMouseDown") != null || Find("OnMouseOver") != null;
+                OnGUI = Find("OnGUI"); OnLevelWasLoaded = Find("OnLevelWasLoaded");
             }
             public MethodInfo Find(string name)
             {
                 if (name == null) return null;
-                lock (found)
-                {
-                    if (found.TryGetValue(name, out var m)) return m;
-                    for (var t = type; t != null && m == null && t != typeof(MonoBehaviour); t = t.BaseType)
-                        m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                             .Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition)
-                             .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
-                    return found[name] = m;
-                }
+                if (found.TryGetValue(name, out var m)) return m;
+                for (var t = type; t != null && m == null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                         .Where(x => x.Name == name && x.GetParameters().Length <= 1 && !x.IsGenericMethodDefinition)
+                         .OrderBy(x => x.GetParameters().Length).FirstOrDefault();
+                return found[name] = m;
             }
         }
         static readonly Dictionary<Type, MsgInfo> infos = new Dictionary<Type, MsgInfo>();
         internal static MsgInfo Info(MonoBehaviour b) => b.info ??= Info(b.GetType());
         internal static MsgInfo Info(Type t)
         {
-            lock (infos) { if (!infos.TryGetValue(t, out var i)) infos[t] = i = new MsgInfo(t); return i; }
+            if (!infos.TryGetValue(t, out var i)) infos[t] = i = new MsgInfo(t);
+            return i;
         }
-        static readonly Dictionary<MethodInfo, int> paramCount = new Dictionary<MethodInfo, int>();
         internal static void Call(MonoBehaviour b, MethodInfo m, object arg = null)
         {
             if (m == null) return;
             try
             {
-                int pc;
-                lock (paramCount) if (!paramCount.TryGetValue(m, out pc)) paramCount[m] = pc = m.GetParameters().Length;
-                var r = m.Invoke(b, pc == 0 ? null : new[] { arg });
+                var r = m.Invoke(b, m.GetParameters().Length == 0 ? null : new[] { arg });
                 if (r is IEnumerator e && !b.destroyed && b.go.activeInHierarchy) StartRoutine(b, e, m.Name);
             }
             catch (TargetInvocationException x) { Debug.LogException(x.InnerException ?? x); }

@@ -39,7 +39,6 @@ namespace UnityEngine
             touchList.RemoveAll(t => t.phase == TouchPhase.Ended);
             for (int i = 0; i < touchList.Count; i++) { var t = touchList[i]; t.phase = TouchPhase.Stationary; touchList[i] = t; }
         }
-        internal static void Apply(Action a) => a();
         internal static void Press(KeyCode k, bool down)
         {
             if (down == held.Contains(k)) return;
@@ -72,24 +71,7 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
 
-        static KeyCode Key(string name)
-        {
-            var n = name.Trim().ToLowerInvariant();
-            if (n.Length == 1 && n[0] >= 'a' && n[0] <= 'z') return KeyCode.A + (n[0] - 'a');
-            if (n.Length == 1 && n[0] >= '0' && n[0] <= '9') return KeyCode.Alpha0 + (n[0] - '0');
-            switch (n)
-            {
-                case "space": return KeyCode.Space; case "escape": return KeyCode.Escape; case "return": case "enter": return KeyCode.Return;
-                case "tab": return KeyCode.Tab; case "backspace": return KeyCode.Backspace; case "delete": return KeyCode.Delete;
-                case "up": return KeyCode.UpArrow; case "down": return KeyCode.DownArrow; case "left": return KeyCode.LeftArrow; case "right": return KeyCode.RightArrow;
-                case "left shift": return KeyCode.LeftShift; case "right shift": return KeyCode.RightShift;
-                case "left ctrl": return KeyCode.LeftControl; case "right ctrl": return KeyCode.RightControl;
-                case "left alt": return KeyCode.LeftAlt; case "right alt": return KeyCode.RightAlt;
-                case "mouse 0": return KeyCode.Mouse0; case "mouse 1": return KeyCode.Mouse1; case "mouse 2": return KeyCode.Mouse2;
-            }
-            if (n.Length >= 2 && n[0] == 'f' && int.TryParse(n.Substring(1), out var fk) && fk >= 1 && fk <= 12) return KeyCode.F1 + (fk - 1);
-            throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
+        static KeyCode Key(string name) => (KeyCode)Enum.Parse(typeof(KeyCode), name, true);
 
         public static float GetAxis(string axisName)
         {
@@ -99,7 +81,6 @@ namespace UnityEngine
             {
                 case "Horizontal": return Pair(KeyCode.A, KeyCode.LeftArrow, KeyCode.D, KeyCode.RightArrow);
                 case "Vertical": return Pair(KeyCode.S, KeyCode.DownArrow, KeyCode.W, KeyCode.UpArrow);
-                case "Mouse X": case "Mouse Y": case "Mouse ScrollWheel": return 0f;
                 default: throw new ArgumentException("Input Axis " + axisName + " is not setup.");
             }
         }

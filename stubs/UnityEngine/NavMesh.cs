@@ -26,7 +26,7 @@ namespace UnityEngine
         // Solid colliders with their bounds, gathered once a frame: a bot's scan samples hundreds of points.
         static int solidFrame = -1, solidCount = -1;
         static readonly List<(Collider c, Bounds b)> solid = new List<(Collider, Bounds)>();
-        static NavMesh() { Engine.Resetting += () => solidFrame = -1; }
+        internal static void Reset() { agents.Clear(); solidFrame = -1; }
         internal static bool Walkable(Vector3 p)
         {
             p += Vector3.up * 0.5f;

@@ -34,8 +34,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, position, rotation);
 
-        internal Object ShallowCopy() { var o = (Object)MemberwiseClone(); o.id = ++nextId; return o; }
-
         // ---- Destroy ----
         public static void Destroy(Object obj) { if (!Dead(obj)) Engine.destroyQueue.Add(obj); }
         public static void DestroyObject(Object obj) => Destroy(obj);
@@ -70,27 +68,18 @@ namespace UnityEngine
 
         static FieldInfo[] Fields(Type t, bool skipEngine)
         {
-            lock (fieldCache)
-            {
-                if (fieldCache.TryGetValue(t, out var f)) return f;
-                var list = new List<FieldInfo>();
-                for (var x = t; x != null && !(skipEngine ? engineBases.Contains(x) : x == typeof(object)); x = x.BaseType)
-                    foreach (var fi in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                        if (!fi.IsNotSerialized) list.Add(fi);
-                return fieldCache[t] = list.ToArray();
-            }
+            if (fieldCache.TryGetValue(t, out var f)) return f;
+            var list = new List<FieldInfo>();
+            for (var x = t; x != null && !(skipEngine ? engineBases.Contains(x) : x == typeof(object)); x = x.BaseType)
+                foreach (var fi in x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (!fi.IsNotSerialized) list.Add(fi);
+            return fieldCache[t] = list.ToArray();
         }
 
         public static Object Clone(Object original, Vector3? pos, Quaternion? rot)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject srcRoot = original as GameObject ?? (original as Component)?.go;
-            if (srcRoot == null)
-            {
-                var copy = original.ShallowCopy();
-                copy._name = original._name + "(Clone)";
-                return copy;
-            }
+            GameObject srcRoot = original as GameObject ?? ((Component)original).go;
             var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
             var pairs = new List<(Component src, Component dst)>();
             Engine.defer++;
@@ -142,47 +131,42 @@ namespace UnityEngine
             foreach (var f in fields)
             {
                 if (typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                var v = Value(f.GetValue(src), map, false);
+                var v = Value(f.GetValue(src), map);
                 if (v != Keep) f.SetValue(dst, v);
             }
         }
 
-        static object Value(object v, Dictionary<object, object> map, bool inPlain)
+        static object Value(object v, Dictionary<object, object> map)
         {
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
             var t = v.GetType();
             if (t.IsValueType || v is string || v is Type) return v;
-            if (v is Delegate d)
-            {
-                if (!inPlain) return Keep;
-                var parts = d.GetInvocationList().Select(x => x.Target != null && map.TryGetValue(x.Target, out var nt) ? Delegate.CreateDelegate(x.GetType(), nt, x.Method, false) ?? x : x);
-                return Delegate.Combine(parts.ToArray());
-            }
+            if (v is Delegate) return Keep;   // runtime listeners are not copied, as in Unity
             if (map.TryGetValue(v, out var done)) return done;
             if (v is Array a)
             {
                 var na = Array.CreateInstance(t.GetElementType(), a.Length);
                 map[v] = na;
-                for (int i = 0; i < a.Length; i++) { var e = Value(a.GetValue(i), map, inPlain); na.SetValue(e == Keep ? null : e, i); }
+                for (int i = 0; i < a.Length; i++) { var e = Value(a.GetValue(i), map); na.SetValue(e == Keep ? null : e, i); }
                 return na;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var nl = (IList)Activator.CreateInstance(t);
                 map[v] = nl;
-                foreach (var e in (IList)v) { var x = Value(e, map, inPlain); nl.Add(x == Keep ? null : x); }
+                foreach (var e in (IList)v) { var x = Value(e, map); nl.Add(x == Keep ? null : x); }
                 return nl;
             }
             var ns = t.Namespace ?? "";
-            if (((t.Attributes & TypeAttributes.Serializable) != 0 && !ns.StartsWith("System")) || ns.StartsWith("UnityEngine.Events") || ns.StartsWith("UnityEngine.UI"))
+            if ((t.Attributes & TypeAttributes.Serializable) != 0 && !ns.StartsWith("System"))
             {
                 object c;
                 try { c = Activator.CreateInstance(t, true); } catch { c = RuntimeHelpers.GetUninitializedObject(t); }
                 map[v] = c;
                 foreach (var f in Fields(t, false))
                 {
-                    var x = Value(f.GetValue(v), map, true);
+                    var x = Value(f.GetValue(v), map);
                     if (x != Keep) f.SetValue(c, x);
                 }
                 return c;

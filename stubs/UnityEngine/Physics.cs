@@ -199,18 +199,10 @@ namespace UnityEngine
             p.t.go.SendMessage(msg, p.o);
             if (!p.o.destroyed && !p.t.destroyed) p.o.go.SendMessage(msg, p.t);
         }
+        // triggers are spheres, bodies capsules: segment against segment
         static bool Overlap(Collider x, Collider y)
         {
-            if (x.IsBox && y.IsBox) return x.bounds.Intersects(y.bounds);
-            if (y.IsBox) { var s = x; x = y; y = s; }
-            y.Segment(out var a, out var b, out var r);
-            if (x.IsBox)
-            {
-                var q = OnSegment(a, b, x.bounds.center);
-                for (int i = 0; i < 3; i++) q = OnSegment(a, b, x.ClosestPoint(q));
-                return (x.ClosestPoint(q) - q).sqrMagnitude <= r * r;
-            }
-            x.Segment(out var a2, out var b2, out var r2);
+            x.Segment(out var a, out var b, out var r); y.Segment(out var a2, out var b2, out var r2);
             return SegmentDistance(a, b, a2, b2) <= r + r2;
         }
 

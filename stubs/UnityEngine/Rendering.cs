@@ -31,15 +31,12 @@ namespace UnityEngine
         public Texture2D(int width, int height) { }
     }
 
-    // rect and pivot in texture pixels; bounds in world units (pixelsPerUnit), centred as the pivot puts it.
+    // rect in texture pixels; bounds in world units at 100 pixels a unit (only their size is read).
     public class Sprite : Object
     {
-        public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds => new Bounds((rect.size * 0.5f - pivot) / pixelsPerUnit, rect.size / pixelsPerUnit);
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f) =>
-            new Sprite { rect = rect, pivot = Vector2.Scale(rect.size, pivot), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+        Rect rect;
+        public Bounds bounds => new Bounds(Vector3.zero, rect.size / 100f);
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { rect = rect };
     }
 
     public class Renderer : Component

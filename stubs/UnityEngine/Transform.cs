@@ -26,7 +26,7 @@ namespace UnityEngine
         }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => _parent == null ? ls : Vector3.Scale(_parent.lossyScale, ls);
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p) { var v = lp + lr * Vector3.Scale(ls, p); return _parent == null ? v : _parent.TransformPoint(v); }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -81,27 +81,10 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f), sizeDelta = new Vector2(100, 100);
+        public Vector2 sizeDelta = new Vector2(100, 100);
 
-        Vector2 ParentSize => _parent is RectTransform p ? p.rect.size : Vector2.zero;
-        Vector2 AnchorRef
-        {
-            get
-            {
-                if (!(_parent is RectTransform p)) return Vector2.zero;
-                var r = p.rect;
-                var a = new Vector2(anchorMin.x + (anchorMax.x - anchorMin.x) * pivot.x, anchorMin.y + (anchorMax.y - anchorMin.y) * pivot.y);
-                return r.min + Vector2.Scale(r.size, a);
-            }
-        }
-        public Vector2 anchoredPosition { get => (Vector2)lp - AnchorRef; set { var a = AnchorRef + value; lp = new Vector3(a.x, a.y, lp.z); } }
-        public Rect rect
-        {
-            get
-            {
-                var s = sizeDelta + Vector2.Scale(ParentSize, anchorMax - anchorMin);
-                return new Rect(-pivot.x * s.x, -pivot.y * s.y, s.x, s.y);
-            }
-        }
+        // Anchors and pivot stay at the centre (nothing sets them): positions are relative to the parent's centre.
+        public Vector2 anchoredPosition { get => lp; set => lp = new Vector3(value.x, value.y, lp.z); }
+        public Rect rect => new Rect(-sizeDelta.x * 0.5f, -sizeDelta.y * 0.5f, sizeDelta.x, sizeDelta.y);
     }
 }

@@ -25,21 +25,11 @@ namespace UnityEngine.EventSystems
     public class EventSystem : UIBehaviour
     {
         static EventSystem _current;
-        public static EventSystem current
-        {
-            get
-            {
-                if (_current == null) _current = FindObjectOfType<EventSystem>();
-                return _current;
-            }
-            set => _current = value;
-        }
-        public GameObject currentSelectedGameObject { get; private set; }
+        public static EventSystem current => _current;
         internal GameObject pointerOver; // last object a pointer event was sent to
         protected override void OnEnable() { _current = this; }
         protected override void OnDisable() { if (_current == this) _current = null; }
 
-        public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
         public bool IsPointerOverGameObject() => pointerOver != null && pointerOver.activeInHierarchy;
     }
 
@@ -51,7 +41,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public Vector2 position, delta, pressPosition;
+        public Vector2 position;
     }
 
     public static class ExecuteEvents

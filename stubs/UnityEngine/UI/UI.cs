@@ -42,7 +42,7 @@ namespace UnityEngine.UI
     {
         public bool interactable = true;
         public bool IsInteractable() => interactable;
-        public void Select() { var es = EventSystem.current; if (es != null) es.SetSelectedGameObject(gameObject); }
+        public void Select() { }
     }
 
     public class Button : Selectable, IPointerClickHandler
@@ -62,8 +62,7 @@ namespace UnityEngine.UI
         public class ToggleEvent : UnityEvent<bool> { }
         public ToggleEvent onValueChanged = new ToggleEvent();
         bool _isOn;
-        ToggleGroup _group;
-        public ToggleGroup group { get => _group; set { _group = value; if (value != null && _isOn && IsActive()) value.NotifyToggleOn(this); } }
+        public ToggleGroup group;
         public bool isOn
         {
             get => _isOn;
