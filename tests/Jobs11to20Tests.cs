@@ -346,6 +346,19 @@ public class Jobs11to20Tests
 		Assert.True(bot.GetComponent<PlayerStatus>().isDead);                       // TestDeathMP Y
 		Assert.Contains(Engine.log, l => l.StartsWith("[Log] " + "2 tests run, 1 passed, 1 failed"));
 		Assert.True(runner == null);
+
+		var cam = Camera.main.transform;   // TutorialOnClick on a box in view: a touch over it is a click, one elsewhere is not
+		var box = new GameObject("Box");
+		box.transform.position = cam.position + cam.forward * 3f;
+		box.AddComponent<BoxCollider>();
+		box.AddComponent<TutorialOnClick>();
+		Engine.log.Clear();
+		w.Run("down 0 1 1", "wait 2", "up 0", "wait 1");
+		Assert.DoesNotContain(Engine.log, l => l == "[Log] over" || l == "[Log] down down donw");
+		Engine.TouchDown(0, Camera.main.WorldToScreenPoint(box.transform.position));
+		w.Run("wait 3");
+		Assert.Single(Engine.log, "[Log] down down donw");
+		Assert.True(Engine.log.Count(l => l == "[Log] over") >= 2);
 	}
 
 	[Fact]

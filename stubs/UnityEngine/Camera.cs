@@ -30,6 +30,13 @@ namespace UnityEngine
             if (half.y == 0f) return new Vector3(0.5f, 0.5f, local.z);
             return new Vector3(0.5f + local.x / half.x * 0.5f, 0.5f + local.y / half.y * 0.5f, local.z);
         }
+        Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            var half = HalfSize(v.z);
+            var local = new Vector3((v.x - 0.5f) * 2f * half.x, (v.y - 0.5f) * 2f * half.y, v.z);
+            return transform.position + transform.rotation * local;
+        }
         public Vector3 WorldToScreenPoint(Vector3 p) { var v = WorldToViewportPoint(p); return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
+        public Vector3 ScreenToWorldPoint(Vector3 s) => ViewportToWorldPoint(new Vector3(s.x / Screen.width, s.y / Screen.height, s.z));
     }
 }

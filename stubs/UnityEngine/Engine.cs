@@ -80,6 +80,7 @@ namespace UnityEngine
             Physics.Simulate();
             RunRoutines(Coroutine.Wait.Fixed);
             RunStarts();
+            MouseEvents();
             foreach (var b in behaviours.ToArray()) if (b.live && b.started) Call(b, Info(b).Update);
             NavMesh.Tick();
             foreach (var t in timers.Where(t => Time.Reached(t.due)).ToList()) { timers.Remove(t); Safe(t.act); }
@@ -96,6 +97,20 @@ namespace UnityEngine
             objects.RemoveAll(g => g.destroyed);
             behaviours.RemoveAll(b => b.destroyed);
             routines.RemoveAll(c => c.done);
+        }
+
+        // OnMouseOver and OnMouseDown (the two the scripts have) on the collider under the mouse, seen from Camera.main
+        static void MouseEvents()
+        {
+            if (!behaviours.Exists(b => b.live && Info(b).mouse)) return;
+            var cam = Camera.main;
+            if (cam == null) return;
+            var m = Input.mousePosition;
+            var from = cam.transform.position;
+            if (!Physics.Raycast(from, cam.ScreenToWorldPoint(new Vector3(m.x, m.y, 1f)) - from, out var hit)) return;
+            var now = hit.collider.gameObject;
+            now.SendMessage("OnMouseOver");
+            if (Input.GetMouseButtonDown(0)) now.SendMessage("OnMouseDown");
         }
 
         static void RunStarts()
@@ -217,6 +232,7 @@ namespace UnityEngine
         {
             readonly Type type;
             readonly Dictionary<string, MethodInfo> found = new Dictionary<string, MethodInfo>();
+            public bool mouse;
             public MethodInfo Awake, Start, Update, FixedUpdate, LateUpdate, OnEnable, OnDisable, OnGUI, OnLevelWasLoaded;
             public MsgInfo(Type t)
             {
@@ -224,6 +240,7 @@ namespace UnityEngine
                 Awake = Find("Awake"); Start = Find("Start"); Update = Find("Update"); FixedUpdate = Find("FixedUpdate");
                 LateUpdate = Find("LateUpdate"); OnEnable = Find("OnEnable"); OnDisable = Find("OnDisable");
                 OnGUI = Find("OnGUI"); OnLevelWasLoaded = Find("OnLevelWasLoaded");
+                mouse = Find("OnMouseDown") != null || Find("OnMouseOver") != null;
             }
             public MethodInfo Find(string name)
             {
