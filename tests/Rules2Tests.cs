@@ -157,6 +157,8 @@ public class Rules2Tests
 		Assert.Equal(184f, nearest.Score(ctx, new Vector3(-4f, 0f, 4f)), 3);
 		var self = move.scorers.OfType<PositionProximityToSelf>().Single();
 		Assert.Equal(-5f, self.Score(ctx, new Vector3(-1f, 0f, 6f)), 3);
+		var enemies = ((MoveToBestPosition)AIManager.GetAI(AINameMap.MovementMeerkat).qualifiers[0].action).scorers.OfType<PositionProximityToEnemies>().Single();   // 4, factor 5
+		Assert.Equal(20f, enemies.Score(ctx, new Vector3(-4f, 0f, -2f)), 3);   // 4 from the player, over 8 from the bots
 		var box = move.scorers.OfType<PositionProximityToNearestPowerup>().Single();   // 1000, factor 30
 		Assert.Equal(0f, box.Score(ctx, Vector3.zero));
 		ctx.powerupLocations.Add(new Vector3(-4f, 0f, 5f));

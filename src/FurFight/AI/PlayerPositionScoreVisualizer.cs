@@ -58,9 +58,7 @@ namespace FurFight.AI
 
         protected override void DrawGizmos(IList<ScoredOption<Vector3>> data)
         {
-            // Max starts at 0, not at the lowest score, so all-negative scores still give a top of
-            // 0.
-            float maxScore = 0f;
+            float maxScore = float.NegativeInfinity;
             float minScore = float.PositiveInfinity;
 
             foreach (ScoredOption<Vector3> d in data)

@@ -32,12 +32,10 @@ namespace FurFight.AI
                 if (aiContext.enemyStatuses[i] != null)
                 {
                     PlayerStatus enemy = aiContext.enemyStatuses[i];
-                    // This distance is squared and compared directly with desiredDistance. With 5,
-                    // the peak lies at about 2.24 units.
-                    float distance = (position - enemy.transform.localPosition).sqrMagnitude;
+                    float distance = (position - enemy.transform.localPosition).magnitude;
                     // Each enemy adds up to desiredDistance times factor, falling linearly to 0 at
-                    // squared distances 0 and 10. For example, a squared distance of 3 adds 3.
-                    // Dead enemies count too.
+                    // distances 0 and twice desiredDistance. For example, with 5 a distance of 3
+                    // adds 3. Dead enemies count too.
                     score += Mathf.Max(0f, (desiredDistance - Mathf.Abs(desiredDistance - distance)) * factor);
                 }
             }

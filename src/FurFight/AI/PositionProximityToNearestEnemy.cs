@@ -29,8 +29,6 @@ namespace FurFight.AI
 
             // get distances to each enemy, find the nearest one
             float nearestDistance = float.MaxValue;
-            // With no live enemy this stays at the origin, so positions are scored against
-            // (0,0,0).
             Vector3 nearestEnemy = Vector3.zero;
             for (int i = 0; i < aiContext.enemyStatuses.Count; ++i)
             {
@@ -47,6 +45,12 @@ namespace FurFight.AI
                         nearestEnemy = enemy.transform.localPosition;
                     }
                 }
+            }
+
+            // With no live enemy every position scores 0, as with no enemies at all.
+            if (nearestDistance == float.MaxValue)
+            {
+                return 0.0f;
             }
 
             // perform an optimal distance score with that distance

@@ -30,9 +30,9 @@ namespace FurFight.AI
             for (int i = 0; i < aiContext.powerupLocations.Count; ++i)
             {
                 float distance = (aiContext.powerupLocations[i] - position).sqrMagnitude;
-                // Each powerup adds maxScore minus the squared distance, unclamped. With 10, any
-                // powerup beyond about 3.16 units lowers the total.
-                score += (maxScore) - distance;
+                // Each powerup adds maxScore minus the squared distance, times factor, unclamped.
+                // With 10, any powerup beyond about 3.16 units lowers the total.
+                score += ((maxScore) - distance) * factor;
             }
 
             return score;
