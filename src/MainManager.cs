@@ -75,17 +75,21 @@ public class MainManager : Photon.PunBehaviour
 
 
     /// <summary>
-    /// Keeps this object across scene loads; if an instance is already cached, this copy destroys
-    /// its GameObject so only one manager stays.
+    /// Keeps this object across scene loads; if another instance is already cached, this copy
+    /// destroys its GameObject so only one manager stays, else it becomes the instance.
     /// </summary>
     private void Awake()
     {
 
         DontDestroyOnLoad(this);
 
-        if (_instance != null)
+        if (_instance != null && _instance != this)
         {
             DestroyObject(gameObject);
+        }
+        else
+        {
+            _instance = this;
         }
 
         Locator.Initialize();
@@ -317,7 +321,7 @@ public class MainManager : Photon.PunBehaviour
 
         // Only the listed codes change the status text; any other error leaves it as
         // "Connecting...".
-        switch (error.HttpCode)
+        switch ((int)error.Error)
         {
             case (1000):
                 MenuGUI.instance.UpdateLoginStatusText("Invalid parameters");
@@ -352,7 +356,7 @@ public class MainManager : Photon.PunBehaviour
 
     private void OnUpdatePlayerNameError(PlayFabError error)
     {
-        switch (error.HttpCode)
+        switch ((int)error.Error)
         {
             case (1000):
                 Debug.Log("invalid parameters");

@@ -660,12 +660,15 @@ public class MenuGUI : MonoBehaviour
 
     public void LeaveFeedbackButton()
     {
-        // The feedback event is sent on every press, including the press that opens the feedback
-        // screen, so the field text at that moment is sent too.
-        Analytics.CustomEvent("Send feedback", new Dictionary<string, object>
+        // The feedback event is sent by the press that closes the feedback screen, not the one
+        // that opens it.
+        if (currentMenuState == MenuState.Feedback)
         {
-            {"feedback", _feedbackInputField.text }
-        });
+            Analytics.CustomEvent("Send feedback", new Dictionary<string, object>
+            {
+                {"feedback", _feedbackInputField.text }
+            });
+        }
 
         // The same button opens and closes the feedback screen; closing goes through ReturnButton
         // and the saved previous state.

@@ -1,4 +1,4 @@
-// Rules the jobs rest on: the login title-data gates, PlayerInput's zones and tap versus aim,
+// Rules the jobs rest on: the login title-data gates and errors, PlayerInput's zones and tap versus aim,
 // PlayerObjectStore's teams and bot classes.
 using System.Linq;
 using PlayFab;
@@ -49,6 +49,17 @@ public class Rules1Tests
 		using var w = LoginWith("VersionAndroid", "16", "BetaAndroid", "1", "CustomMsgAndroid", "Update please");
 		Assert.Equal(ConnectionState.Disconnected, PhotonNetwork.connectionState);
 		Assert.Equal("Update please", Find<Text>("CustomMsg").text);
+	}
+
+	[Fact]
+	public void ARefusedLoginShowsTheServicesError()
+	{
+		using var w = Restarted();
+		w.Frames(1);
+		PlayFabSettings.TitleId = "";   // a title the service doesn't know
+		w.Run("type Login/LoginPanel/LoginInputField Ann", "click Login/LoginPanel/LoginButton");
+		w.Frames(5);
+		Assert.Equal("Error", Find<Text>("StatusText").text);
 	}
 
 	// Screen 1280x720: movement stick centre (200,160), basic (1080,160), special (1147,493),

@@ -22,8 +22,9 @@ namespace PlayFab
 
     public class PlayFabError
     {
-        // HttpCode carries the PlayFab error number, which is what MainManager's switches read.
+        // HttpCode is the HTTP status of the refused request; Error is the PlayFab error number.
         public int HttpCode;
+        public PlayFabErrorCode Error;
         public string ErrorMessage;
     }
 
@@ -84,7 +85,7 @@ namespace PlayFab
                 }
                 catch (PlayFabServer.Failure f)
                 {
-                    fail?.Invoke(new PlayFabError { HttpCode = (int)f.Code, ErrorMessage = f.Message });
+                    fail?.Invoke(new PlayFabError { HttpCode = 400, Error = f.Code, ErrorMessage = f.Message });
                     return;
                 }
                 ok?.Invoke(result);
