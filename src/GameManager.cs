@@ -353,7 +353,7 @@ public class GameManager : PunBehaviour, IGameManager
 
     public void StartGame()
     {
-        photonView.RPC("RpcStartGame", PhotonTargets.AllBuffered);
+        photonView.RPC("RpcStartGame", PhotonTargets.All);
     }
 
     [PunRPC]
@@ -375,7 +375,8 @@ public class GameManager : PunBehaviour, IGameManager
     public override void OnPhotonPlayerDisconnected(PhotonPlayer otherPlayer)
     {
         PlayerObjectStore.RemovePlayer(otherPlayer);
-        AddBot();
+        if (PhotonNetwork.isMasterClient && gameStarted)
+            AddBot();
     }
 
     public override void OnPhotonPlayerConnected(PhotonPlayer newPlayer)

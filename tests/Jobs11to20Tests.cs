@@ -252,7 +252,14 @@ public class Jobs11to20Tests
 	[Fact]
 	public void Job17_JoinerReplacesBotLeaverIsReplacedLeftRoomAndPauseReconnect()
 	{
-		using var w = Round();
+		using var w = Lobby(1);
+		Func<int> bots = () => UnityEngine.Object.FindObjectsOfType<PlayerAIController>().Length;
+		PhotonNetwork.RemoveRemotePlayer(PhotonNetwork.AddRemotePlayer("Eve", new ExitGames.Client.Photon.Hashtable { { "c", (short)1 } }));
+		w.Frames(2);
+		Assert.Equal(0, bots());   // left in the lobby: the start fills to four
+		UnityEngine.Random.InitState(1);
+		Assert.Equal("", w.Run("click GameGUI/Lobby/StartRoundButton", "wait 5"));
+		Assert.Equal(3, bots());
 		var pm = PowerupManager.instance;   // the boxes another client shows follow the host's view
 		var copy = ((GameObject)UnityEngine.Object.Instantiate(pm.gameObject)).GetComponent<PowerupManager>();
 		copy.StopSpawn();
@@ -261,7 +268,6 @@ public class Jobs11to20Tests
 		w.Frames(1);
 		Assert.Equal(pm._powerupGameObjects.Select(b => b.activeSelf), copy._powerupGameObjects.Select(b => b.activeSelf));
 		UnityEngine.Object.Destroy(copy.gameObject);
-		Func<int> bots = () => UnityEngine.Object.FindObjectsOfType<PlayerAIController>().Length;
 		var joiner = PhotonNetwork.AddRemotePlayer("Rex", new ExitGames.Client.Photon.Hashtable { { "c", (short)1 } });
 		w.Frames(2);
 		Assert.Equal(2, bots());
