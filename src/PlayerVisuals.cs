@@ -265,8 +265,10 @@ public class PlayerVisuals : MonoBehaviour
 	public void GetBig()
 	{
 		anim.speed = 0.66f;
-		// Scale saved here is what GetSmall returns to.
-		defaultPlayerScale = transform.localScale;
+		// Scale saved here the first time is what GetSmall returns to, so a shrink still running
+		// does not change it.
+		if (defaultPlayerScale == Vector3.zero)
+			defaultPlayerScale = transform.localScale;
 		StartCoroutine("GetBigCoroutine");
 	}
 
@@ -339,11 +341,8 @@ public class PlayerVisuals : MonoBehaviour
 		} 
 		else
 		{
-			// While big, animation speed stays at the slowed value set by GetBig.
-			if(!isBig)
-			{
-				anim.speed = 1;
-			}
+			// While big, animation speed is the slowed value GetBig sets.
+			anim.speed = isBig ? 0.66f : 1;
 
 			HideParticle(4);
 		}

@@ -54,6 +54,11 @@ public class Rules2Tests
 		w.Frames(1);
 		Assert.False(s.isActionStop);
 		Assert.True(s.isShield);
+
+		s.AddDmgBuff(1f, 100);
+		s.AddActionStop(0.1f);
+		w.Frames(10);   // stunned while big, then the stun is over: slowed, not frozen
+		Assert.Equal(0.66f, Local().GetComponent<Animator>().speed, 3);
 	}
 
 	[Fact]
