@@ -412,12 +412,14 @@ public class PlayerStatus : MonoBehaviour, IDamagable
 	{
 		FMOD.Studio.EventInstance battle = FMODUnity.RuntimeManager.CreateInstance(_deathSoundFX);
 		battle.start();
+		battle.release();
 	}
 
 	public void DmgSoundFX()
 	{
 		FMOD.Studio.EventInstance battle = FMODUnity.RuntimeManager.CreateInstance(_dmgSoundFX);
 		battle.start();
+		battle.release();
 	}
 
 	[PunRPC]

@@ -39,6 +39,7 @@ namespace FMOD.Studio
 
         public void setVolume(float volume) { this.volume = volume; }
         public void start() { FMODUnity.RuntimeManager.Started(path, volume); }
+        public void release() { }   // nothing is held: a started event is only recorded
     }
 
     public struct Bus
