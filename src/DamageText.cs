@@ -97,9 +97,7 @@ public class DamageText : MonoBehaviour {
 				
 				damageObjects[i].localPosition = new Vector2(offset, 0);
 				
-				// The offset uses the width at slot i, not the width of the digit sprite placed
-				// there.
-				offset += imageWidths[i] * 0.65f; //add the next text pos offset for the next number's texture (so two 0's would be next to each other)
+				offset += imageWidths[numb] * 0.65f; //add the next text pos offset for the next number's texture (so two 0's would be next to each other)
 				
 			} else { //if digit isn't there
 				spriteRenderers[i].sprite = null; //remove whatever weas there previously

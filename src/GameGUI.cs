@@ -637,10 +637,10 @@ public class GameGUI : MonoBehaviour, IGameGUI {
 
         float scaleStep = (scaleDistance) / (16f);
 
-        // 16 steps of 0.125 that shrink the clock from 3 to 1.125. Each step waits one physics
-        // step, so at a 0.02 s fixed step the animation takes about 0.32 s. Every TimeUpdate call
+        // 17 steps of 0.125 that shrink the clock from 3 to 1. Each step waits one physics
+        // step, so at a 0.02 s fixed step the animation takes about 0.34 s. Every TimeUpdate call
         // with 10 seconds or fewer left starts a new run.
-        for (int i = 0; i < 16; i++)
+        for (int i = 0; i <= 16; i++)
         {
             _timeText.gameObject.transform.localScale = new Vector3(maxScale - i * scaleStep, maxScale - i * scaleStep, 1f);
             yield return new WaitForFixedUpdate();

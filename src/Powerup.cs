@@ -149,8 +149,8 @@ public class Powerup : MonoBehaviour
 	/// </summary>
 	public void SetIdle()
 	{
-		box.transform.localRotation = new Quaternion(0, 0, 0, 0);
-		shadow.transform.localRotation = new Quaternion(0, 0, 0, 0);
+		box.transform.localRotation = Quaternion.identity;
+		shadow.transform.localRotation = Quaternion.identity;
 		spawn = 3;
 	}
 
