@@ -9,11 +9,13 @@ public class BlackOutEffectGUI : MonoBehaviour {
 
 	public static BlackOutEffectGUI Instance{ //easy access to the blackout script (you can do [Class].Instance without that class having an initialized object)
 		get{
-			// Creating the object runs its Awake, which sets _instance, so the getter returns the
-			// new component.
+			// The object starts inactive so the new component gets a flash image before its Awake
+			// runs; Awake sets _instance, so the getter returns the new component.
 			if (_instance == null) {
 				GameObject obj = new GameObject ("BlackOutEffectGUI");
-				obj.AddComponent<BlackOutEffectGUI> ();
+				obj.SetActive (false);
+				obj.AddComponent<BlackOutEffectGUI> ().flashImage = new GameObject ("FlashImage", typeof(RawImage));
+				obj.SetActive (true);
 			}
 			return _instance; //Return the instance, whichever that is now
 		}
@@ -51,6 +53,7 @@ public class BlackOutEffectGUI : MonoBehaviour {
 		alpha = 0.0f;
 		timer = 0.0f;
 		flashImage.gameObject.SetActive (true);
+		enabled = true;
 	}
 
 	/// <summary>
@@ -97,14 +100,13 @@ public class BlackOutEffectGUI : MonoBehaviour {
 
 	void Update () {
 		timer += Time.deltaTime;
-		// Peaks at 1.3 halfway through the duration and reaches zero or below once timer is at
-		// least duration.
-		alpha = Mathf.Sin (timer / duration * Mathf.PI) * 1.3f;
+		// Peaks at 1.3 halfway through the duration and is zero once timer is at least duration.
+		alpha = timer < duration ? Mathf.Sin (timer / duration * Mathf.PI) * 1.3f : 0f;
 
 		if (alpha <= 0f) {
 			flashImage.gameObject.SetActive (false);
-			// Turns this component off along with the image, so Update stops until the component
-			// is enabled again.
+			// Turns this component off along with the image, so Update stops until the next
+			// Activate enables it again.
 			enabled = false;
 		} else {
 			color.a = alpha;

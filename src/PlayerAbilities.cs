@@ -109,10 +109,13 @@ public class PlayerAbilities : MonoBehaviour
 			if (currentPowerup != -1 && currentPowerup<4) //just for safety maybe?
 			{
 				_powerups[currentPowerup].ShowMaxRangeAimer();
-				if (isAimActive)
-					_powerups[currentPowerup].ShowAimer(aimingVector.x, aimingVector.y);
-				else
-					_powerups[currentPowerup].ShowAimer(movementVector.x, movementVector.y);
+				if (drawAimer)
+				{
+					if (isAimActive)
+						_powerups[currentPowerup].ShowAimer(aimingVector.x, aimingVector.y);
+					else
+						_powerups[currentPowerup].ShowAimer(movementVector.x, movementVector.y);
+				}
 			}
 
 			break;

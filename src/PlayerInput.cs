@@ -364,7 +364,7 @@ public class PlayerInput : IPlayerInput
 
     /// <summary>
     /// Each touch is matched first to the finger that owns a control. Only unclaimed touches are
-    /// checked against the powerup button and screen zones, and each of those checks ends the loop.
+    /// checked against the powerup button and screen zones; every touch is handled each frame.
     /// </summary>
     protected virtual void PoolInputTouch()
     {
@@ -426,7 +426,7 @@ public class PlayerInput : IPlayerInput
 
                 // On release the control is freed before the GUI update below, so that update is
                 // the last one for this finger.
-                if (currentTouch.phase == TouchPhase.Ended)
+                if (currentTouch.phase == TouchPhase.Ended || currentTouch.phase == TouchPhase.Canceled)
                 {
                     movementFirstTouch.position = Vector2.zero;
                     movementFirstTouch.fingerId = -1;
@@ -476,6 +476,10 @@ public class PlayerInput : IPlayerInput
                         GUIUnfolowInputAction(2);
                         GUIUnfolowInputAction(3);
                     }
+                }
+                else if (currentTouch.phase == TouchPhase.Canceled)
+                {
+                    ResetBasicAbilityControls();
                 }
                 else
                 {
@@ -532,6 +536,10 @@ public class PlayerInput : IPlayerInput
                         GUIUnfolowInputAction(3);
                     }
                 }
+                else if (currentTouch.phase == TouchPhase.Canceled)
+                {
+                    ResetSpecialAbilityControls();
+                }
                 else
                 {
                     // Special needs a longer drag than basic (about 0.77 of the radius) before it
@@ -559,14 +567,14 @@ public class PlayerInput : IPlayerInput
                 // control, and it fires only when the touch ends.
                 if (Vector2.Distance(currentTouch.position, _GUIability02Center) < _GUIability02Radius * 1.3f)
                 {
-                    if (currentTouch.phase == TouchPhase.Ended)
+                    if (currentTouch.phase == TouchPhase.Ended && !_blockedControls[3])
                     {
                         Debug.Log("use powerup");
                         _doPowerupAction = true;
                     }
 
                     _currentAbility = 2;
-                    break;
+                    continue;
                 }
 
                 // Right half above the line from (width/2, height) to (width, 0). On a 1920x1080
@@ -589,7 +597,7 @@ public class PlayerInput : IPlayerInput
                         GUIFolowInputAction(2, 2);
                     }
 
-                    break;
+                    continue;
                 }
 
                 if (currentTouch.position.x < Screen.width / 2)
@@ -607,7 +615,7 @@ public class PlayerInput : IPlayerInput
                         GUIFolowInputAction(0, 0);
                     }
 
-                    break;
+                    continue;
                 }
 
                 if (currentTouch.position.x >= Screen.width / 2)
@@ -627,7 +635,7 @@ public class PlayerInput : IPlayerInput
                         GUIFolowInputAction(1, 1);
                     }
 
-                    break;
+                    continue;
                 }
             }
         }

@@ -138,13 +138,13 @@ public class PlayerMovement : MonoBehaviour
 
         if (!_playerStatus.isKnockback && !_playerStatus.isActionStop)
         {
-            // LookRotation gets a nonzero vector only when aimingVector is nonzero; isAimActive
-            // alone does not guarantee that.
-            if (_playerInput.isAimActive || (_playerInput.isAiming && _playerInput.aimingVector != Vector2.zero))
+            // LookRotation gets only a nonzero aim; an active aim that is still zero keeps the
+            // current facing.
+            if ((_playerInput.isAimActive || _playerInput.isAiming) && _playerInput.aimingVector != Vector2.zero)
             {
                 transform.localRotation = Quaternion.LookRotation(new Vector3(_playerInput.aimingVector.x, 0, _playerInput.aimingVector.y));
             }
-            else if (!_playerInput.isAiming && _playerInput.movementVector != Vector2.zero) 
+            else if (!_playerInput.isAimActive && !_playerInput.isAiming && _playerInput.movementVector != Vector2.zero) 
             {				
                 transform.localRotation = Quaternion.LookRotation(new Vector3(_playerInput.movementVector.x, 0, _playerInput.movementVector.y));
             }

@@ -25,6 +25,7 @@ public class PowerupObjective : MonoBehaviour
 
 	void OnTriggerEnter(Collider other)
     {
+		if (other.GetComponent<PlayerAbilities>() == null) return;
 		// Calls the RPC method directly, so the grant is not sent over the network.
 		other.GetComponent<PlayerAbilities>().RpcPickedupPowerup(1);
         gameObject.SetActive(false);
@@ -37,6 +38,7 @@ public class PowerupObjective : MonoBehaviour
 	/// </summary>
 	void OnTriggerStay(Collider other)
     {
+		if (other.GetComponent<PlayerAbilities>() == null) return;
 		other.GetComponent<PlayerAbilities>().RpcPickedupPowerup(1);
         gameObject.SetActive(false);
 		
@@ -127,8 +129,8 @@ public class PowerupObjective : MonoBehaviour
 	/// </summary>
 	public void SetIdle()
 	{
-		box.transform.localRotation = new Quaternion(0, 0, 0, 0);
-		shadow.transform.localRotation = new Quaternion(0, 0, 0, 0);
+		box.transform.localRotation = Quaternion.identity;
+		shadow.transform.localRotation = Quaternion.identity;
 		spawn = 3;
 	}
 

@@ -286,6 +286,7 @@ public class TutorialManager : PunBehaviour, IGameManager {
 
 		tutorialPlayer.GetComponent<PlayerInput>().ResetBasicAbilityControls();
 		tutorialPlayer.GetComponent<PlayerInput>().ResetSpecialAbilityControls();
+		SubscribeEvents();
 		
 		targetDummy.transform.position = new Vector3(-1.61f, 0, -4.07f);
 		targetDummy.SetActive(true);
@@ -350,6 +351,7 @@ public class TutorialManager : PunBehaviour, IGameManager {
 		for (int i = 0; i< 12; i++) yield return null;
 
 		TutorialGUI.instance.SetGUIState(TutorialGUI.GUIState.PowerupPickup);
+		SubscribeEvents();
 
 		powerupBox.transform.position = new Vector3(-5.57f, .82f, 7.01f);
 		powerupBox.SetActive(true);

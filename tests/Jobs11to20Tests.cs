@@ -176,9 +176,13 @@ public class Jobs11to20Tests
 		Func<TutorialManager.TutorialState, bool> at = s => Until(w, () => tm.currentTutorialState == s, 300);
 		Vector2 basic = new Vector2(1080f, 160f), special = new Vector2(1147f, 493f), powerup = new Vector2(840f, 80f);
 		ToSpecialAbility(w, at);
+		Engine.TouchDown(2, basic);   // a thumb resting on the basic stick, blocked in this step
+		w.Frames(1);
 		Aim(w, special, tm.targetDummy.transform.position);
+		Engine.TouchUp(2);
 		Assert.True(at(TutorialManager.TutorialState.Powerup));
-		w.Frames(20);
+		w.Frames(230);   // the box has spawned and idles
+		Assert.Equal(Quaternion.identity, tm.powerupBox.GetComponent<PowerupObjective>().box.localRotation);
 		WalkTo(w, tm.powerupBox.transform.position);
 		Assert.True(Until(w, () => Local().GetComponent<PlayerAbilities>().currentPowerup == 1, 300));
 		w.Frames(2);

@@ -240,12 +240,14 @@ public class Jobs1to10Tests
 		using var w = Round(3);
 		Transform me = Me.transform;
 		Vector3 start = me.position;
-		w.Run("down 0 200 160", "move 0 320 160", "wait 20");
+		w.Run("down 2 840 80", "down 0 200 160", "move 0 320 160", "wait 20", "up 2");   // a finger resting on the power-up button
 		Assert.True(me.position.x > start.x + 1f);
 		Assert.InRange(me.eulerAngles.y, 80f, 100f);
 		w.Run("up 0", "wait 1");
 		var sword = Me.GetComponent<PlayerAbilities>()._basicAbility;
-		w.Run("down 1 1080 160", "move 1 1080 260");
+		w.Run("down 1 1080 160", "wait 12");   // held still past the aim's ten frames: the facing stays
+		Assert.InRange(me.eulerAngles.y, 80f, 100f);
+		w.Run("move 1 1080 260");
 		Assert.True(AimerGUI.instance.coneAimer.activeSelf);
 		w.Run("up 1");
 		w.Frames(2);
