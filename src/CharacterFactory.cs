@@ -348,11 +348,11 @@ public class CharacterFactory : MonoBehaviour {
 								}
 							}
 							
-							var w = (GameObject)Instantiate(helmets[j].helmeObject);
-							w.transform.parent = character.transform.Find(dataList[i].hatPath);
-							w.transform.localPosition = pos;
-							w.transform.localRotation = Quaternion.Euler(rot);
-							w.transform.localScale = sca;
+							var h = (GameObject)Instantiate(helmets[j].helmeObject);
+							h.transform.parent = character.transform.Find(dataList[i].hatPath);
+							h.transform.localPosition = pos;
+							h.transform.localRotation = Quaternion.Euler(rot);
+							h.transform.localScale = sca;
 							return true;
 						}
 					}
@@ -514,10 +514,10 @@ public class CharacterFactory : MonoBehaviour {
 		}
 		for (int i = 0; i < weapons.Length; i++) {
 			if (weapons[i].weaponName == weaponName) {
-				var h = (GameObject)Instantiate(weapons[i].weaponObject);
-				h.transform.parent = character.transform.Find("rig/DEF-root/DEF-spine1/DEF-spine2/DEF-spine3/DEF-shoulder.L/DEF-upper_arm.L/DEF-forearm.L/DEF-hand.L/DEF-weapon.L");
-				h.transform.localScale = new Vector3(1,1,1);
-				h.gameObject.SetActive (false);
+				var w = (GameObject)Instantiate(weapons[i].weaponObject);
+				w.transform.parent = character.transform.Find("rig/DEF-root/DEF-spine1/DEF-spine2/DEF-spine3/DEF-shoulder.L/DEF-upper_arm.L/DEF-forearm.L/DEF-hand.L/DEF-weapon.L");
+				w.transform.localScale = new Vector3(1,1,1);
+				w.gameObject.SetActive (false);
 				break;
 			}
 		}

@@ -605,18 +605,18 @@ public class GameGUI : MonoBehaviour, IGameGUI {
     {
         // 125 seconds gives "2:05". Seconds below 10 are zero-padded; minutes are not.
         int minutesLeft = (int)secondsLeft / 60;
-        int timeleft = secondsLeft % 60;
+        int seconds = secondsLeft % 60;
 
         string minutePart = minutesLeft.ToString();
         string secondsPart = "0";
 
-        if (timeleft < 10)
+        if (seconds < 10)
         {
-            secondsPart = "0"+timeleft.ToString();
+            secondsPart = "0"+seconds.ToString();
         }
         else
         {
-            secondsPart = timeleft.ToString();
+            secondsPart = seconds.ToString();
         }
 
         _timeText.text = minutePart + ":" + secondsPart;

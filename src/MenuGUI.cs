@@ -1030,9 +1030,9 @@ public class MenuGUI : MonoBehaviour
     public void PlayButtonSound()
     {
         // A new FMOD event instance is created and started on each click, at full volume.
-        var snapshot = RuntimeManager.CreateInstance("event:/menu/button");
-        snapshot.setVolume(1);
-        snapshot.start();
+        var buttonSound = RuntimeManager.CreateInstance("event:/menu/button");
+        buttonSound.setVolume(1);
+        buttonSound.start();
     }
 
     public void UpdateLoginStatusText(string text)

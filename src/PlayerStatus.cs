@@ -410,16 +410,16 @@ public class PlayerStatus : MonoBehaviour, IDamagable
 
 	public void DeathSoundFX()
 	{
-		FMOD.Studio.EventInstance battle = FMODUnity.RuntimeManager.CreateInstance(_deathSoundFX);
-		battle.start();
-		battle.release();
+		FMOD.Studio.EventInstance deathSound = FMODUnity.RuntimeManager.CreateInstance(_deathSoundFX);
+		deathSound.start();
+		deathSound.release();
 	}
 
 	public void DmgSoundFX()
 	{
-		FMOD.Studio.EventInstance battle = FMODUnity.RuntimeManager.CreateInstance(_dmgSoundFX);
-		battle.start();
-		battle.release();
+		FMOD.Studio.EventInstance dmgSound = FMODUnity.RuntimeManager.CreateInstance(_dmgSoundFX);
+		dmgSound.start();
+		dmgSound.release();
 	}
 
 	[PunRPC]
@@ -483,8 +483,8 @@ public class PlayerStatus : MonoBehaviour, IDamagable
 			isHit = true;
 			if(isHit == true)
 			{
-				float sendDamage = Mathf.Clamp(health - damage, 0f, maxHealth);
-				_photonView.RPC("RpcHealthSync", PhotonTargets.All, sendDamage);
+				float newHealth = Mathf.Clamp(health - damage, 0f, maxHealth);
+				_photonView.RPC("RpcHealthSync", PhotonTargets.All, newHealth);
 			}
 			if(health <= 0f && (startDead == false && isDead == false))
 			{

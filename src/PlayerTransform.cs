@@ -115,13 +115,13 @@ public class PlayerTransform : Photon.MonoBehaviour
 					State lhs = m_BufferedState[i];   
 					
 					// Use the time between the state and our interpolation time.
-					double lengthi = rhs.timestamp - lhs.timestamp;
+					double length = rhs.timestamp - lhs.timestamp;
 					// Example: lhs at 1.00, rhs at 1.10, interpolationTime 1.05 gives t = 0.5.
 					float t = 0.0F;
 					
 					// if t=0 => lhs is used directly.
-					if (lengthi > 0.0001)
-						t = (float)((interpolationTime - lhs.timestamp) / lengthi);
+					if (length > 0.0001)
+						t = (float)((interpolationTime - lhs.timestamp) / length);
 
 					// Linearly interpolate from source to target.
 					transform.localPosition = Vector3.Lerp(new Vector3(lhs.posX, 0, lhs.posY), new Vector3(rhs.posX, 0, rhs.posY), t); 
@@ -144,14 +144,14 @@ public class PlayerTransform : Photon.MonoBehaviour
 		}
 
 		// Per-step movement delta, not an absolute position.
-		Vector2 currentPosition = new Vector2(transform.localPosition.x - lastPosition.x, transform.localPosition.z - lastPosition.y);
+		Vector2 movementDelta = new Vector2(transform.localPosition.x - lastPosition.x, transform.localPosition.z - lastPosition.y);
 		float lookAngle = 0;
 
-		if (currentPosition != Vector2.zero)
+		if (movementDelta != Vector2.zero)
 		{
 			// Signed angle between movement direction and facing, used to pick the walk blend
 			// direction.
-			lookAngle = Mathf.DeltaAngle(Mathf.Atan2(currentPosition.y, currentPosition.x) * Mathf.Rad2Deg, Mathf.Atan2(transform.forward.z, transform.forward.x) * Mathf.Rad2Deg);
+			lookAngle = Mathf.DeltaAngle(Mathf.Atan2(movementDelta.y, movementDelta.x) * Mathf.Rad2Deg, Mathf.Atan2(transform.forward.z, transform.forward.x) * Mathf.Rad2Deg);
 			float s = Mathf.Sin(lookAngle * Mathf.Deg2Rad);
 			float c = Mathf.Cos(lookAngle * Mathf.Deg2Rad);
 

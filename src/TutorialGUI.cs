@@ -37,7 +37,7 @@ public class TutorialGUI : MonoBehaviour {
 	public bool specialAbilitySelected;
 	public bool powerupSelected;
 
-	private int _messages;
+	private int _messageCount;
 
 	void Awake() {
 		_instance = this;
@@ -62,13 +62,13 @@ public class TutorialGUI : MonoBehaviour {
 	public void ShowNoTappingMessage(int messageId) {
 		HideAll(noTappingMessages);
 		Show(noTappingMessages, messageId - 1, true);
-		StartCoroutine(HideNoTappingMessage(messageId, ++_messages));
+		StartCoroutine(HideNoTappingMessage(messageId, ++_messageCount));
 	}
 
-	IEnumerator HideNoTappingMessage(int messageId, int message) {
+	IEnumerator HideNoTappingMessage(int messageId, int messageNumber) {
 		for (int i = (int)(noTappingTime / Time.fixedDeltaTime); i > 0; i--)
 			yield return new WaitForFixedUpdate();
-		if (message == _messages) // a later message keeps its own time
+		if (messageNumber == _messageCount) // a later message keeps its own time
 			Show(noTappingMessages, messageId - 1, false);
 	}
 

@@ -684,9 +684,9 @@ public class TutorialManager : PunBehaviour, IGameManager {
 
 		GameObject playerObject = PhotonNetwork.Instantiate("TutorialCharacters/_RedPandaTutorial", new Vector3(4.62f, 0, -5.31f), Quaternion.identity, 0, objData);
 
-		PlayerStatus newShip = playerObject.GetComponent<PlayerStatus>();
+		PlayerStatus playerStatus = playerObject.GetComponent<PlayerStatus>();
 
-		tutorialPlayer = newShip.GetComponent<PlayerController>();
+		tutorialPlayer = playerStatus.GetComponent<PlayerController>();
 
 		// The arrow is re-parented under the player's PlayerEffects child so it follows the
 		// player.

@@ -44,8 +44,8 @@ namespace FurFight.AI
                     NavMeshHit hit;
                     // The search radius is half the spacing, so neighbouring samples do not reach
                     // into each other's cell. Points with no NavMesh that close are dropped.
-                    float density = (0.5f * scanDensity);
-                    if (NavMesh.SamplePosition(position, out hit, density, NavMesh.AllAreas))
+                    float searchRadius = (0.5f * scanDensity);
+                    if (NavMesh.SamplePosition(position, out hit, searchRadius, NavMesh.AllAreas))
                     {
                         aiContext.sampledPositions.Add(hit.position);
                     }
