@@ -481,8 +481,7 @@ public class CharacterFactory : MonoBehaviour {
 		// deserialize stops the read and keeps those before it; an empty file gives an empty list.
 		while (stream.Position != stream.Length) {
 			try{
-				AssetData newObject = (AssetData)formatter.Deserialize(stream);
-				dataList.Add(newObject);
+				dataList.Add((AssetData)formatter.Deserialize(stream));
 			}catch(Exception){
 				break;
 			}

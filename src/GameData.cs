@@ -30,7 +30,7 @@ public static class GameData {
 	}
 
 	// character settings
-	public static short characterClass = (short) 0;
+	public static short characterClass = 0;
 	
 	/// <summary>
 	/// Components are 0-255 values scaled to Unity's 0-1 range. For example, 145/255 is about

@@ -456,7 +456,7 @@ public class GameGUI : MonoBehaviour, IGameGUI {
         // Converts screen pixels into a 1920x1080 space centred on (0,0), the same space as
         // targetPos. On a 1280x720 screen, the touch (640, 360) becomes (640*1.5 - 960, 360*1.5 -
         // 540) = (0, 0). inputId must be 0..2 because inputs holds three entries.
-        inputs[inputId] = new Vector2(input.x*(1920f / (float)Screen.width) - 960f, input.y * (1080f / (float)Screen.height) - 540f);        
+        inputs[inputId] = new Vector2(input.x*(1920f / Screen.width) - 960f, input.y * (1080f / Screen.height) - 540f);        
     }
 
     public void UpdateCooldown(int controlId, float cooldown)
@@ -468,17 +468,17 @@ public class GameGUI : MonoBehaviour, IGameGUI {
     {
         // Inverse of the mapping in UpdateInput: turns targetPos back into screen pixels. On
         // 1280x720, targetPos (0, 0) gives (960*1280/1920, 540*720/1080) = (640, 360).
-        return new Vector2((_GUIControls[0].targetPos.x + 960f)*(float)Screen.width/1920f, (_GUIControls[0].targetPos.y + 540f) * (float)Screen.height/1080f);
+        return new Vector2((_GUIControls[0].targetPos.x + 960f)*Screen.width/1920f, (_GUIControls[0].targetPos.y + 540f) * Screen.height/1080f);
     }
 
     public Vector2 getBasicGUICenter()
     {
-        return new Vector2((_GUIControls[1].targetPos.x + 960f) * (float)Screen.width / 1920f, (_GUIControls[1].targetPos.y + 540f) * (float)Screen.height / 1080f);
+        return new Vector2((_GUIControls[1].targetPos.x + 960f) * Screen.width / 1920f, (_GUIControls[1].targetPos.y + 540f) * Screen.height / 1080f);
     }
 
     public Vector2 getSpecialGUICenter()
     {
-        return new Vector2((_GUIControls[2].targetPos.x + 960f) * (float)Screen.width / 1920f, (_GUIControls[2].targetPos.y + 540f) * (float)Screen.height / 1080f);
+        return new Vector2((_GUIControls[2].targetPos.x + 960f) * Screen.width / 1920f, (_GUIControls[2].targetPos.y + 540f) * Screen.height / 1080f);
     }
 
     public void SelectAbility(int abilityId)
@@ -604,7 +604,7 @@ public class GameGUI : MonoBehaviour, IGameGUI {
     public void TimeUpdate(int secondsLeft)
     {
         // 125 seconds gives "2:05". Seconds below 10 are zero-padded; minutes are not.
-        int minutesLeft = (int)secondsLeft / 60;
+        int minutesLeft = secondsLeft / 60;
         int seconds = secondsLeft % 60;
 
         string minutePart = minutesLeft.ToString();

@@ -165,16 +165,12 @@ public class PlayerNetworkMovementDeterministic : Photon.MonoBehaviour {
 
 	private byte PackYawRotationToByte(float yaw)
 	{
-		byte rotationByte = 0;
-		rotationByte = (byte)(yaw * 256f / 360f);
-		return rotationByte;
+		return (byte)(yaw * 256f / 360f);
 	}
 
 	private float UnpackYawRotationFromByte(byte yawByte)
 	{
-		float unpackedYaw = 0f;
-		unpackedYaw = (float)yawByte * 360f / 256f;
-		return unpackedYaw;
+		return yawByte * 360f / 256f;
 	}
 
 	private void AddToStateBuffer(State state)

@@ -475,17 +475,12 @@ public class PlayerStatus : MonoBehaviour, IDamagable
 	{
 		if(isDead == false)
 		{
-			bool isHit = false;
 			if(isShield == true && damage >= 0f)
 			{
 				return;
 			}            
-			isHit = true;
-			if(isHit == true)
-			{
-				float newHealth = Mathf.Clamp(health - damage, 0f, maxHealth);
-				_photonView.RPC("RpcHealthSync", PhotonTargets.All, newHealth);
-			}
+			float newHealth = Mathf.Clamp(health - damage, 0f, maxHealth);
+			_photonView.RPC("RpcHealthSync", PhotonTargets.All, newHealth);
 			if(health <= 0f && (startDead == false && isDead == false))
 			{
 				startDead = true;

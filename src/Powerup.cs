@@ -112,7 +112,7 @@ public class Powerup : MonoBehaviour
 			shadowSr.color = new Color(1, 1, 1, 0.58f + (shadowFactor/12));
 			// Tint is refreshed only every fifth frame.
 			if (frames % 5 == 0) {
-				rend.material.SetColor("_Color", new Color(0.87f + (float) color, 0.87f + (float) color, 0.87f + (float) color, 1));
+				rend.material.SetColor("_Color", new Color(0.87f + color, 0.87f + color, 0.87f + color, 1));
 			}
 			frames++;
 

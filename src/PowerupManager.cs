@@ -22,7 +22,7 @@ public class PowerupManager : Photon.MonoBehaviour
 	[SerializeField]
 	public float numberOfSpawns = 1;
 
-	int[] negOffsets;
+	int[] inactiveIndices;
 
 	private PowerupManager()
 	{
@@ -49,7 +49,7 @@ public class PowerupManager : Photon.MonoBehaviour
 	{
 		activePowerups = new bool[_powerupGameObjects.Length];
 		prevActivePowerups = new bool[_powerupGameObjects.Length];
-		negOffsets = new int[_powerupGameObjects.Length];
+		inactiveIndices = new int[_powerupGameObjects.Length];
 		
 		for(int i = 0; i < _powerupGameObjects.Length; i++)
 		{
@@ -72,7 +72,6 @@ public class PowerupManager : Photon.MonoBehaviour
 			{
 				for(int spawnIteration = 0; spawnIteration < numberOfSpawns; spawnIteration++)
 				{
-					int index = 0;
 					int counter = 0;
 					for(int i = 0; i < activePowerups.Length; i++)
 					{
@@ -80,19 +79,15 @@ public class PowerupManager : Photon.MonoBehaviour
 						{
 							// Collects indices of inactive boxes so a random free one can be
 							// chosen.
-							negOffsets[counter++] = index;
+							inactiveIndices[counter++] = i;
 						}
-						
-						index++;
 					}
 
 					// All boxes already active: nothing to spawn this iteration.
 					if(counter == 0)
 						continue;
 
-					int _index = negOffsets[Random.Range(0, counter)];
-
-					ShowPowerup(_index);
+					ShowPowerup(inactiveIndices[Random.Range(0, counter)]);
 				}
 
 				nextSpawnFrame = GameManager.instance.getServerFrame() + powerupRespawnFrames;

@@ -92,7 +92,7 @@ public class PowerupObjective : MonoBehaviour
 			shadow.localScale = new Vector3(1 + (shadowFactor/10) , 1 + (shadowFactor/10));
 			shadowSr.color = new Color(1, 1, 1, 0.58f + (shadowFactor/12));
 			if (frames % 5 == 0) {
-				rend.material.SetColor("_Color", new Color(0.87f + (float) color, 0.87f + (float) color, 0.87f + (float) color, 1));
+				rend.material.SetColor("_Color", new Color(0.87f + color, 0.87f + color, 0.87f + color, 1));
 			}
 			frames++;
 

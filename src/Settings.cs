@@ -52,7 +52,7 @@ public class Settings : MonoBehaviour
 	}
     public void OnNameInputChange()
     {
-        string tempNamme = _inputNameChange.text.ToString();
+        string tempNamme = _inputNameChange.text;
         // _defaultName is not updated by ChangeName, so the button stays enabled while the text
         // differs from the name loaded at start.
         if (_defaultName != tempNamme)

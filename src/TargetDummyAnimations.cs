@@ -24,8 +24,7 @@ public class TargetDummyAnimations : MonoBehaviour {
 	public void ShowDirtParticles() {
 		// Object index 1 from SpawnSystem is placed 0.3 below the dummy's pivot.
 		GameObject dp = SpawnSystem.GetNextObject(1, true);
-		Transform t = dp.transform;
-		t.position = new Vector3(transform.position.x, transform.position.y - 0.3f, transform.position.z);
+		dp.transform.position = new Vector3(transform.position.x, transform.position.y - 0.3f, transform.position.z);
 	}
 
 	public void HitFlashEffect(float duration, float intensity) {

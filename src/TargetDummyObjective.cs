@@ -73,7 +73,7 @@ public class TargetDummyObjective : MonoBehaviour, IDamagable {
 	public void DoDamage(float dmg, short abilityId, PlayerStatus abilityOwner) {
 		Debug.Log("dummy hit. Ability id: " + abilityId);
 		// Either condition is enough. A null list with isDamagable false ignores every hit.
-		if ((abilityIds != null && abilityIds.Contains((int)abilityId)) || isDamagable) {
+		if ((abilityIds != null && abilityIds.Contains(abilityId)) || isDamagable) {
 			health = health - dmg;
 			health = Mathf.Clamp(health, 0, 50f);
 			// Runs on every hit that leaves health at 0, not only the first one.

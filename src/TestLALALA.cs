@@ -6,7 +6,7 @@ public class TestLALALA : Photon.PunBehaviour {
 		// Offline mode lets CreateRoom succeed without a server, so OnCreatedRoom fires locally.
 		PhotonNetwork.offlineMode = true;
 		RoomOptions opt = new RoomOptions () { 
-			maxPlayers = (byte)1,
+			maxPlayers = 1,
 			isVisible = false
 		};
 		PhotonNetwork.CreateRoom(null, opt, null);

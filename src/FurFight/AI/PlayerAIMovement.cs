@@ -152,7 +152,7 @@ namespace FurFight.AI
             // Return direction of knockback scaled by knockback magnitude
             else if (_playerStatus.isKnockback)
             {
-                moveStep = _playerStatus.knockbackDirection * (float)_playerStatus.knockbackAmount;
+                moveStep = _playerStatus.knockbackDirection * _playerStatus.knockbackAmount;
             }
 
             return moveStep;
