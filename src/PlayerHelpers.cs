@@ -10,16 +10,16 @@ public static class PlayerHelpers
         switch (team)
         {
             case 0:
-                return new Color(0.19215687f, 0.5686275f, 1);
+                return GameData.TEAM_COLORS[0];
 
             case 1:
-                return new Color(1, 0.25490198f, 0.23137255f);
+                return GameData.TEAM_COLORS[1];
 
             case 2:
-                return new Color(1, 0.7490196f, 0.23921569f);
+                return GameData.TEAM_COLORS[2];
 
             case 3:
-                return new Color(0.5254902f, 0.94509804f, 0.22745098f);
+                return GameData.TEAM_COLORS[3];
 
             default:
                 return new Color(0, 0, 0);

@@ -48,19 +48,19 @@ public static class PlayerObjectStore
 
         switch (newPlayer.characterClass)
         {
-            case 0:
+            case (int)GameData.CHARACTER_CLASS.LEMUR:
                 newPlayer.name = "Lemur";
                 break;
 
-            case 1:
+            case (int)GameData.CHARACTER_CLASS.SLOW_LORIS:
                 newPlayer.name = "SlowLoris";
                 break;
 
-            case 2:
+            case (int)GameData.CHARACTER_CLASS.RED_PANDA:
                 newPlayer.name = "RedPanda";
                 break;
 
-            case 3:
+            case (int)GameData.CHARACTER_CLASS.MEERKAT:
                 newPlayer.name = "Meerkat";
                 break;
         }

@@ -71,13 +71,13 @@ public class Podium : MonoBehaviour {
         // Class n uses skin 0, helmet n+1 and weapon 101+n.
         switch (classId)
         {
-            case 0:
+            case (int)GameData.CHARACTER_CLASS.LEMUR:
                 return CharacterFactory.instance.CreateCharacter(0, 0, 1, 101, null, Vector3.zero, Quaternion.identity, true);
-            case 1:
+            case (int)GameData.CHARACTER_CLASS.SLOW_LORIS:
                 return CharacterFactory.instance.CreateCharacter(1, 0, 2, 102, null, Vector3.zero, Quaternion.identity, true);
-            case 2:
+            case (int)GameData.CHARACTER_CLASS.RED_PANDA:
                 return CharacterFactory.instance.CreateCharacter(2, 0, 3, 103, null, Vector3.zero, Quaternion.identity, true);
-            case 3:
+            case (int)GameData.CHARACTER_CLASS.MEERKAT:
                 return CharacterFactory.instance.CreateCharacter(3, 0, 4, 104, null, Vector3.zero, Quaternion.identity, true);
             default:
                 return null;
