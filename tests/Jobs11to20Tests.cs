@@ -268,7 +268,7 @@ public class Jobs11to20Tests
 		var copy = ((GameObject)UnityEngine.Object.Instantiate(pm.gameObject)).GetComponent<PowerupManager>();
 		copy.StopSpawn();
 		Assert.True(Until(w, () => pm._powerupGameObjects.Any(b => b.activeSelf), 300));
-		Rules2Tests.Sync(pm, copy, PhotonNetwork.player);
+		MatchRulesTests.Sync(pm, copy, PhotonNetwork.player);
 		w.Frames(1);
 		Assert.Equal(pm._powerupGameObjects.Select(b => b.activeSelf), copy._powerupGameObjects.Select(b => b.activeSelf));
 		UnityEngine.Object.Destroy(copy.gameObject);

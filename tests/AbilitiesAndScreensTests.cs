@@ -1,5 +1,5 @@
-// Issue 7's acceptance, each kit's abilities and the power-ups doing what their own scripts say,
-// and issue 9's mends: the play menu lists, the HUD hide button and the tutorial character's skin.
+// Each kit's abilities and the power-ups doing what their own scripts say, then the play menu
+// lists, the HUD hide button and the tutorial character's skin.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Jobs11to20Tests;
 
-public class AbilitiesAndMendsTests
+public class AbilitiesAndScreensTests
 {
 	static readonly Vector3 Origin = new Vector3(-5f, 0f, -6f);   // 9 clear units to the north
 

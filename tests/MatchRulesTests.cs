@@ -10,7 +10,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Jobs11to20Tests;
 
-public class Rules2Tests
+public class MatchRulesTests
 {
 	static PlayerStatus Bot(int i = 0)
 	{

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Jobs1to10Tests;
 
-public class Rules1Tests
+public class LoginInputAndTeamsRulesTests
 {
 	static World LoginWith(params string[] titleData)
 	{
